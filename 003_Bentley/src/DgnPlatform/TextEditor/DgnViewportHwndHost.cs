@@ -1,0 +1,618 @@
+using System;
+using System.Collections.Generic;
+
+namespace Bentley.DgnPlatform.TextEditor
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Threading;
+    using System.Windows;
+    using System.Windows.Automation.Peers;
+    using System.Windows.Interop;
+
+    /// <summary>
+    /// Base for a WPF-hosted native window that draws a viewport. It turns OLE drag-and-drop
+    /// callbacks and native mouse input into managed events, and subclasses supply the drawing
+    /// through DrawContent.
+    /// </summary>
+    internal abstract class DgnViewPortHwndHost : HwndHost
+    {
+        /// <summary>
+        /// Native drop-target pointer. It is never freed or changed in the code shown, so ownership
+        /// rests with whoever sets it.
+        /// </summary>
+        private unsafe ViewportHostIDropTarget* m_iDropTarget;
+
+        /// <summary>
+        /// Native window handle the host paints into. ReDraw, TabInto and focus calls all target
+        /// this handle, so it must be valid before any of them run.
+        /// </summary>
+        protected unsafe HWND__* m_hostWindowHwnd;
+
+        /// <summary>
+        /// Device context for the host window, kept alongside the handle for drawing.
+        /// </summary>
+        protected unsafe HDC__* m_hostWindowDC;
+
+        /// <summary>
+        /// Most recent click arguments, kept so later mouse handling can compare against the
+        /// previous click.
+        /// </summary>
+        protected ViewportHostMouseEventArgs m_lastClickEvent;
+
+        private EventHandler m_afterSizeChanged;
+
+        private ViewportHostMouseEventHandler m_viewportMouseClick;
+
+        private ViewportHostMouseEventHandler m_viewportMouseMove;
+
+        private ViewportHostMouseWheelEventHandler m_viewportMouseWheel;
+
+        private ViewportHostDragDropEventHandler m_viewportDragEnter;
+
+        private ViewportHostDragDropEventHandler m_viewportDragOver;
+
+        private ViewportHostMouseEventHandler m_viewportMouseLeftButtonClick;
+
+        private ViewportHostMouseEventHandler m_viewportMouseMiddleButtonPress;
+
+        private ViewportHostMouseEventHandler m_viewportMouseRightButtonClick;
+
+        private ViewportHostMouseEventHandler m_viewportMouseDoubleClick;
+
+        private EventHandler m_viewportDragLeave;
+
+        private ViewportHostDragDropEventHandler m_viewportDrop;
+
+        /// <summary>
+        /// OLE IDropTarget::DragEnter entry point. The handlers decide the drop effect through the
+        /// args, and the returned HRESULT comes from GetStatus, so the handlers' choice is what
+        /// reaches OLE.
+        /// </summary>
+        public unsafe int OleDragEnter(IDataObject* pDataObject, uint grfKeyState, _POINTL pt, uint* pdwEffect)
+        {
+            // The args wrap the caller's pdwEffect pointer, so handlers can write the effect back
+            // to OLE through it.
+            var viewportHostDragDropEventArgs = new ViewportHostDragDropEventArgs(pDataObject, grfKeyState, pt, pdwEffect);
+            raise_ViewportDragEnter(this, viewportHostDragDropEventArgs);
+            return viewportHostDragDropEventArgs.GetStatus();
+        }
+
+        /// <summary>
+        /// DragOver receives no data object from OLE. The args get a zero data pointer, so handlers
+        /// must not expect data here and should use what DragEnter saw.
+        /// </summary>
+        public unsafe int OleDragOver(uint grfKeyState, _POINTL pt, uint* pdwEffect)
+        {
+            var viewportHostDragDropEventArgs = new ViewportHostDragDropEventArgs(0L, grfKeyState, pt, pdwEffect);
+            raise_ViewportDragOver(this, viewportHostDragDropEventArgs);
+            return viewportHostDragDropEventArgs.GetStatus();
+        }
+
+        /// <summary>
+        /// Always reports success (0, S_OK) whatever the handlers do, because leaving cannot fail
+        /// from the caller's point of view.
+        /// </summary>
+        public int OleDragLeave()
+        {
+            raise_ViewportDragLeave(this, EventArgs.Empty);
+            return 0;
+        }
+
+        /// <summary>
+        /// Final drop callback. The data object is passed again because this is where the payload
+        /// is consumed, and the status works as in DragEnter.
+        /// </summary>
+        public unsafe int OleDrop(IDataObject* pDataObject, uint grfKeyState, _POINTL pt, uint* pdwEffect)
+        {
+            var viewportHostDragDropEventArgs = new ViewportHostDragDropEventArgs(pDataObject, grfKeyState, pt, pdwEffect);
+            raise_ViewportDrop(this, viewportHostDragDropEventArgs);
+            return viewportHostDragDropEventArgs.GetStatus();
+        }
+
+        /// <summary>
+        /// Asks for a repaint by posting message 15 (WM_PAINT) instead of painting directly, so the
+        /// call returns at once and the paint runs later on the window's own thread.
+        /// </summary>
+        public virtual unsafe void ReDraw()
+        {
+            Module1.PostMessageW(m_hostWindowHwnd, 15u, 0UL, 0L);
+            // Keeps this object reachable until the native call returns, so the handle field is
+            // not reclaimed mid-call.
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Subclasses render the viewport contents here.
+        /// </summary>
+        protected abstract void DrawContent();
+
+        /// <summary>
+        /// Event accessors use a compare-and-swap loop: each add or remove retries until no other
+        /// thread has replaced the delegate between the read and the write, so no concurrent
+        /// subscription is lost. The Synchronized attribute also serialises the accessors on the
+        /// instance.
+        /// </summary>
+        public event EventHandler AfterSizeChanged
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_afterSizeChanged;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    var value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, value2, eventHandler2);
+                } while (eventHandler != eventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_afterSizeChanged;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    var value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// Copies the delegate into a local before the null check, so a concurrent unsubscribe
+        /// cannot null it between the check and the call. All raise_ methods below follow the same
+        /// pattern.
+        /// </summary>
+        protected void raise_AfterSizeChanged(object value0, EventArgs value1)
+        {
+            var eventHandler = m_afterSizeChanged;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Same lock-free subscription pattern as AfterSizeChanged. The remaining events repeat it
+        /// for their own fields.
+        /// </summary>
+        internal event ViewportHostMouseEventHandler ViewportMouseClick
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, value2, viewportHostMouseEventHandler);
+                }
+                while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, value2, viewportHostMouseEventHandler);
+                }
+                while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseClick(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseClick;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseEventHandler ViewportMouseMove
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseMove;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseMove;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseMove(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseMove;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseWheelEventHandler ViewportMouseWheel
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseWheel;
+                ViewportHostMouseWheelEventHandler viewportHostMouseWheelEventHandler;
+                do
+                {
+                    viewportHostMouseWheelEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseWheelEventHandler)Delegate.Combine(viewportHostMouseWheelEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, value2, viewportHostMouseWheelEventHandler);
+                } while (eventHandler != viewportHostMouseWheelEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseWheel;
+                ViewportHostMouseWheelEventHandler viewportHostMouseWheelEventHandler;
+                do
+                {
+                    viewportHostMouseWheelEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseWheelEventHandler)Delegate.Remove(viewportHostMouseWheelEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, value2, viewportHostMouseWheelEventHandler);
+                } while (eventHandler != viewportHostMouseWheelEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseWheel(object value0, ViewportHostMouseWheelEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseWheel;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostDragDropEventHandler ViewportDragEnter
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportDragEnter;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportDragEnter;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportDragEnter(object value0, ViewportHostDragDropEventArgs value1)
+        {
+            var eventHandler = m_viewportDragEnter;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostDragDropEventHandler ViewportDragOver
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportDragOver;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportDragOver;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportDragOver(object value0, ViewportHostDragDropEventArgs value1)
+        {
+            var eventHandler = m_viewportDragOver;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseEventHandler ViewportMouseLeftButtonClick
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseLeftButtonClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseLeftButtonClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseLeftButtonClick(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseLeftButtonClick;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseEventHandler ViewportMouseMiddleButtonPress
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseMiddleButtonPress;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseMiddleButtonPress;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseMiddleButtonPress(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseMiddleButtonPress;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseEventHandler ViewportMouseRightButtonClick
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseRightButtonClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseRightButtonClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseRightButtonClick(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseRightButtonClick;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostMouseEventHandler ViewportMouseDoubleClick
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportMouseDoubleClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportMouseDoubleClick;
+                ViewportHostMouseEventHandler viewportHostMouseEventHandler;
+                do
+                {
+                    viewportHostMouseEventHandler = eventHandler;
+                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, value2, viewportHostMouseEventHandler);
+                } while (eventHandler != viewportHostMouseEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportMouseDoubleClick(object value0, ViewportHostMouseEventArgs value1)
+        {
+            var eventHandler = m_viewportMouseDoubleClick;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// The only drag event that carries plain EventArgs, since OLE supplies no point or data on
+        /// leave.
+        /// </summary>
+        public event EventHandler ViewportDragLeave
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportDragLeave;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    var value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, value2, eventHandler2);
+                } while (eventHandler != eventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportDragLeave;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    var value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        protected void raise_ViewportDragLeave(object value0, EventArgs value1)
+        {
+            var eventHandler = m_viewportDragLeave;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        internal event ViewportHostDragDropEventHandler ViewportDrop
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                var eventHandler = m_viewportDrop;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                var eventHandler = m_viewportDrop;
+                ViewportHostDragDropEventHandler viewportHostDragDropEventHandler;
+                do
+                {
+                    viewportHostDragDropEventHandler = eventHandler;
+                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, value2, viewportHostDragDropEventHandler);
+                } while (eventHandler != viewportHostDragDropEventHandler);
+            }
+        }
+
+        private protected void raise_ViewportDrop(object value0, ViewportHostDragDropEventArgs value1)
+        {
+            var eventHandler = m_viewportDrop;
+            if (eventHandler != null)
+            {
+                eventHandler(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Default is an empty rectangle at the origin with zero width and height. Subclasses
+        /// override this to give a real initial size.
+        /// </summary>
+        protected virtual Rect GetDefaultWindowSize()
+        {
+            var result = new Rect(0.0, 0.0, 0.0, 0.0);
+            return result;
+        }
+
+        /// <summary>
+        /// Loads the standard arrow cursor (system id 32512, IDC_ARROW) on every call. Override to
+        /// show another cursor over the viewport.
+        /// </summary>
+        protected virtual unsafe HICON__* GetCursor()
+        {
+            var arrowCursor = Module1.LoadCursorW(0L, 32512L);
+            GC.KeepAlive(this);
+            return arrowCursor;
+        }
+    }
+}

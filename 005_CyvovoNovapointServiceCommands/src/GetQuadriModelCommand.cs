@@ -1,0 +1,43 @@
+namespace Cyvovo.Novapoint.Service.Commands
+{
+	using Cyvovo.Novapoint.Service.Streaming;
+
+    /// <summary>
+    /// Carries no request fields beyond the base ones. The model path and name come back in the
+    /// result.
+    /// </summary>
+    public class GetQuadriModelCommand : NovapointCommandBase
+	{
+		public override void Invoke(ICommandInvokerStrategy invokerStrategy)
+		{
+			invokerStrategy.Invoke(this);
+		}
+
+		private GetQuadriModelCommandResult m_result = new GetQuadriModelCommandResult();
+		public override Service.Commands.ICommandResult Result
+		{
+			get
+			{
+				return m_result;
+			}
+		}
+
+		public override Service.Commands.CommandIds CommandId
+		{
+			get
+			{
+				return Cyvovo.Novapoint.Service.Commands.CommandIds.GET_QUADRIMODEL;
+			}
+		}
+
+		public override void Encode(Cyvovo.Novapoint.Service.Streaming.BinaryStream stream)
+		{
+			base.Encode(stream);
+		}
+
+		public override void Decode(Cyvovo.Novapoint.Service.Streaming.BinaryStream stream)
+		{
+			base.Decode(stream);
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using Cyvovo.Novapoint.Service.Streaming;
+
+namespace Cyvovo.Novapoint.Service.Commands
+{    
+    /// <summary>
+    /// Request for the tasks that have a given element id in their results, filtered by TAG.
+    /// </summary>
+    public class GetTasksByNetElementIdCommand : NovapointCommandBase
+    {
+        public override void Invoke(ICommandInvokerStrategy invokerStrategy)
+        {
+            invokerStrategy.Invoke(this);
+        }
+
+        public override ICommandResult Result
+        {
+            get { return m_result; }
+        }
+
+        public override CommandIds CommandId
+        {
+            get
+            {
+                return CommandIds.GET_TASKSWITHOBJECTIDASRESULT_COMMAND;
+            }
+        }
+
+        /// <summary>
+        /// Encode writes no reply, yet Decode reads one after the tag, so the two methods have
+        /// different layouts.
+        /// </summary>
+        public override void Encode(BinaryStream stream)
+        {
+            base.Encode(stream);
+            // The id is a 32-bit int here, while the feature-properties command uses Int64.
+            stream.Write(this.NetElementId);
+            stream.Write(this.TAG);
+        }
+
+        public override void Decode(BinaryStream stream)
+        {
+            base.Decode(stream);
+            int netElementId;
+            stream.Read(out netElementId);
+            this.NetElementId = netElementId;
+
+            string tag;
+            stream.Read(out tag);
+            this.TAG = tag;
+            m_result.Decode(stream);
+        }
+
+        public int NetElementId { get; set; }
+        public string TAG { get; set; }
+        private readonly GetTasksByNetElementIdCommandResult m_result = new GetTasksByNetElementIdCommandResult();
+    }
+}
