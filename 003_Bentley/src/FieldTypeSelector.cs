@@ -49,7 +49,7 @@ using Bentley.UI.Mvvm;
         private IFieldEditor.Result     m_result;
 
         private ComboBox                m_linkTypeSelector;
-        private TextBlock               m_linkTypeLabel;
+        private System.Windows.Controls.TextBlock               m_linkTypeLabel;
 
         unsafe IFullDgnTextEditorHost* m_editorHost;
 

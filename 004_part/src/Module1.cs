@@ -1200,7 +1200,7 @@ internal partial class Module1
 		return BentleyStatus.ERROR;
 	}
 
-	internal static unsafe void DestroyFullTextEditorHost(IDgnFullTextEditorHost* self)
+	internal static unsafe void DestroyFullTextEditorHost(IFullDgnTextEditorHost* self)
 	{
 		// Destroying the full editor host goes through the base text-editor host teardown.
 		aqp((Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost*)self);
@@ -1290,7 +1290,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe bm* AssignEditor(bm* self, IDgnTextFullEditor editor)
+	internal static unsafe bm* AssignEditor(bm* self, IFullDgnTextEditor editor)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1299,20 +1299,20 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe IDgnTextFullEditor GetEditor(bm* self)
+	internal static unsafe IFullDgnTextEditor GetEditor(bm* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
 		// This returns null while no editor has been assigned. The cast throws if the target holds
 		// some other type.
-		return (IDgnTextFullEditor)handle.Target;
+		return (IFullDgnTextEditor)handle.Target;
 	}
 
-	internal static unsafe IDgnTextFullEditor GetEditorTarget(bm* self)
+	internal static unsafe IFullDgnTextEditor GetEditorTarget(bm* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
-		return (IDgnTextFullEditor)handle.Target;
+		return (IFullDgnTextEditor)handle.Target;
 	}
 
 	[DebuggerStepThrough]

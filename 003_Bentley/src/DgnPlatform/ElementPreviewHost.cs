@@ -197,6 +197,133 @@ namespace Bentley.DgnPlatform
 
 		// New() End
 
+		#region Viewport
+
+		/// <summary>
+		/// Creates the native viewport in the host window (and the bitmap viewport in bitmap mode)
+		/// with the decorator that raises DrawVPHostDecoration.
+		/// </summary>
+		private unsafe void InitViewPort()
+		{
+			m_viewPort = Module1.elementPreviewViewport_new(m_hostWindowHwnd, m_rootModel);
+			if (m_options.IsBitMapMode)
+			{
+				m_bitmapVp = Module1.bitmapViewport_new(m_rootModel, (int)m_defaultRectangle.Width, (int)m_defaultRectangle.Height);
+			}
+			m_decorator = Module1.previewDecorator_new(GetViewPort());
+			ApplyRenderMode(m_options.RenderMode);
+		}
+
+		/// <summary>
+		/// Frames the agenda's elements (or the whole model) in the current rotation. Zero is success.
+		/// </summary>
+		public unsafe int SetUpViewInfo()
+		{
+			QvViewport* viewPort = GetViewPort();
+			if (null == viewPort || null == m_rootModel)
+			{
+				return (int)BentleyStatus.ERROR;
+			}
+			int status = Module1.previewViewport_setUpViewInfo(viewPort, m_rootModel, (int)m_options.RotationMode, m_options.IncludeTransients);
+			if (0 == status)
+			{
+				raise_OnFitViewEPHost(new FitViewEventArgs(null, null));
+			}
+			return status;
+		}
+
+		/// <summary>
+		/// Draws the agenda's elements (or the model) into the viewport, then the decorations.
+		/// </summary>
+		public unsafe void DrawContentInViewPort(QvViewport* viewPort, DrawPurpose purpose)
+		{
+			if (null == viewPort)
+			{
+				return;
+			}
+			Module1.previewViewport_draw(viewPort, m_rootModel, purpose);
+			raise_DrawVPHostDecoration(null);
+		}
+
+		public unsafe int ApplyRenderMode(RenderMode renderMode)
+		{
+			m_options.RenderMode = renderMode;
+			QvViewport* viewPort = GetViewPort();
+			if (null == viewPort)
+			{
+				return (int)BentleyStatus.ERROR;
+			}
+			int status = Module1.previewViewport_setRenderMode(viewPort, renderMode);
+			if (0 == status)
+			{
+				DrawContentInViewPort(viewPort, DrawPurpose.Update);
+			}
+			return status;
+		}
+
+		public unsafe void ZoomView(double zoomFactor, System.ValueType center)
+		{
+			QvViewport* viewPort = GetViewPort();
+			if (null != viewPort && 0 == Module1.previewViewport_zoom(viewPort, zoomFactor))
+			{
+				DrawContentInViewPort(viewPort, DrawPurpose.Update);
+			}
+		}
+
+		public unsafe void PanView(double deltaX, double deltaY)
+		{
+			QvViewport* viewPort = GetViewPort();
+			if (null != viewPort && 0 == Module1.previewViewport_pan(viewPort, deltaX, deltaY))
+			{
+				DrawContentInViewPort(viewPort, DrawPurpose.Update);
+			}
+		}
+
+		/// <summary>
+		/// A snapshot of the window's pixels, as drawn by DrawContentInViewPort.
+		/// </summary>
+		public unsafe System.Windows.Media.Imaging.BitmapSource GetImage()
+		{
+			if (null == m_hostWindowHwnd)
+			{
+				return null;
+			}
+			IntPtr bitmap = Module1.previewViewport_getBitmap(GetViewPort());
+			if (IntPtr.Zero == bitmap)
+			{
+				return null;
+			}
+			try
+			{
+				return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			}
+			finally
+			{
+				Module1.DeleteObject(bitmap);
+			}
+		}
+
+		private unsafe void ReleaseResources()
+		{
+			if (null != m_decorator)
+			{
+				Module1.previewDecorator_delete(m_decorator);
+			}
+			if (null != m_bitmapVp)
+			{
+				Module1.previewViewport_delete((QvViewport*)m_bitmapVp);
+			}
+			if (null != m_viewPort)
+			{
+				Module1.previewViewport_delete((QvViewport*)m_viewPort);
+			}
+			m_viewPort = null;
+			m_bitmapVp = null;
+			m_decorator = null;
+		}
+
+		#endregion
+
 		#region Miscellaneous
 
 		protected override void Dispose(bool disposing)

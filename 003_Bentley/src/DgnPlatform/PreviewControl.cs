@@ -653,6 +653,119 @@ namespace Bentley.DgnPlatform
 			}
 		}
 
+		/// <summary>
+		/// Change the model being displayed in the PreviewControl
+		/// </summary>
+		public unsafe bool SetDgnModel(DgnModel* dgnModel)
+		{
+			if (null == dgnModel)
+			{
+				return false;
+			}
+			m_vpHost.SetRootModel(dgnModel);
+			return 0 == m_vpHost.SetUpViewInfo();
+		}
+
+		/// <summary>
+		/// Zooms about the center (or the view center when null) by the factor, which the host's
+		/// mouse wheel settings gave for the wheel delta.
+		/// </summary>
+		public unsafe void Zoom(double zoomFactor, int delta, System.ValueType center)
+		{
+			if (0 == delta)
+			{
+				return;
+			}
+			m_vpHost.ZoomView(zoomFactor, center);
+			raise_OnZoom(this, new PreviewControlZoomEventArgs(zoomFactor, center));
+		}
+
+		/// <summary>
+		/// The host's mouse wheel settings; the first value is the zoom ratio of one wheel step.
+		/// </summary>
+		private static unsafe void* GetMouseWheelSettings()
+		{
+			return Module1.mouseWheel_getSettings();
+		}
+
+		/// <summary>
+		/// A left click is a data point, unless it ends a pan.
+		/// </summary>
+		protected virtual void OnViewportMouseClick(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		{
+			if (Bentley.DgnPlatform.TextEditor.ViewportHostMouseButton.Left != args.GetButton())
+			{
+				return;
+			}
+			System.Windows.Point point = new System.Windows.Point(args.GetXCoordinate(), args.GetYCoordinate());
+			if (m_vpHost.IsPanToolActive())
+			{
+				if (m_vpHost.GetPanStarted())
+				{
+					PanTo(point);
+				}
+				m_vpHost.SetPanStarted(!m_vpHost.GetPanStarted());
+			}
+			else
+			{
+				raise_OnDataButton(this, new PreviewControlDataButtonEventArgs(point, null));
+			}
+			m_lastClickedPosition = point;
+			args.SetWasHandled(true);
+		}
+
+		/// <summary>
+		/// While a pan is under way, the view follows the pointer.
+		/// </summary>
+		protected virtual void OnViewportMouseMove(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		{
+			if (m_vpHost.IsPanToolActive() && m_vpHost.GetPanStarted())
+			{
+				PanTo(new System.Windows.Point(args.GetXCoordinate(), args.GetYCoordinate()));
+				args.SetWasHandled(true);
+			}
+		}
+
+		private void PanTo(System.Windows.Point point)
+		{
+			var offset = new Bentley.GeometryNET.DPoint2d(point.X - m_lastClickedPosition.X, point.Y - m_lastClickedPosition.Y);
+			m_lastClickedPosition = point;
+			m_vpHost.PanView(offset.X, offset.Y);
+			raise_OnPan(this, new PreviewControlPanEventArgs(offset));
+		}
+
+		private void RotationModeChanged(object sender, System.Windows.RoutedEventArgs args)
+		{
+			switch (SelectedRotation)
+			{
+				case Bentley.UI.Vendor.Wpf.Rotation.Top:            Rotate(RotationMode.Top); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Bottom:         Rotate(RotationMode.Bottom); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Left:           Rotate(RotationMode.Left); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Right:          Rotate(RotationMode.Right); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Front:          Rotate(RotationMode.Front); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Back:           Rotate(RotationMode.Back); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.Isometric:      Rotate(RotationMode.Isometric); break;
+				case Bentley.UI.Vendor.Wpf.Rotation.RightIsometric: Rotate(RotationMode.RightIsometric); break;
+			}
+		}
+
+		private void DisplayStyleChanged(object sender, System.Windows.RoutedEventArgs args)
+		{
+			RenderMode renderMode;
+			switch (SelectedDisplayMode)
+			{
+				case Bentley.UI.Vendor.Wpf.DisplayMode.Solidfill:       renderMode = RenderMode.Solid; break;
+				case Bentley.UI.Vendor.Wpf.DisplayMode.Shaded:          renderMode = RenderMode.VisibleEdge; break;
+				case Bentley.UI.Vendor.Wpf.DisplayMode.Shadedwithedges: renderMode = RenderMode.FilledVisibleEdge; break;
+				default:                                                renderMode = RenderMode.WireFrame; break;
+			}
+			if (renderMode != this.PreviewControlOptions.RenderMode)
+			{
+				SetRenderMode(renderMode);
+			}
+			raise_OnDisplayModeChanged(this, SelectedDisplayMode);
+		}
+
 		private ElementPreviewHost m_vpHost;
 		private System.Windows.Point m_lastClickedPosition;
 		private Bentley.UI.Vendor.Wpf.PreviewControlBase m_basePreviewControl;

@@ -14,9 +14,9 @@ namespace Bentley.DgnPlatform
         /// type that was stored.
         /// </summary>
         public System.ValueType m_pointClicked;
-        public Viewport m_vp;
+        public Bentley.DgnPlatformNET.Viewport m_vp;
 
-        public PreviewControlDataButtonEventArgs (System.ValueType pointClicked, Viewport vp)
+        public PreviewControlDataButtonEventArgs (System.ValueType pointClicked, Bentley.DgnPlatformNET.Viewport vp)
             {
             m_pointClicked = pointClicked;
             m_vp = vp;
@@ -33,9 +33,9 @@ namespace Bentley.DgnPlatform
         /// supplied.
         /// </summary>
         public System.ValueType m_range;
-        public Viewport m_vp;
+        public Bentley.DgnPlatformNET.Viewport m_vp;
 
-        public FitViewEventArgs (System.ValueType range, Viewport vp)
+        public FitViewEventArgs (System.ValueType range, Bentley.DgnPlatformNET.Viewport vp)
             {
             m_range = range;
             m_vp = vp;

@@ -35,7 +35,7 @@ namespace Bentley.DgnPlatform.TextEditor
             finally
             {
                 if (!constructed)
-                    Module1.delete((void*)allocatedHost, 24UL);
+                    Module1.OperatorDelete((void*)allocatedHost, 24UL);
             }
 
             // The host is kept in a static field so the native object outlives this call and stays

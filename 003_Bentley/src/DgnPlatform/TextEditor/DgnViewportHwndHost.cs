@@ -614,5 +614,29 @@ namespace Bentley.DgnPlatform.TextEditor
             GC.KeepAlive(this);
             return arrowCursor;
         }
+
+        /// <summary>
+        /// Creates the child window that the native viewport draws into, at the default size, and
+        /// keeps its device context for drawing.
+        /// </summary>
+        protected override unsafe System.Runtime.InteropServices.HandleRef BuildWindowCore(System.Runtime.InteropServices.HandleRef hwndParent)
+        {
+            Rect size = GetDefaultWindowSize();
+            // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN
+            m_hostWindowHwnd = Module1.CreateWindowExW(0u, "Static", string.Empty, 0x52000000u, 0, 0, (int)size.Width, (int)size.Height, (HWND__*)hwndParent.Handle, null, null, null);
+            m_hostWindowDC = Module1.GetDC(m_hostWindowHwnd);
+            return new System.Runtime.InteropServices.HandleRef(this, (IntPtr)m_hostWindowHwnd);
+        }
+
+        /// <summary>
+        /// Releases the device context and destroys the window made by BuildWindowCore.
+        /// </summary>
+        protected override unsafe void DestroyWindowCore(System.Runtime.InteropServices.HandleRef hwnd)
+        {
+            Module1.ReleaseDC(m_hostWindowHwnd, m_hostWindowDC);
+            Module1.DestroyWindow((HWND__*)hwnd.Handle);
+            m_hostWindowDC = null;
+            m_hostWindowHwnd = null;
+        }
     }
 }

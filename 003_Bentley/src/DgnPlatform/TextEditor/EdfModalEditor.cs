@@ -102,17 +102,17 @@ internal sealed partial class EdfModalEditor : Window, IEdfEditor
         SnapsToDevicePixels         = true;
         Title                       = isForInsert ? DgnDisplayUIStrings.WindowTitle_ModalEdfEditor_Insert : DgnDisplayUIStrings.WindowTitle_ModalEdfEditor_Edit;
 
-        var editEdfLengthLabel          = new TextBlock ();
+        var editEdfLengthLabel          = new System.Windows.Controls.TextBlock ();
         editEdfLengthLabel.HorizontalAlignment = HorizontalAlignment.Right;
         editEdfLengthLabel.Text         = DgnDisplayUIStrings.ItemLabel_EdfLength;
         editEdfLengthLabel.VerticalAlignment = VerticalAlignment.Center;
 
-        var editEdfValueLabel           = new TextBlock ();
+        var editEdfValueLabel           = new System.Windows.Controls.TextBlock ();
         editEdfValueLabel.HorizontalAlignment = HorizontalAlignment.Right;
         editEdfValueLabel.Text          = DgnDisplayUIStrings.ItemLabel_EdfValue;
         editEdfValueLabel.VerticalAlignment = VerticalAlignment.Center;
 
-        var editEdfJustificationLabel   = new TextBlock ();
+        var editEdfJustificationLabel   = new System.Windows.Controls.TextBlock ();
         editEdfJustificationLabel.HorizontalAlignment = HorizontalAlignment.Right;
         editEdfJustificationLabel.Text  = DgnDisplayUIStrings.ItemLabel_EdfJustification;
         editEdfJustificationLabel.VerticalAlignment = VerticalAlignment.Center;
@@ -557,7 +557,7 @@ internal sealed class FormatStringToolTipConverter : IValueConverter
 
         // A wrapping TextBlock is returned instead of a string, so long tooltips break across
         // lines.
-        return new TextBlock { Text = rawString, TextWrapping = TextWrapping.Wrap };
+        return new System.Windows.Controls.TextBlock { Text = rawString, TextWrapping = TextWrapping.Wrap };
         }
 
     public object ConvertBack (object ignored1, Type ignored2, object ignored3, System.Globalization.CultureInfo ignored4)
@@ -591,6 +591,18 @@ internal sealed partial class TextColorRepToSwatchConverter : IValueConverter
         m_levelId = newVal;
         }
 
+    /// <summary>
+    /// A square swatch of the text colour, m_imageDim on a side.
+    /// </summary>
+    public object Convert (object value, Type ignored1, object ignored2, System.Globalization.CultureInfo ignored3)
+        {
+        if (!(value is ColorRep))
+            return DependencyProperty.UnsetValue;
+        var swatch = new System.Windows.Media.GeometryDrawing (new SolidColorBrush (((ColorRep) value).Rgb), new Pen (Brushes.Black, 1.0),
+                                                                new System.Windows.Media.RectangleGeometry (new Rect (0, 0, m_imageDim, m_imageDim)));
+        return new System.Windows.Media.DrawingImage (swatch);
+        }
+
     public object ConvertBack (object value, Type ignored1, object ignored2, System.Globalization.CultureInfo ignored3)
         {
         throw new NotSupportedException ();
@@ -604,6 +616,28 @@ internal sealed partial class FontHeightInWUsTextConverter : IValueConverter
     public unsafe FontHeightInWUsTextConverter (DgnModel* model)
         {
         m_model = model;
+        }
+
+    /// <summary>
+    /// A font height in the model's units as text in its working units.
+    /// </summary>
+    public unsafe object Convert (object value, Type ignored1, object ignored2, System.Globalization.CultureInfo ignored3)
+        {
+        if (!(value is double))
+            return DependencyProperty.UnsetValue;
+        return Module1.dgnModel_formatDistance (m_model, (double) value);
+        }
+
+    /// <summary>
+    /// Text in the model's working units as a font height in its units; text that does not read as
+    /// a distance leaves the source unchanged.
+    /// </summary>
+    public unsafe object ConvertBack (object value, Type ignored1, object ignored2, System.Globalization.CultureInfo ignored3)
+        {
+        double height;
+        if (!(value is string) || !Module1.dgnModel_parseDistance (m_model, (string) value, &height))
+            return DependencyProperty.UnsetValue;
+        return height;
         }
     }
 

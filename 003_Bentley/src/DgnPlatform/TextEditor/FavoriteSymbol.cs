@@ -374,17 +374,17 @@ sealed class FavoriteSymbolModalEditor : Window
         this.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
         // These are invariants in how the label is formatted
-        TextBlock lblFontCaption = new TextBlock();
+        System.Windows.Controls.TextBlock lblFontCaption = new System.Windows.Controls.TextBlock();
         lblFontCaption.Text = DgnDisplayUIStrings.ItemLabel_FavoriteSymbolFont;
         lblFontCaption.HorizontalAlignment = HorizontalAlignment.Right;
         lblFontCaption.VerticalAlignment = VerticalAlignment.Center;
 
-        TextBlock lblCodeCaption = new TextBlock();
+        System.Windows.Controls.TextBlock lblCodeCaption = new System.Windows.Controls.TextBlock();
         lblCodeCaption.Text = DgnDisplayUIStrings.ItemLabel_FavoriteSymbolCodePoint;
         lblCodeCaption.HorizontalAlignment = HorizontalAlignment.Right;
         lblCodeCaption.VerticalAlignment = VerticalAlignment.Center;
 
-        TextBlock lblDescCaption = new TextBlock();
+        System.Windows.Controls.TextBlock lblDescCaption = new System.Windows.Controls.TextBlock();
         lblDescCaption.Text = DgnDisplayUIStrings.ItemLabel_FavoriteSymbolDescription;
         lblDescCaption.HorizontalAlignment = HorizontalAlignment.Right;
         lblDescCaption.VerticalAlignment = VerticalAlignment.Center;
@@ -397,9 +397,9 @@ sealed class FavoriteSymbolModalEditor : Window
         // property is replaced.
         lblFont.SetBinding(ContentControl.ContentProperty, WpfBindingFactory.CreateToPropertyOfObject("Symbol.Font", this));
 
-        TextBlock lblCode = new TextBlock();
+        System.Windows.Controls.TextBlock lblCode = new System.Windows.Controls.TextBlock();
         lblCode.HorizontalAlignment = HorizontalAlignment.Left;
-        lblCode.SetBinding(TextBlock.TextProperty, WpfBindingFactory.CreateToPropertyOfObject("Symbol.Symbol", this, new FavoriteSymbolCodePointValueConverter()));
+        lblCode.SetBinding(System.Windows.Controls.TextBlock.TextProperty, WpfBindingFactory.CreateToPropertyOfObject("Symbol.Symbol", this, new FavoriteSymbolCodePointValueConverter()));
         lblCode.VerticalAlignment = VerticalAlignment.Center;
 
         SelectOnFocusTextBox tbxDesc = new SelectOnFocusTextBox();

@@ -108,7 +108,7 @@ public IndentationEditorDialog() : base ()
     indentLevelGrid.AddColumnDefinition (new GridLength (1.0, GridUnitType.Star));
     indentLevelGrid.AddRowDefinition (GridLength.Auto);
     
-    var firstLineLabel                  = new TextBlock ();
+    var firstLineLabel                  = new System.Windows.Controls.TextBlock ();
     firstLineLabel.Text                 = DgnDisplayUIStrings.ItemLabel_FirstLineIndent;
     firstLineLabel.VerticalAlignment    = VerticalAlignment.Center;
     firstLineLabel.HorizontalAlignment  = HorizontalAlignment.Right;
@@ -119,7 +119,7 @@ public IndentationEditorDialog() : base ()
     // the user types.
     firstLineField.Width                = DgnDisplayUIUtilities.MeasureStringWidth ("8888888888", firstLineField);
     
-    var hangingLabel                    = new TextBlock ();
+    var hangingLabel                    = new System.Windows.Controls.TextBlock ();
     hangingLabel.Text                   = DgnDisplayUIStrings.ItemLabel_HangingIndent;
     hangingLabel.VerticalAlignment      = VerticalAlignment.Center;
     hangingLabel.HorizontalAlignment    = HorizontalAlignment.Right;
@@ -349,7 +349,7 @@ private void OnCustomTabStopsCollectionChanged (object sender, NotifyCollectionC
 +---------------+---------------+---------------+---------------+---------------+------*/
 static private FrameworkElement CreateSectionHeaderElement (string headerText)
     {
-    var textBlock       = new TextBlock ();
+    var textBlock       = new System.Windows.Controls.TextBlock ();
     textBlock.FontWeight = FontWeights.Bold;
     textBlock.Margin    = new Thickness (0, 0, 6, 0);
     textBlock.Text      = headerText;

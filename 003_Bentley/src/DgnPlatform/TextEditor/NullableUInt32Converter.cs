@@ -20,6 +20,17 @@ internal sealed partial class NullableUInt32Converter : IValueConverter
     #region IValueConverter Interface methods
 
     /// <summary>
+    /// A UInt32 as its decimal text; any other value, such as an unset nullable, gives
+    /// DependencyProperty.UnsetValue.
+    /// </summary>
+    public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
+    {
+        if (!(value is UInt32))
+            return DependencyProperty.UnsetValue;
+        return ((UInt32)value).ToString(culture);
+    }
+
+    /// <summary>
     /// This operation is never supported.
     /// </summary>
     /// <param name="value">The value to convert back (not used).</param>

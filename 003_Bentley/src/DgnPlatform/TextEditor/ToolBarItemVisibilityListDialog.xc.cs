@@ -65,7 +65,7 @@ namespace Bentley.DgnPlatform.TextEditor
             cancelButton.Content = DgnDisplayUIStrings.ItemLabel_Cancel;
             cancelButton.IsCancel = true;
 
-            TextBlock labelBlock = new TextBlock();
+            System.Windows.Controls.TextBlock labelBlock = new System.Windows.Controls.TextBlock();
             labelBlock.Text = DgnDisplayUIStrings.ItemLabel_ShowHideTools;
 
             m_toolsList = new ListBox();

@@ -1,0 +1,11 @@
+// Stands in for platform namespaces that the text-editor/view UI (003) imports without naming any of their types.
+// A namespace only exists in an assembly through a type, so each holds one internal marker.
+namespace Bentley.UI.Mvvm { internal static class NamespaceMarker { } }
+namespace Bentley.UI.ConfigurationData { internal static class NamespaceMarker { } }
+namespace Bentley.UI.Wpf { internal static class NamespaceMarker { } }
+namespace Bentley.UI.Vendor.Wpf.App { internal static class NamespaceMarker { } }
+namespace Bentley.Exceptions { internal static class NamespaceMarker { } }
+namespace Bentley.DgnPlatform.Tools { internal static class NamespaceMarker { } }
+namespace Bentley.DgnPlatform.TextAnnotations { internal static class NamespaceMarker { } }
+namespace Bentley.DgnPlatform.Formatting { internal static class NamespaceMarker { } }
+namespace Bentley.DgnPlatform.FieldFormatter { internal static class NamespaceMarker { } }

@@ -1,0 +1,65 @@
+// Stands in for the CAD platform's WinForms controls and drawing helpers (Bentley.UI.Controls.WinForms,
+// Bentley.UI.Drawing) as far as the view panels (003) use them: the sub panel contract, the tab control that
+// shows sub panels and the multi-select tree view. To be reconciled with the markup manager's copy.
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Bentley.UI.Controls.WinForms
+{
+    /// <summary>A panel shown as one tab page.</summary>
+    public interface ISubPanel
+    {
+        string Name { get; }
+        string DisplayLabel { get; }
+        int Priority { get; }
+        Panel Panel { get; }
+    }
+
+    /// <summary>A tab control that shows sub panels, highest priority first.</summary>
+    public class TabControlEx : TabControl
+    {
+        public TabControlEx ()
+        {
+            Dock = DockStyle.Fill;
+        }
+
+        public void AddSubPanels (IList<ISubPanel> subPanels)
+        {
+            var ordered = new List<ISubPanel> (subPanels);
+            ordered.Sort ((first, second) => second.Priority.CompareTo (first.Priority));
+            foreach (ISubPanel subPanel in ordered)
+            {
+                var page = new TabPage (subPanel.DisplayLabel) { Name = subPanel.Name };
+                subPanel.Panel.Dock = DockStyle.Fill;
+                page.Controls.Add (subPanel.Panel);
+                TabPages.Add (page);
+            }
+        }
+    }
+
+    /// <summary>A tree view where Ctrl+click adds nodes to the selection.</summary>
+    public class MultiSelectTreeView : TreeView
+    {
+        private readonly List<TreeNode> m_selectedNodes = new List<TreeNode> ();
+
+        public IList<TreeNode> SelectedNodes { get { return m_selectedNodes; } }
+
+        protected override void OnAfterSelect (TreeViewEventArgs e)
+        {
+            if (0 == (ModifierKeys & Keys.Control))
+                m_selectedNodes.Clear ();
+            if (null != e.Node && !m_selectedNodes.Contains (e.Node))
+                m_selectedNodes.Add (e.Node);
+            base.OnAfterSelect (e);
+        }
+    }
+}
+
+namespace Bentley.UI.Drawing
+{
+    /// <summary>The platform's tool strip look.</summary>
+    public class BentleyToolStripProfessionalRenderer : ToolStripProfessionalRenderer
+    {
+        public static BentleyToolStripProfessionalRenderer SharedInstance { get; } = new BentleyToolStripProfessionalRenderer ();
+    }
+}
