@@ -59,7 +59,7 @@ namespace Cyvovo.Novapoint.Service.Commands
            
             // The geometry factory decides the type from the stream; anything other than an
             // extrusion solid leaves Extrusion null.
-            Extrusion = Geometry.Geometry.CreateFromStream(stream) as NDAPI_ExtrusionSolid;
+            Extrusion = Geometry.CreateFromStream(stream) as NDAPI_ExtrusionSolid;
         }
 
         public double ChordHeight { get; set; }

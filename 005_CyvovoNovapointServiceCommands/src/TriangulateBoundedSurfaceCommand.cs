@@ -47,7 +47,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             base.Decode(stream);            
             // A stream that does not hold a bounded surface leaves Surface null. No result is read
             // here.
-            Surface = Geometry.Geometry.CreateFromStream(stream) as NDAPI_BoundedSurface;
+            Surface = Geometry.CreateFromStream(stream) as NDAPI_BoundedSurface;
         }
     }
 }

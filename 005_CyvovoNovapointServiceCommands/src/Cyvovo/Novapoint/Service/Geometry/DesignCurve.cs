@@ -5,7 +5,7 @@ namespace Cyvovo.Novapoint.Service.Geometry
 {
     public class NDAPI_AlignmentDesignCurve : NDAPI_Curve
     {
-        public NDAPI_AlignmentDesignCurve() : base((GeometryType)Cyvovo.Novapoint.Service.Geometry.GeometryType.TYPE_ALIGNMENT_DESIGNCURVE)
+        public NDAPI_AlignmentDesignCurve() : base((GeometryType)Cyvovo.Novapoint.Service.Geometry.GeometryType.AlignmentDesignCurve)
         {
         }
 
@@ -121,7 +121,7 @@ namespace Cyvovo.Novapoint.Service.Geometry
 
     public class NDAPI_ExtendedDesignCurve : NDAPI_DesignCurve
     {
-        public NDAPI_ExtendedDesignCurve() : base((GeometryType)Cyvovo.Novapoint.Service.Geometry.GeometryType.TYPE_EXTENDED_DESIGNCURVE)
+        public NDAPI_ExtendedDesignCurve() : base((GeometryType)Cyvovo.Novapoint.Service.Geometry.GeometryType.ExtendedDesignCurve)
         {
         }
 
