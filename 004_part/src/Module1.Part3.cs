@@ -208,6 +208,10 @@ internal partial class Module1
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe DgnModel* dgnTextEditorHost_getDgnModel(IDgnTextEditorHost* host);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void edfEditorHost_onDoneEditing(IEdfEditorHost* host);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void textViewport_setImeWindowPosition(AutoImeContext* imeContext, IDgnTextEditorViewport* viewport, Caret* caret);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe char* fullTextEditorHost_getUserDictionaryPath(IFullDgnTextEditorHost* host);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.BStr)]

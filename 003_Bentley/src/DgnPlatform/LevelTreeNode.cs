@@ -63,5 +63,24 @@ namespace Bentley.DgnPlatform
             ToolTipText             = state ? null : Localization.GetLocalizedString ("ReferenceNotDisplayed");
             ForeColor               = state ? System.Drawing.Color.Black : System.Drawing.Color.Gray;
             }
+
+        /// <summary>
+        /// Shows whether the view displays the level.
+        /// </summary>
+        public unsafe void UpdateState (Viewport* viewport)
+            {
+            Checked = null != viewport && NativeMethods.viewport_isLevelDisplayed (viewport, m_dgnModelRef, m_levelId);
+            }
+
+        /// <summary>
+        /// Turns the level's display in the view on or off; the view is redrawn by the caller when
+        /// several nodes change at once.
+        /// </summary>
+        public override unsafe void DoChangeDisplayState (bool partOfSelection, bool newState)
+            {
+            m_modelPanel.WeCausedChange = true;
+            NativeMethods.viewport_setLevelDisplay (m_viewport, m_dgnModelRef, m_levelId, newState, !partOfSelection);
+            m_modelPanel.WeCausedChange = false;
+            }
     }
 }

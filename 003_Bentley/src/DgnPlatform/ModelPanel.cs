@@ -354,6 +354,42 @@ namespace Bentley.DgnPlatform
             }
 
 
+        /// <summary>
+        /// The images of the tree's nodes, by kind.
+        /// </summary>
+        private System.Windows.Forms.ImageList Images
+            {
+            get
+                {
+                if (null == m_imageList)
+                    m_imageList = new System.Windows.Forms.ImageList ();
+                return m_imageList;
+                }
+            }
+
+        /// <summary>
+        /// Shows the model as the root of a tree of its references and levels, with check boxes
+        /// that switch their display.
+        /// </summary>
+        private unsafe void CreateTreeView (DgnModel* dgnModel)
+            {
+            m_treeView                  = new DoubleClickDisabledTreeView ();
+            m_treeView.CheckBoxes       = true;
+            m_treeView.Dock             = System.Windows.Forms.DockStyle.Fill;
+            m_treeView.ImageList        = Images;
+            m_treeView.ContextMenu      = m_contextMenu;
+            m_treeView.BeforeCheck     += HandleBeforeCheckEvent;
+            m_treeView.BeforeExpand    += HandleBeforeExpandEvent;
+
+            if (null != dgnModel)
+                {
+                ModelRefTreeNode rootNode = new ModelRefTreeNode (m_contextMenu, (DgnModelRef*) dgnModel, "Model", this);
+                rootNode.Checked = true;
+                m_treeView.Nodes.Add (rootNode);
+                rootNode.Expand ();
+                }
+            }
+
         public unsafe void InitializeComponent(IndexedViewport* viewport)
             {
             m_weCausedChange            = false;

@@ -89,5 +89,68 @@ namespace Bentley.DgnPlatform
             {
             return CompareTo (other.Text);
             }
+
+        /// <summary>
+        /// How many references this reference is nested in.
+        /// </summary>
+        public int NestDepth
+            {
+            get
+                {
+                int depth = 0;
+                for (System.Windows.Forms.TreeNode parent = Parent; null != parent; parent = parent.Parent)
+                    if (parent is ModelRefTreeNode)
+                        ++depth;
+                return depth;
+                }
+            }
+
+        /// <summary>
+        /// The reference's name and, for a reference to another file, the file's name.
+        /// </summary>
+        private static unsafe string FormatNodeName (DgnModelRef* modelRef)
+            {
+            string modelName = new string (NativeMethods.modelRef_getModelName (modelRef));
+            char* fileName = NativeMethods.modelRef_getFileName (modelRef);
+            return null == fileName ? modelName : string.Format ("{0} ({1})", modelName, System.IO.Path.GetFileName (new string (fileName)));
+            }
+
+        /// <summary>
+        /// Replaces the placeholder child with the reference's own references and its levels, the
+        /// first time the node is expanded.
+        /// </summary>
+        public unsafe void Populate ()
+            {
+            if (1 != Nodes.Count || Nodes[0] is UIPanelTreeNode)
+                return;
+            Nodes.Clear ();
+
+            bool displayed = CanChangeDisplayState ();
+            int referenceCount = NativeMethods.modelRef_getReferenceCount (m_dgnModelRef);
+            for (int iRef = 0; iRef < referenceCount; ++iRef)
+                Nodes.Add (new ModelRefTreeNode (ContextMenu, NativeMethods.modelRef_getReference (m_dgnModelRef, iRef), ImageKey, m_panel));
+
+            var levels = new System.Collections.Generic.List<LevelTreeNode> ();
+            int levelCount = NativeMethods.modelRef_getLevelCount (m_dgnModelRef);
+            for (int iLevel = 0; iLevel < levelCount; ++iLevel)
+                {
+                uint levelId = NativeMethods.modelRef_getLevelId (m_dgnModelRef, iLevel);
+                string levelName = new string (NativeMethods.modelRef_getLevelName (m_dgnModelRef, levelId));
+                levels.Add (new LevelTreeNode (ContextMenu, m_dgnModelRef, displayed, levelId, m_panel.Viewport, levelName, m_panel));
+                }
+            levels.Sort ();
+            Nodes.AddRange (levels.ToArray ());
+            }
+
+        /// <summary>
+        /// Turns the reference's display on or off, and shows its levels as active or not to match.
+        /// </summary>
+        public override unsafe void DoChangeDisplayState (bool partOfSelection, bool newState)
+            {
+            m_panel.WeCausedChange = true;
+            NativeMethods.modelRef_setDisplay (m_dgnModelRef, m_panel.Viewport, newState, !partOfSelection);
+            m_panel.WeCausedChange = false;
+            SetChildLevelsActive (newState);
+            }
     }
 }

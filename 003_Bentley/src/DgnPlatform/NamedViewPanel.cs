@@ -22,6 +22,22 @@ internal partial class NamedViewTreeNode : UIPanelTreeNode
         {
         return m_namedView;
         }
+
+    public unsafe NamedViewTreeNode (System.Windows.Forms.ContextMenu contextMenu, NamedView* namedView, NamedViewPanel panel)
+        : base (contextMenu, "NamedView")
+        {
+        m_namedView = namedView;
+        m_panel     = panel;
+        Text        = new string (NativeMethods.namedView_getName (namedView));
+        }
+
+    /// <summary>
+    /// Shows the named view in the panel's view.
+    /// </summary>
+    public unsafe void ApplyNamedView ()
+        {
+        NativeMethods.namedView_apply (m_namedView, m_panel.Viewport);
+        }
     }
 
 public partial class NamedViewPanel : System.Windows.Forms.Panel, Bentley.UI.Controls.WinForms.ISubPanel, IDgnViewMonitor
@@ -245,5 +261,31 @@ public partial class NamedViewPanel : System.Windows.Forms.Panel, Bentley.UI.Con
                 }
             }
 
+    /// <summary>
+    /// Lists the model's named views.
+    /// </summary>
+    private unsafe void CreateTreeView (DgnModel* dgnModel)
+        {
+        m_treeView                  = new System.Windows.Forms.TreeView ();
+        m_treeView.Dock             = System.Windows.Forms.DockStyle.Fill;
+        m_treeView.HideSelection    = false;
+        m_treeView.ImageList        = m_imageList;
+        m_treeView.ContextMenu      = m_contextMenu;
+        m_treeView.AfterSelect     += AfterSelect;
+
+        int viewCount = null == dgnModel ? 0 : NativeMethods.dgnModel_getNamedViewCount (dgnModel);
+        for (int iView = 0; iView < viewCount; ++iView)
+            m_treeView.Nodes.Add (new NamedViewTreeNode (m_contextMenu, NativeMethods.dgnModel_getNamedView (dgnModel, iView), this));
+        }
+
+    /// <summary>
+    /// Puts the view's default (saved standard) view first in the list.
+    /// </summary>
+    private unsafe void InitializeDefaultViewNode ()
+        {
+        NamedView* defaultView = NativeMethods.defaultViews_getForViewport (ViewMap, m_viewport);
+        if (null != defaultView)
+            CreateDefaultViewTreeNode (defaultView);
+        }
 }
 }

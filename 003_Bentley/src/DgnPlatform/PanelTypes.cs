@@ -80,12 +80,27 @@ namespace Bentley.DgnPlatform
 
         [DllImport (HostDll)] internal static extern void mdlDgnViewPanels_monitorView ([MarshalAs (UnmanagedType.IUnknown)] IDgnViewMonitor monitor);
         [DllImport (HostDll)] internal static extern void mdlDgnViewPanels_stopMonitoringView ([MarshalAs (UnmanagedType.IUnknown)] IDgnViewMonitor monitor);
-        [DllImport (HostDll)] internal static extern void dgnModelMonitor_startMonitoringModel ([MarshalAs (UnmanagedType.IUnknown)] IDgnModelMonitor monitor, System.IntPtr model);
+        [DllImport (HostDll)] internal static extern unsafe void dgnModelMonitor_startMonitoringModel ([MarshalAs (UnmanagedType.IUnknown)] IDgnModelMonitor monitor, DgnModel* model);
         [DllImport (HostDll)] internal static extern unsafe DgnModel* dgnViewport_getAttachedModel (IndexedViewport* viewport);
         [DllImport (HostDll)] internal static extern unsafe Viewport* dgnViewport_getForViewportP (IndexedViewport* viewport);
         [DllImport (HostDll)] internal static extern unsafe void dgnViewport_invalidViewport (Viewport* viewport);
         [DllImport (HostDll)] internal static extern unsafe void dgnViewport_changeViewedModelsJournalEntry (IndexedViewport* viewport, int changeType);
         [DllImport (HostDll)] internal static extern unsafe DefaultViews* defaultViews_new ();
+        [DllImport (HostDll)] internal static extern unsafe NamedView* defaultViews_getForViewport (DefaultViews* defaultViews, IndexedViewport* viewport);
+        [DllImport (HostDll)] internal static extern unsafe int dgnModel_getNamedViewCount (DgnModel* model);
+        [DllImport (HostDll)] internal static extern unsafe NamedView* dgnModel_getNamedView (DgnModel* model, int index);
+        [DllImport (HostDll)] internal static extern unsafe char* namedView_getName (NamedView* namedView);
+        [DllImport (HostDll)] internal static extern unsafe void namedView_apply (NamedView* namedView, IndexedViewport* viewport);
+        [DllImport (HostDll)] internal static extern unsafe char* modelRef_getModelName (DgnModelRef* modelRef);
+        [DllImport (HostDll)] internal static extern unsafe char* modelRef_getFileName (DgnModelRef* modelRef);
+        [DllImport (HostDll)] internal static extern unsafe int modelRef_getReferenceCount (DgnModelRef* modelRef);
+        [DllImport (HostDll)] internal static extern unsafe DgnModelRef* modelRef_getReference (DgnModelRef* modelRef, int index);
+        [DllImport (HostDll)] internal static extern unsafe int modelRef_getLevelCount (DgnModelRef* modelRef);
+        [DllImport (HostDll)] internal static extern unsafe uint modelRef_getLevelId (DgnModelRef* modelRef, int index);
+        [DllImport (HostDll)] internal static extern unsafe char* modelRef_getLevelName (DgnModelRef* modelRef, uint levelId);
+        [DllImport (HostDll)] internal static extern unsafe void modelRef_setDisplay (DgnModelRef* modelRef, IndexedViewport* viewport, [MarshalAs (UnmanagedType.U1)] bool display, [MarshalAs (UnmanagedType.U1)] bool redraw);
+        [DllImport (HostDll)] [return: MarshalAs (UnmanagedType.U1)] internal static extern unsafe bool viewport_isLevelDisplayed (Viewport* viewport, DgnModelRef* modelRef, uint levelId);
+        [DllImport (HostDll)] internal static extern unsafe void viewport_setLevelDisplay (IndexedViewport* viewport, DgnModelRef* modelRef, uint levelId, [MarshalAs (UnmanagedType.U1)] bool display, [MarshalAs (UnmanagedType.U1)] bool redraw);
     }
 
     /// <summary>

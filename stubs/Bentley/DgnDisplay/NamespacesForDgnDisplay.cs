@@ -3,7 +3,6 @@
 namespace Bentley.UI.Mvvm { internal static class NamespaceMarker { } }
 namespace Bentley.UI.ConfigurationData { internal static class NamespaceMarker { } }
 namespace Bentley.UI.Wpf { internal static class NamespaceMarker { } }
-namespace Bentley.UI.Vendor.Wpf.App { internal static class NamespaceMarker { } }
 namespace Bentley.Exceptions { internal static class NamespaceMarker { } }
 namespace Bentley.DgnPlatform.Tools { internal static class NamespaceMarker { } }
 namespace Bentley.DgnPlatform.TextAnnotations { internal static class NamespaceMarker { } }

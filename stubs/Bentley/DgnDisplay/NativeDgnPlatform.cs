@@ -39,7 +39,11 @@ namespace Bentley.DgnPlatform
     public struct TextStyleIterator { }
     public struct TextStyleCollection { }
     public struct ElementPropertiesSetter { }
-    public struct WString { }
+    /// <summary>A wide string: its characters, zero-terminated.</summary>
+    public unsafe struct WString
+    {
+        public char* m_pData;
+    }
     public struct IndexedViewport { }
     public struct IndexedViewSet { }
     public struct Viewport { }
@@ -63,7 +67,32 @@ namespace Bentley.DgnPlatform
     }
     public struct ModifyOp { }
     public struct ChildElemIter { }
-    public struct DgnFont { }
+    /// <summary>A font of the design file: its type and name.</summary>
+    public struct DgnFont
+    {
+        public DgnFontType m_type;
+        public WString m_name;
+
+        public DgnFontType GetFontType ()
+        {
+            return m_type;
+        }
+
+        public WString GetNameCP ()
+        {
+            return m_name;
+        }
+    }
+
+    public enum DgnFontType
+    {
+        None     = 0,
+        RSC      = 1,
+        TTF      = 2,
+        TrueType = TTF,
+        SHX      = 3,
+        Shx      = SHX,
+    }
     public struct DgnFontList { }
     public struct ElementLocateManager { }
     public struct Handler { }
@@ -84,8 +113,58 @@ namespace Bentley.DgnPlatform
     public struct RgbColorDef { }
     public struct SelectedElem { }
     public struct NamedView { }
-    public struct IndentationData { }
-    public struct DgnSpellChecker { }
+    /// <summary>The indents and tab stops of a paragraph, in the model's units.</summary>
+    public struct IndentationData
+    {
+        public double firstLineIndent;
+        public double hangingIndent;
+        public IndentationDeque tabStops;
+    }
+
+    /// <summary>The tab stop positions of a paragraph, in increasing order.</summary>
+    public unsafe struct IndentationDeque
+    {
+        public ulong tabStopCount;
+        public double* m_tabStops;
+
+        public double GetTabStop (ulong index)
+        {
+            return *GetTabStopP (index);
+        }
+
+        public double* GetTabStopP (ulong index)
+        {
+            if (index >= tabStopCount)
+                throw new System.ArgumentOutOfRangeException ("index");
+            return m_tabStops + index;
+        }
+    }
+    public struct DgnSpellChecker
+    {
+        /// <summary>Adds a word to the spell checker's user dictionary (the host's native engine).</summary>
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_addWordToUserDictionary", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        public static extern unsafe void AddWordToUserDictionary (DgnSpellChecker* spellChecker, string word);
+
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_create")]
+        public static extern unsafe DgnSpellChecker* Create ();
+
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_delete")]
+        public static extern unsafe void Delete (DgnSpellChecker* spellChecker);
+
+        /// <summary>True when the engine knows the word (or ignores it).</summary>
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_checkWord", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [return: System.Runtime.InteropServices.MarshalAs (System.Runtime.InteropServices.UnmanagedType.U1)]
+        public static extern unsafe bool CheckWord (DgnSpellChecker* spellChecker, string word);
+
+        /// <summary>The engine's suggestions for a word, one per line.</summary>
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_getSuggestions", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [return: System.Runtime.InteropServices.MarshalAs (System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public static extern unsafe string GetSuggestions (DgnSpellChecker* spellChecker, string word);
+
+        /// <summary>Makes the engine accept the word for the rest of its life.</summary>
+        [System.Runtime.InteropServices.DllImport ("ustation.dll", EntryPoint = "dgnSpellChecker_ignoreWord", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        public static extern unsafe void IgnoreWord (DgnSpellChecker* spellChecker, string word);
+    }
     public struct DgnViewLib { public struct Host { } }
     public struct DgnPlatformLib { public struct Host { } }
 

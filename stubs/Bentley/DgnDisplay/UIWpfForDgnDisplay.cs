@@ -387,3 +387,27 @@ namespace Bentley.UI.Vendor.Wpf
         public bool IsViewToolsVisible { get; set; } = true;
     }
 }
+
+namespace Bentley.UI.Vendor.Wpf.App
+{
+    /// <summary>Whether the user runs applications in the dark theme.</summary>
+    public static class DarkThemeHelper
+    {
+        /// <summary>True when the user's Windows setting asks applications for the dark theme.</summary>
+        public static bool IsDarkThemeEnabled
+        {
+            get
+            {
+                try
+                {
+                    using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey (@"Software\Microsoft\Windows\CurrentVersion\Themes\Personalize"))
+                        return key?.GetValue ("AppsUseLightTheme") is int useLight && 0 == useLight;
+                }
+                catch (System.Security.SecurityException)
+                {
+                    return false;
+                }
+            }
+        }
+    }
+}

@@ -68,6 +68,30 @@ internal sealed partial class ApplyStyleArgs : IDisposable
     /// </summary>
     /// <param name="style">The style.</param>
     /// <param name="mask">The mask.</param>
+    /// <summary>
+    /// The args own the style and mask they are given and release them when disposed.
+    /// </summary>
+    private unsafe ApplyStyleArgs (ApplyStyleMode mode, DgnTextStyle* style, TextStylePropertyMask* mask)
+        {
+        m_mode  = mode;
+        m_style = style;
+        m_mask  = mask;
+        }
+
+    ~ApplyStyleArgs ()
+        {
+        Dispose (false);
+        }
+
+    private unsafe void ReleaseNativeResources ()
+        {
+        if (null != m_style)
+            EditorInterop.deleteTextStyle (m_style);
+        if (null != m_mask)
+            EditorInterop.deleteTextStylePropertyMask (m_mask);
+        m_style = null;
+        m_mask  = null;
+        }
     public static unsafe ApplyStyleArgs CreateToApplyMaskedProperties (DgnTextStyle* style, TextStylePropertyMask* mask)
         {
         // Both pointers are stored as given, and neither is checked for null here.

@@ -627,6 +627,140 @@ namespace Bentley.DgnPlatform.TextEditor
         }
 
         /// <summary>
+        /// The spell engine, made and handed to the host on first use, with the user dictionary's
+        /// words added to it.
+        /// </summary>
+        unsafe private DgnSpellChecker* GetSpellEngine()
+        {
+            if (null == m_spellEngine)
+            {
+                m_spellEngine = DgnSpellChecker.Create();
+                if (null != m_spellEngine && BentleyStatus.SUCCESS == m_host.InitSpellCheckEngine(m_spellEngine))
+                {
+                    string userDictionaryPath = GetUserDictionaryPath();
+                    if (!String.IsNullOrEmpty(userDictionaryPath))
+                        DgnSpellCheckDictUtility.TransferToSpellEngine(userDictionaryPath, m_spellEngine);
+                }
+            }
+            return m_spellEngine;
+        }
+
+        /// <summary>
+        /// Asks the host for words after the current one until one is misspelled, and shows it with
+        /// the engine's suggestions. Words the options skip are passed over, and words marked
+        /// "change all" are changed without stopping. Returns false, after raising
+        /// SpellCheckCompleted, when the host has no more words.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        unsafe private bool AdvanceToNextBadWord()
+        {
+            DgnSpellChecker* spellEngine = GetSpellEngine();
+            for (;;)
+            {
+                m_currentWord = m_host.ProvideNextSpellingWord(m_currentWord);
+                if (null == m_currentWord)
+                {
+                    RaiseEvent(new RoutedEventArgs(DgnSpellCheckUIBase.SpellCheckCompletedEvent, this));
+                    return false;
+                }
+
+                string word = ((DgnSpellCheckWord)m_currentWord).GetWord();
+                if (!HasAnyWordCharacters(word) || ShouldSkipWordBasedOnOptions(word, GetSpellCheckOptions()))
+                    continue;
+
+                string replacement;
+                if (null != m_wordsToAlwaysChange && m_wordsToAlwaysChange.TryGetValue(word, out replacement))
+                {
+                    RaiseEvent(new WordChangedEventArgs(m_currentWord, replacement, DgnSpellCheckUIBase.WordChangedEvent, this));
+                    continue;
+                }
+
+                if (null == spellEngine || DgnSpellChecker.CheckWord(spellEngine, word))
+                    continue;
+
+                string suggestionLines = DgnSpellChecker.GetSuggestions(spellEngine, word);
+                string[] suggestions = String.IsNullOrEmpty(suggestionLines) ? new string[0] : suggestionLines.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                BadWord = word;
+                SuggestedWords = suggestions;
+                NewWord = 0 == suggestions.Length ? word : suggestions[0];
+                RaiseEvent(new BadWordFoundEventArgs(m_currentWord, DgnSpellCheckUIBase.BadWordFoundEvent, this));
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Adds the misspelled word to the engine and to the user dictionary file, then moves on.
+        /// </summary>
+        unsafe private void AddNewWordInDictionary()
+        {
+            string word = BadWord;
+            DgnSpellChecker* spellEngine = GetSpellEngine();
+            if (!String.IsNullOrEmpty(word))
+            {
+                if (null != spellEngine)
+                    DgnSpellChecker.AddWordToUserDictionary(spellEngine, word);
+                string userDictionaryPath = GetUserDictionaryPath();
+                if (!String.IsNullOrEmpty(userDictionaryPath))
+                {
+                    var userDictionary = new DgnSpellCheckUserDictionary(userDictionaryPath);
+                    if (!userDictionary.Words.Contains(word))
+                    {
+                        userDictionary.Words.Add(word);
+                        userDictionary.Write();
+                    }
+                }
+            }
+            AdvanceToNextBadWord();
+        }
+
+        /// <summary>
+        /// Makes the engine accept the misspelled word from now on, then moves on.
+        /// </summary>
+        unsafe private void AddWordsToIgnore()
+        {
+            DgnSpellChecker* spellEngine = GetSpellEngine();
+            if (null != spellEngine && !String.IsNullOrEmpty(BadWord))
+                DgnSpellChecker.IgnoreWord(spellEngine, BadWord);
+            AdvanceToNextBadWord();
+        }
+
+        /// <summary>
+        /// Changes this word and, for the rest of the check, every later occurrence of it.
+        /// </summary>
+        private void ChangeAllWordsFromFile()
+        {
+            if (null == m_wordsToAlwaysChange)
+                m_wordsToAlwaysChange = new Dictionary<string, string>();
+            if (!String.IsNullOrEmpty(BadWord))
+                m_wordsToAlwaysChange[BadWord] = NewWord;
+            ChangeWordFromFile();
+        }
+
+        /// <summary>
+        /// Lets the user edit the user dictionary; the words kept are given to the engine.
+        /// </summary>
+        unsafe private void OnManageDictionaryClick(object sender, RoutedEventArgs e)
+        {
+            string userDictionaryPath = GetUserDictionaryPath();
+            if (String.IsNullOrEmpty(userDictionaryPath))
+                return;
+            var window = new ManageUserDictionaryWindow();
+            window.UserDictionary = new DgnSpellCheckUserDictionary(userDictionaryPath);
+            window.Owner = Window.GetWindow(this);
+            if (true == window.ShowDialog() && window.UserDictionary.Write() && null != m_spellEngine)
+                DgnSpellCheckDictUtility.TransferToSpellEngine(userDictionaryPath, m_spellEngine);
+        }
+
+        unsafe private void unmanaged_Dispose()
+        {
+            if (null != m_spellEngine)
+            {
+                DgnSpellChecker.Delete(m_spellEngine);
+                m_spellEngine = null;
+            }
+        }
+
+        /// <summary>
         /// True if at least one character is not whitespace, punctuation or a digit. For example,
         /// "12." gives false and "a1" gives true. An empty string gives false.
         /// </summary>

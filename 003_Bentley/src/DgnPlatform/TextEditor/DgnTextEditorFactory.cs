@@ -63,6 +63,21 @@ namespace Bentley.DgnPlatform.TextEditor
 
 
         /// <summary>
+        /// Once the simplified editor's window has closed, the next call creates a new one; the
+        /// native host made for it is destroyed and freed.
+        /// </summary>
+        private static unsafe void OnFullEditorWindowClosed(object sender, System.EventArgs args)
+        {
+            m_editor = null;
+            if (null != m_host)
+            {
+                Module1.DestroyFullTextEditorHost((IFullDgnTextEditorHost*)m_host);
+                Module1.OperatorDelete((void*)m_host, 24UL);
+                m_host = null;
+            }
+        }
+
+        /// <summary>
         /// Unlike the simplified editor, a new window is created on every call, and the caller
         /// supplies and keeps ownership of the host.
         /// </summary>

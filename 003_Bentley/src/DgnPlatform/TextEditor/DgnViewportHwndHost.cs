@@ -84,7 +84,7 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         public unsafe int OleDragOver(uint grfKeyState, _POINTL pt, uint* pdwEffect)
         {
-            var viewportHostDragDropEventArgs = new ViewportHostDragDropEventArgs(0L, grfKeyState, pt, pdwEffect);
+            var viewportHostDragDropEventArgs = new ViewportHostDragDropEventArgs(null, grfKeyState, pt, pdwEffect);
             raise_ViewportDragOver(this, viewportHostDragDropEventArgs);
             return viewportHostDragDropEventArgs.GetStatus();
         }

@@ -325,6 +325,15 @@ internal sealed partial class EdfModalEditor : Window, IEdfEditor
         ((EdfModalEditor)obj).OnEdfLengthChanged (args);
         }
 
+    /// <summary>
+    /// Tells the host that editing ended; the host reads the result and values from this editor.
+    /// </summary>
+    unsafe void SendDoneEditingToHost ()
+        {
+        if (null != m_host)
+            Module1.edfEditorHost_onDoneEditing (m_host);
+        }
+
     void OnOkClick (object sender, RoutedEventArgs args)
         {
         m_result = EdfEditorResult.Ok;
@@ -520,6 +529,19 @@ internal sealed partial class JustificationToIconConverter : IValueConverter
             }
 
         return GetIconForJustification (val);
+        }
+
+    /// <summary>
+    /// The host's icon for the justification, m_iconSize square, kept in the map for later calls.
+    /// </summary>
+    private unsafe System.Windows.Media.ImageSource GetIconForJustification (uint justification)
+        {
+        byte[] iconName = System.Text.Encoding.ASCII.GetBytes (string.Format ("TextJustification{0}\0", justification));
+        System.Windows.Media.ImageSource icon;
+        fixed (byte* name = iconName)
+            icon = DgnDisplayUIUtilities.CreateImageSourceForDgnViewIcon ((sbyte*) name, (uint) m_iconSize);
+        m_iconMap[justification] = icon;
+        return icon;
         }
 
     public object ConvertBack (object ignored1, Type ignored2, object ignored3, System.Globalization.CultureInfo ignored4)

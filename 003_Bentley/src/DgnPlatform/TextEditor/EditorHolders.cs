@@ -44,6 +44,7 @@ namespace Bentley.DgnPlatform.TextEditor
         }
 
         public string Label { get; set; }
+        public string DisplayLabel { get { return Label; } }
         public string Text { get; set; }
         public bool AutoSnippet { get; }
         public bool EditInProgress { get; set; }

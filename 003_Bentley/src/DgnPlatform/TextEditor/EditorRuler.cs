@@ -407,6 +407,74 @@ namespace Bentley.DgnPlatform.TextEditor
             }
 
         //+===============+===============+===============+===============+===============+======
+        //! Computes the layout data for the arrange size: the indentation at the insert caret, the
+        //! scale between document units and pixels, the scroll offset and where the ruler strip lies.
+        unsafe void InitializeLayoutData(Size arrangeSize)
+            {
+            Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
+            m_layoutData.m_indentationData = EditorInterop.getIndentation(m_textBlock, caret);
+            m_layoutData.m_pixelsPerUor = (m_uorsPerPixel > 0.0) ? 1.0 / m_uorsPerPixel : 0.0;
+            m_layoutData.m_fontHeightPx = EditorInterop.getFontHeight(m_textBlock, caret) * m_layoutData.m_pixelsPerUor;
+            m_layoutData.m_viewportPaddingPx = m_textViewportPadding;
+            m_layoutData.m_shouldEnableWWHandle = null != m_textBlock;
+
+            Thickness padding = m_textViewportPadding;
+            if ((int)ReadingOrder.Vertical == InputDirection)
+                {
+                m_layoutData.m_scrollOffsetPx = VScrollValue * m_layoutData.m_pixelsPerUor;
+                m_layoutData.m_rulerPositionPx = new Rect(RULER_PAD, padding.Top, RULER_HEIGHT, Math.Max(0.0, arrangeSize.Height - padding.Top - padding.Bottom));
+                }
+            else
+                {
+                m_layoutData.m_scrollOffsetPx = HScrollValue * m_layoutData.m_pixelsPerUor;
+                m_layoutData.m_rulerPositionPx = new Rect(padding.Left, RULER_PAD, Math.Max(0.0, arrangeSize.Width - padding.Left - padding.Right), RULER_HEIGHT);
+                }
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Adds a tab stop at the document position to the paragraph at the insert caret and returns
+        //! its index among the tab stops.
+        unsafe ulong InsertNewTabStop(double docPos)
+            {
+            Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
+            ulong index = EditorInterop.insertTabStop(m_textBlock, caret, docPos);
+            m_hasDragDroppedTabStop = true;
+            RaiseEvent(new RoutedEventArgs(IndentationChangedEvent, this));
+            InvalidateArrange();
+            return index;
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Lets the user type the indents and tab stops of the paragraph at the insert caret.
+        unsafe void OnEditIndentationAndTabSettingsClick(object sender, RoutedEventArgs args)
+            {
+            IndentationData* indentation = m_layoutData.m_indentationData;
+            if (null == indentation)
+                return;
+
+            var tabStops = new System.Collections.Generic.List<double>();
+            IndentationDeque* deque = EditorInterop.getTabStopsList(indentation);
+            for (ulong tabIndex = 0; tabIndex < EditorInterop.getTabStopCount(deque); ++tabIndex)
+                tabStops.Add(*EditorInterop.getTabStop(deque, tabIndex));
+
+            IndentationEditorDialog dialog = new IndentationEditorDialog();
+            dialog.Owner = Window.GetWindow(this);
+            dialog.FirstLineIndent = EditorInterop.getFirstLineIndent(indentation);
+            dialog.HangingIndent = EditorInterop.getHangingIndent(indentation);
+            dialog.CustomTabStops = tabStops;
+            if (true != dialog.ShowDialog())
+                return;
+
+            double[] newTabStops = new double[dialog.CustomTabStops.Count];
+            dialog.CustomTabStops.CopyTo(newTabStops, 0);
+            Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
+            fixed (double* newTabStopsP = newTabStops)
+                EditorInterop.setIndentation(m_textBlock, caret, dialog.FirstLineIndent, dialog.HangingIndent, newTabStopsP, (ulong)newTabStops.Length);
+            RaiseEvent(new RoutedEventArgs(IndentationChangedEvent, this));
+            InvalidateArrange();
+            }
+
+        //+===============+===============+===============+===============+===============+======
         //! Updates the menu text of the toggle word wrapping command for the current document width.
         unsafe void UpdateToggleWordWrappingCommand()
             {

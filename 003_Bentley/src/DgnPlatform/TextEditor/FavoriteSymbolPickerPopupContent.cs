@@ -276,6 +276,33 @@ namespace Bentley.DgnPlatform.TextEditor
             RaiseEvent(new FavoriteSymbolEventArgs(FavoriteSymbolRemovedEvent, (FavoriteSymbol)list.SelectedValue));
         }
 
+        /// <summary>
+        /// Lists the favorite symbols of the active font (all of them while no font is active).
+        /// </summary>
+        private void UpdateAllSymbolsProperty()
+        {
+            List<object> symbols = new List<object>();
+            ICollection<FavoriteSymbol> favoriteSymbols = FavoriteSymbols;
+            DgnFontHolder activeFont = ActiveFont;
+            if (null != favoriteSymbols)
+                {
+                foreach (FavoriteSymbol symbol in favoriteSymbols)
+                    {
+                    if (null == activeFont || activeFont.Equals(symbol.Font))
+                        symbols.Add(symbol);
+                    }
+                }
+            AllSymbols = symbols;
+        }
+
+        private unsafe void ReleaseNativeResources()
+        {
+            if (null != m_glyphRenderer)
+                {
+                DgnFontManager.glyphViewport_delete(m_glyphRenderer);
+                m_glyphRenderer = null;
+                }
+        }
         private void DisposeManagedResources()
         {
             ReleaseNativeResources();

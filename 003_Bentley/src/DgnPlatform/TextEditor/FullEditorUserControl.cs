@@ -85,7 +85,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 EditorPlaybackCommands.TextInputCommand.Execute (new string (textFavorite), this);
         }
 
-        public void ReassignSelectedField ()
+        public unsafe void ReassignSelectedField ()
         {
             if (m_selectedFieldIndex >= 0)
                 SetSelectionField (m_selectedFieldIndex);

@@ -35,6 +35,19 @@ namespace Bentley.DgnPlatform.TextEditor
         public event EventHandler AfterClosed;
 
         /// <summary>
+        /// The window shows the full editor's user control, which does the editing; the window
+        /// forwards the editor calls to it and tells AfterClosed listeners when it has closed.
+        /// </summary>
+        public unsafe FullEditorWindow(IFullDgnTextEditorHost* host, TextBlock* textBlock)
+            : base((IDgnTextEditorHost*)host, textBlock)
+        {
+            m_FullEditorUserControl = new FullEditorUserControl(host, textBlock);
+            SetUserControl(m_FullEditorUserControl);
+            Content = m_FullEditorUserControl;
+            Closed += (sender, args) => AfterClosed?.Invoke(this, args);
+        }
+
+        /// <summary>
         /// Runs once when the window is first shown. The control gets its first-show call before
         /// the bounds check below.
         /// </summary>

@@ -162,6 +162,26 @@ internal sealed partial class GlyphGrid : ListBox
     #region Helper methods
 
     /// <summary>
+    /// Collect the glyph codes that will populate the GlyphGrid for a TrueType font: the Unicode
+    /// code points in the font's range that the font has a glyph for.
+    /// </summary>
+    /// <param name="glyphCodes">The collection into which glyph codes will be accumulated.</param>
+    /// <param name="newFont">The font for which glyphs are contained in the GlyphGrid.</param>
+    unsafe private void FillGlyphCodeListForTrueTypeFont(List<UInt32> glyphCodes, DgnFont* newFont)
+    {
+        UInt32 codeMin = DgnFontManager.dgnfont_getIdMin(newFont);
+        UInt32 codeMax = DgnFontManager.dgnfont_getIdMax(newFont);
+
+        for (UInt32 code = codeMin; code <= codeMax && code >= codeMin; ++code)
+            {
+            if (DgnFontManager.dgnfont_hasGlyph(newFont, code))
+                glyphCodes.Add(code);
+            }
+
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
     /// Collect the glyph codes that will populate the GlyphGrid for a non-TrueType font.
     /// </summary>
     /// <param name="glyphCodes">The collection into which glyph codes will be accumulated.</param>

@@ -40,6 +40,29 @@ namespace Bentley.DgnPlatform.TextEditor
             DisposePrivate();
             }
 
+        // Each setter keeps its own copy of the given caret (or null) and frees the copy it held.
+        public unsafe void SetOperationStart(Caret* caret) { ReplaceCaret(ref m_operationStart, caret); }
+        public unsafe void SetOperationEnd(Caret* caret) { ReplaceCaret(ref m_operationEnd, caret); }
+        public unsafe void SetWordStart(Caret* caret) { ReplaceCaret(ref m_wordStart, caret); }
+        public unsafe void SetWordEnd(Caret* caret) { ReplaceCaret(ref m_wordEnd, caret); }
+
+        private static unsafe void ReplaceCaret(ref Caret* held, Caret* caret)
+            {
+            if (null != held)
+                EditorInterop.freeCaret(held);
+            held = (null == caret) ? null : EditorInterop.cloneCaret(caret);
+            }
+
+        /// <summary>
+        /// Frees the four carets; a second call finds them null and does nothing.
+        /// </summary>
+        private unsafe void DisposePrivate()
+            {
+            ReplaceCaret(ref m_operationStart, null);
+            ReplaceCaret(ref m_operationEnd, null);
+            ReplaceCaret(ref m_wordStart, null);
+            ReplaceCaret(ref m_wordEnd, null);
+            }
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected void Dispose([MarshalAs (UnmanagedType.U1)] bool disposing)
             {

@@ -159,16 +159,6 @@ namespace Bentley.DgnPlatform.TextEditor
         Edit   = 1,
     }
 
-    public enum DgnFontType
-    {
-        None     = 0,
-        RSC      = 1,
-        TTF      = 2,
-        TrueType = TTF,
-        SHX      = 3,
-        Shx      = SHX,
-    }
-
     public delegate void ViewportHostMouseEventHandler (object sender, ViewportHostMouseEventArgs args);
     public delegate void ViewportHostMouseWheelEventHandler (object sender, ViewportHostMouseWheelEventArgs args);
     internal delegate void ViewportHostDragDropEventHandler (object sender, ViewportHostDragDropEventArgs args);

@@ -100,6 +100,45 @@ namespace Bentley.DgnPlatform.TextEditor
             Init();
             }
 
+        /// <summary>
+        /// Builds the picker: a filter box over the grouped snippet list, and the toggle that opens
+        /// the snippet manager.
+        /// </summary>
+        private void Init()
+            {
+            Resources.MergedDictionaries.Add(DgnTextEditorResourceDictionary.GetSharedInstance());
+
+            m_textFavManager = new IconToggle();
+            m_textFavManager.ToolTip = DgnDisplayUIStrings.ItemLabel_SavedSnippet;
+            DockPanel.SetDock(m_textFavManager, Dock.Bottom);
+
+            TextBox filterBox = new SelectOnFocusTextBox();
+            Binding filterBinding = WpfBindingFactory.CreateToPropertyOfObject("FilterText", this);
+            filterBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            filterBox.SetBinding(TextBox.TextProperty, filterBinding);
+            filterBox.KeyDown += OnKeyPress;
+            DockPanel.SetDock(filterBox, Dock.Top);
+
+            m_snippetPicker = new ListBox();
+            m_snippetPicker.ItemTemplate = Resources["DgnTextSnippetTemplate"] as DataTemplate;
+            m_snippetPicker.GroupStyle.Add(new GroupStyle());
+            m_snippetPicker.SetBinding(ItemsControl.ItemsSourceProperty, WpfBindingFactory.CreateToPropertyOfObject("AllTextSnippets", this));
+            m_snippetPicker.ContextMenu = new ContextMenu();
+            m_snippetPicker.MouseMove += OnTextSnippetPickerMouseMove;
+            m_snippetPicker.MouseLeave += OnTextSnippetPickerMouseLeave;
+            m_snippetPicker.PreviewMouseUp += OnTextSnippetPickerMouseUp;
+            m_snippetPicker.KeyDown += OnKeyPressForListBox;
+            m_snippetPicker.ContextMenuOpening += OnTextSnippetContextMenuOpening;
+            m_snippetPicker.ContextMenuClosing += OnTextSnippetContextMenuClosing;
+
+            Children.Add(m_textFavManager);
+            Children.Add(filterBox);
+            Children.Add(m_snippetPicker);
+
+            IsVisibleChanged += OnVisibleChanged;
+            UpdateAllTextSnippets();
+            }
+
         private void DisposeManaged()
             {
             ReleaseUnmanaged();

@@ -163,6 +163,17 @@ namespace Bentley.DgnPlatform.TextEditor
         /// Updates the caret first and then moves the IME window to it, so composition text appears
         /// where typing happens.
         /// </summary>
+        /// <summary>
+        /// Moves the input method's composition window to the caret.
+        /// </summary>
+        private unsafe void UpdateImeWindowPosition(Caret* caret)
+        {
+            if (null != m_imeContext && null != caret)
+            {
+                Module1.textViewport_setImeWindowPosition(m_imeContext, m_viewport, caret);
+            }
+        }
+
         public unsafe void SetInsertCaret(Caret* caret)
         {
             Module1.ebb(m_viewport, caret);

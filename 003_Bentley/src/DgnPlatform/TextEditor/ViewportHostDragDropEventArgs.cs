@@ -18,6 +18,14 @@ namespace Bentley.DgnPlatform.TextEditor
         private unsafe UInt32*          m_effect;
         private Int32                       m_status;
 
+        public unsafe ViewportHostDragDropEventArgs (IDataObject* dataObject, UInt32 keyState, _POINTL position, UInt32* effect)
+        {
+        m_dataObject    = dataObject;
+        m_keyState      = keyState;
+        m_positionX     = position.x;
+        m_positionY     = position.y;
+        m_effect        = effect;
+        }
         public unsafe IDataObject* GetDataObjectP ()
         {
         return m_dataObject;
