@@ -213,6 +213,10 @@ internal partial class Module1
 	internal static extern unsafe void textViewport_setImeWindowPosition(AutoImeContext* imeContext, IDgnTextEditorViewport* viewport, Caret* caret);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe char* fullTextEditorHost_getUserDictionaryPath(IFullDgnTextEditorHost* host);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe BentleyStatus fullTextEditorHost_initSpellCheckEngine(IFullDgnTextEditorHost* host, DgnSpellChecker* spellEngine);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe uint fullTextEditorHost_getUIIconSize(IFullDgnTextEditorHost* host);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.BStr)]
 	internal static extern unsafe string dgnModel_formatDistance(DgnModel* model, double distance);

@@ -39,6 +39,25 @@ namespace Bentley.DgnPlatform.TextEditor
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void setIndentation (TextBlock* textBlock, Caret* caret, double firstLineIndent, double hangingIndent, double* tabStops, ulong tabStopCount);
 
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void insertText (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string text);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void processKey (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, int virtualKey, [MarshalAs (UnmanagedType.U1)] bool control, [MarshalAs (UnmanagedType.U1)] bool shift, [MarshalAs (UnmanagedType.U1)] bool alt);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void changeCase (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, ChangeCaseOperation operation);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void insertStackedFraction (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string numerator, string denominator, StackedFractionType type, StackedFractionAlignment alignment);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void selectAll (TextBlock* textBlock, Caret* start, Caret* end);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs (UnmanagedType.BStr)]
+        internal static extern unsafe string findNextWord (TextBlock* textBlock, Caret* after, Caret* end, Caret** wordStart, Caret** wordEnd);
+
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe Caret* selectField (TextBlock* textBlock, int fieldIndex, Caret* start, Caret* end);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe uint getTextStyleColor (DgnTextStyle* style);
+
         internal static unsafe double getFirstLineIndent (IndentationData* indentationData)
         {
             return indentationData->firstLineIndent;

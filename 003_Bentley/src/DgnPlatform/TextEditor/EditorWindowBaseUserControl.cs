@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace Bentley.DgnPlatform.TextEditor
 {
@@ -22,9 +23,76 @@ namespace Bentley.DgnPlatform.TextEditor
         {
             m_host      = host;
             m_textBlock = textBlock;
+
+            // Recorded commands are played back through these bindings (see PlaybackAction); a
+            // command with no binding here cannot be played back.
+            CommandBindings.Add (new CommandBinding (EditorPlaybackCommands.TextInputCommand, OnPlaybackTextInput));
+            CommandBindings.Add (new CommandBinding (EditorPlaybackCommands.KeyDownCommand, OnPlaybackKeyDown, CanPlaybackKeyDown));
+            CommandBindings.Add (new CommandBinding (EditorPlaybackCommands.ChangeCaseCommand, OnPlaybackChangeCase, CanPlaybackChangeCase));
+            CommandBindings.Add (new CommandBinding (EditorPlaybackCommands.InsertStackedFractionCommand, OnPlaybackInsertStackedFraction, CanPlaybackInsertStackedFraction));
         }
 
-        public bool IsHostWindowClosed { get { return m_hostWindowClosed; } }
+        /// <summary>
+        /// Inserts text at the insert caret, replacing the selection.
+        /// </summary>
+        protected unsafe void InsertText (string text)
+        {
+            if (null == m_textBlock || string.IsNullOrEmpty (text))
+                return;
+            EditorInterop.insertText (m_textBlock, m_insertCaret, m_selectionAnchorCaret, text);
+            OnTextBlockContentChanged ();
+        }
+
+        private void OnPlaybackTextInput (object sender, ExecutedRoutedEventArgs args)
+        {
+            InsertText ((string) args.Parameter);
+        }
+
+        private void CanPlaybackKeyDown (object sender, CanExecuteRoutedEventArgs args)
+        {
+            args.CanExecute = null != EditorPlaybackCommands.StringToViewportHostKeyEventArgs ((string) args.Parameter);
+        }
+
+        private unsafe void OnPlaybackKeyDown (object sender, ExecutedRoutedEventArgs args)
+        {
+            ViewportHostKeyEventArgs key = EditorPlaybackCommands.StringToViewportHostKeyEventArgs ((string) args.Parameter);
+            EditorInterop.processKey (m_textBlock, m_insertCaret, m_selectionAnchorCaret, (int) KeyInterop.VirtualKeyFromKey (key.GetKey ()), key.IsControlDown (), key.IsShiftDown (), key.IsAltDown ());
+            OnTextBlockContentChanged ();
+        }
+
+        private unsafe void CanPlaybackChangeCase (object sender, CanExecuteRoutedEventArgs args)
+        {
+            ChangeCaseOperation operation;
+            args.CanExecute = BentleyStatus.SUCCESS == EditorPlaybackCommands.StringToChangeCaseOperation ((string) args.Parameter, &operation);
+        }
+
+        private unsafe void OnPlaybackChangeCase (object sender, ExecutedRoutedEventArgs args)
+        {
+            ChangeCaseOperation operation;
+            if (BentleyStatus.SUCCESS != EditorPlaybackCommands.StringToChangeCaseOperation ((string) args.Parameter, &operation))
+                return;
+            EditorInterop.changeCase (m_textBlock, m_insertCaret, m_selectionAnchorCaret, operation);
+            OnTextBlockContentChanged ();
+        }
+
+        private unsafe void CanPlaybackInsertStackedFraction (object sender, CanExecuteRoutedEventArgs args)
+        {
+            string numerator = null, denominator = null;
+            StackedFractionType type;
+            StackedFractionAlignment alignment;
+            args.CanExecute = BentleyStatus.SUCCESS == EditorPlaybackCommands.StringToFraction ((string) args.Parameter, ref numerator, ref denominator, &type, &alignment);
+        }
+
+        private unsafe void OnPlaybackInsertStackedFraction (object sender, ExecutedRoutedEventArgs args)
+        {
+            string numerator = null, denominator = null;
+            StackedFractionType type;
+            StackedFractionAlignment alignment;
+            if (BentleyStatus.SUCCESS != EditorPlaybackCommands.StringToFraction ((string) args.Parameter, ref numerator, ref denominator, &type, &alignment))
+                return;
+            EditorInterop.insertStackedFraction (m_textBlock, m_insertCaret, m_selectionAnchorCaret, numerator, denominator, type, alignment);
+            OnTextBlockContentChanged ();
+        }
 
         public virtual void OnFirstShow ()
         {
@@ -74,8 +142,10 @@ namespace Bentley.DgnPlatform.TextEditor
             m_restrictions = editRestrictions;
         }
 
-        public virtual void SelectAll ()
+        public virtual unsafe void SelectAll ()
         {
+            if (null != m_textBlock && null != m_insertCaret && null != m_selectionAnchorCaret)
+                EditorInterop.selectAll (m_textBlock, m_selectionAnchorCaret, m_insertCaret);
         }
 
         /// <summary>

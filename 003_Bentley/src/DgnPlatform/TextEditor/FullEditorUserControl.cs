@@ -17,7 +17,6 @@ namespace Bentley.DgnPlatform.TextEditor
         private readonly ObservableCollection<DgnFontHolder> m_availableFonts = new ObservableCollection<DgnFontHolder> ();
         private readonly List<string> m_textFavorites = new List<string> ();
         private IDgnTextEditorColorPicker m_colorPicker;
-        private unsafe DgnTextStyle* m_colorPickerStyle;
         private bool m_colorPickerOpen;
         private int m_selectedFieldIndex = -1;
 
@@ -26,14 +25,6 @@ namespace Bentley.DgnPlatform.TextEditor
         {
             m_fullHost = host;
         }
-
-        public FullEditorPreferences Preferences { get { return m_preferences; } }
-
-        public ObservableCollection<DgnFontHolder> AvailableFonts { get { return m_availableFonts; } }
-
-        public IList<string> TextFavorites { get { return m_textFavorites; } }
-
-        public bool IsColorPickerOpen { get { return m_colorPickerOpen; } }
 
         public void OnAvailableTextStylesChanged ()
         {
@@ -82,7 +73,7 @@ namespace Bentley.DgnPlatform.TextEditor
         public unsafe void PutTextSnippetInEditor (char* textFavorite)
         {
             if (null != textFavorite)
-                EditorPlaybackCommands.TextInputCommand.Execute (new string (textFavorite), this);
+                InsertText (new string (textFavorite));
         }
 
         public unsafe void ReassignSelectedField ()
@@ -91,10 +82,15 @@ namespace Bentley.DgnPlatform.TextEditor
                 SetSelectionField (m_selectedFieldIndex);
         }
 
+        /// <summary>
+        /// Selects the text block's field of that index and returns the caret at its start.
+        /// </summary>
         public unsafe Caret* SetSelectionField (int fieldIndex)
         {
             m_selectedFieldIndex = fieldIndex;
-            return m_insertCaret;
+            Caret* fieldStart = EditorInterop.selectField (m_textBlock, fieldIndex, m_selectionAnchorCaret, m_insertCaret);
+            ReDraw ();
+            return fieldStart;
         }
 
         /// <summary>
@@ -102,10 +98,9 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         public unsafe void ToogleColorPickerPopup (DgnTextStyle* effectiveStyle)
         {
-            m_colorPickerOpen   = !m_colorPickerOpen;
-            m_colorPickerStyle  = m_colorPickerOpen ? effectiveStyle : null;
-            if (m_colorPickerOpen)
-                _GeDgnTextEditorColorPicker ();
+            m_colorPickerOpen = !m_colorPickerOpen;
+            if (m_colorPickerOpen && null != effectiveStyle)
+                _GeDgnTextEditorColorPicker ().SetSelectedColor (EditorInterop.getTextStyleColor (effectiveStyle));
         }
 
         public unsafe void SaveTextFavorite (char* text)
@@ -124,9 +119,9 @@ namespace Bentley.DgnPlatform.TextEditor
                 m_availableFonts.Add (font);
         }
 
-        public uint GetUIIconSize ()
+        public unsafe uint GetUIIconSize ()
         {
-            return 16;
+            return Module1.fullTextEditorHost_getUIIconSize (m_fullHost);
         }
 
         public unsafe DgnModel* GetDgnModelR ()
@@ -134,24 +129,43 @@ namespace Bentley.DgnPlatform.TextEditor
             return Module1.dgnTextEditorHost_getDgnModel (m_host);
         }
 
+        /// <summary>
+        /// The host sets the engine up with its language and shared dictionaries.
+        /// </summary>
         public unsafe BentleyStatus InitSpellCheckEngine (DgnSpellChecker* spellEngine)
         {
-            string userDictionaryPath = GetUserDictionaryPath ();
             if (null == spellEngine)
                 return BentleyStatus.ERROR;
-            if (!string.IsNullOrEmpty (userDictionaryPath) && System.IO.File.Exists (userDictionaryPath))
-                DgnSpellCheckDictUtility.TransferToSpellEngine (userDictionaryPath, spellEngine);
-            return BentleyStatus.SUCCESS;
+            return Module1.fullTextEditorHost_initSpellCheckEngine (m_fullHost, spellEngine);
         }
 
-        public string GetUserDictionaryPath ()
+        public unsafe string GetUserDictionaryPath ()
         {
-            return Environment.GetEnvironmentVariable ("MS_SPELLCHECK_USERDICT");
+            char* path = Module1.fullTextEditorHost_getUserDictionaryPath (m_fullHost);
+            return null == path ? null : new string (path);
         }
 
-        public ValueType ProvideNextSpellingWord (ValueType previousWord)
+        /// <summary>
+        /// The word after the previous one (or the first word of the selection, or of the text
+        /// when nothing is selected), with the carets that bound it and the checked range as its
+        /// state; null after the last word.
+        /// </summary>
+        public unsafe ValueType ProvideNextSpellingWord (ValueType previousWord)
         {
-            return null;
+            SpellCheckState previousState = (null == previousWord) ? null : ((DgnSpellCheckWord) previousWord).GetStateData () as SpellCheckState;
+            Caret* operationStart = (null != previousState) ? previousState.GetOperationStart () : m_selectionAnchorCaret;
+            Caret* operationEnd = (null != previousState) ? previousState.GetOperationEnd () : m_insertCaret;
+            Caret* after = (null != previousState) ? previousState.GetWordEnd () : operationStart;
+
+            Caret* wordStart = null;
+            Caret* wordEnd = null;
+            string word = EditorInterop.findNextWord (m_textBlock, after, operationEnd, &wordStart, &wordEnd);
+            if (null == word)
+                return null;
+            var state = new SpellCheckState (operationStart, operationEnd, wordStart, wordEnd);
+            EditorInterop.freeCaret (wordStart);
+            EditorInterop.freeCaret (wordEnd);
+            return new DgnSpellCheckWord (word, state);
         }
 
         public DgnSpellCheckOptions ProvideSpellCheckOptions ()
