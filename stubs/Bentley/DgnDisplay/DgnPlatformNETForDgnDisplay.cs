@@ -8,22 +8,18 @@ namespace Bentley.DgnPlatformNET
     /// <summary>A model or a reference to one.</summary>
     public class DgnModelRef
     {
-        public DgnModelRef (bool is3d)
-        {
-            Is3d = is3d;
-        }
-
-        public bool Is3d { get; }
+        public bool Is3d { get; protected set; }
     }
 
     /// <summary>A model, wrapping the host's native model.</summary>
-    public class DgnModel : DgnModelRef
+    public partial class DgnModel : DgnModelRef
     {
         private readonly IntPtr m_nativeModel;
 
-        public DgnModel (IntPtr nativeModel, bool is3d) : base (is3d)
+        public DgnModel (IntPtr nativeModel, bool is3d)
         {
             m_nativeModel = nativeModel;
+            Is3d = is3d;
         }
 
         public IntPtr GetDgnModelP ()

@@ -1,14 +1,14 @@
 // Stands in for the CAD platform's EC objects and geometry (Bentley.ECObjects, Bentley.GeometryNET) as far as the
-// text-editor/view UI (003) needs them: it imports the EC namespaces and keeps a 2D point. To be reconciled with
-// the full EC/geometry stand-in.
+// text-editor/view UI (003) needs them: it imports the EC namespaces without naming their types (markers, as a
+// namespace only exists through a type) and keeps a 2D point. To be reconciled with the full EC/geometry stand-in.
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECSchema { }
+    internal static class DgnDisplayNamespaceMarker { }
 }
 
 namespace Bentley.ECObjects.Instance
 {
-    public interface IECInstance { }
+    internal static class DgnDisplayNamespaceMarker { }
 }
 
 namespace Bentley.GeometryNET

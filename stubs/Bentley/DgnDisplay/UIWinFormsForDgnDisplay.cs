@@ -57,9 +57,7 @@ namespace Bentley.UI.Controls.WinForms
 
 namespace Bentley.UI.Drawing
 {
-    /// <summary>The platform's tool strip look.</summary>
-    public class BentleyToolStripProfessionalRenderer : ToolStripProfessionalRenderer
-    {
-        public static BentleyToolStripProfessionalRenderer SharedInstance { get; } = new BentleyToolStripProfessionalRenderer ();
-    }
+    // The view panels import this namespace without naming its types (the markup manager's stand-in has its
+    // tool strip renderer).
+    internal static class DgnDisplayNamespaceMarker { }
 }
