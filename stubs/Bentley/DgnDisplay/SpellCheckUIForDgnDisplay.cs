@@ -1,5 +1,6 @@
 // Stands in for the CAD platform's spell check panel (Bentley.DgnPlatform.SpellCheckUI) that the text editor's
-// spell check user interface (003) wraps: the word fields, the option values and the button events.
+// spell check user interface (003) wraps: the word fields, the option values and the button events (the panel's
+// own buttons, which raise them, are not part of the stand-in).
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -50,27 +51,5 @@ namespace Bentley.DgnPlatform.SpellCheckUI
         public event RoutedEventHandler ManageDictionaries;
         public event RoutedEventHandler WindowWillClose;
         public event MouseButtonEventHandler SuggestedWordsDoubleClick;
-
-        /// <summary>Raises the event of the button the user pressed.</summary>
-        protected void RaiseButton (string name)
-        {
-            RoutedEventHandler handler = null;
-            switch (name)
-            {
-                case "AddWord":             handler = AddWord; break;
-                case "IgnoreWord":          handler = IgnoreWord; break;
-                case "IgnoreAll":           handler = IgnoreAll; break;
-                case "ChangeWord":          handler = ChangeWord; break;
-                case "ChangeAll":           handler = ChangeAll; break;
-                case "ManageDictionaries":  handler = ManageDictionaries; break;
-                case "WindowWillClose":     handler = WindowWillClose; break;
-            }
-            handler?.Invoke (this, new RoutedEventArgs ());
-        }
-
-        protected void RaiseSuggestedWordsDoubleClick (MouseButtonEventArgs args)
-        {
-            SuggestedWordsDoubleClick?.Invoke (this, args);
-        }
     }
 }

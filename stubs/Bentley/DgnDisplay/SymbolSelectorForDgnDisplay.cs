@@ -42,21 +42,17 @@ namespace Bentley.DgnPlatform.TextEditor
     public class SymbolSelectorControl : SymbolSelectorBase
     {
         private readonly ISymbolSelectorHost m_host;
-        private bool m_renderersReady;
 
         public SymbolSelectorControl (ISymbolSelectorHost host)
         {
             m_host = host ?? throw new ArgumentNullException ("host");
         }
 
-        public bool RenderersReady { get { return m_renderersReady; } }
-
-        /// <summary>Sizes the symbol cells to the host's icon size; the selector draws only after this.</summary>
+        /// <summary>Sizes the symbol cells to the host's icon size.</summary>
         public void InitRenderers ()
         {
             int size = (int) m_host.GetUIIconSize ();
             MinimumSize = new System.Drawing.Size (size, size);
-            m_renderersReady = true;
         }
     }
 }

@@ -32,19 +32,15 @@ namespace Bentley.UI.Attributes
         public DialogInformationStatus Status { get; set; }
     }
 
-    /// <summary>Records that a dialog was opened, under its feature-tracking id.</summary>
+    /// <summary>Records that a dialog was opened, under its feature-tracking id (or its title), in the trace.</summary>
     public static class DialogInformation
     {
-        private static readonly List<string> s_opened = new List<string> ();
-
-        public static IList<string> OpenedDialogs { get { return s_opened; } }
-
         public static void FeatureTrackOpen (object dialog)
         {
             if (null == dialog)
                 return;
             var info = (DialogInformationAttribute) Attribute.GetCustomAttribute (dialog.GetType (), typeof (DialogInformationAttribute));
-            s_opened.Add (info?.FeatureTrackingId ?? info?.EnglishTitle ?? dialog.GetType ().Name);
+            System.Diagnostics.Trace.WriteLine ("Dialog opened: " + (info?.FeatureTrackingId ?? info?.EnglishTitle ?? dialog.GetType ().Name));
         }
     }
 }
