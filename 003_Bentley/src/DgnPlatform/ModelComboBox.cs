@@ -18,11 +18,6 @@ namespace Bentley.DgnPlatform
             SetRootModel (rootModel);
         }
 
-        public unsafe DgnModel* RootModel
-        {
-            get { return m_rootModel; }
-        }
-
         /// <summary>
         /// Shows the given model; null (the view closed) leaves the box empty and disabled.
         /// </summary>

@@ -27,19 +27,9 @@ namespace Bentley.DgnPlatform.TextEditor
             return (string) toolBarItem.GetValue (ToolBarItemKeyProperty);
         }
 
-        public static void SetToolBarItemKey (DependencyObject toolBarItem, string key)
-        {
-            toolBarItem.SetValue (ToolBarItemKeyProperty, key);
-        }
-
         public static string GetToolBarItemLabel (DependencyObject toolBarItem)
         {
             return (string) toolBarItem.GetValue (ToolBarItemLabelProperty);
-        }
-
-        public static void SetToolBarItemLabel (DependencyObject toolBarItem, string label)
-        {
-            toolBarItem.SetValue (ToolBarItemLabelProperty, label);
         }
 
         /// <summary>
