@@ -10,6 +10,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.UI.Drawing;
 using Bentley.ECObjects.Schema;
 using Bentley.GeometryNET;
+using Bentley.UI.Controls.WinForms.ListViewEx;
 
 namespace Bentley.Markup
     {
@@ -1397,7 +1398,7 @@ namespace Bentley.Markup
             string fileName;
             string currentTag = listItem.Tag.ToString();
             GetFileNameFromTag(out fileName, currentTag);
-            if (!m_controller.IsMarkupEditable(fileName,listItem.Name))
+            if (!m_controller.IsMarkupEditable(fileName,listItem.SubItems[0].Text))
                 return;
 
             // Start editing the name
@@ -2908,7 +2909,7 @@ namespace Bentley.Markup
         private System.Windows.Forms.ToolStripButton   showCommentsButton;
 
         private System.Windows.Forms.ToolStripButton newCommentButton;
-        private System.Windows.Forms.IContainer      components;
+        private System.ComponentModel.IContainer      components;
 
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ColumnHeader commentColumnHdr;
