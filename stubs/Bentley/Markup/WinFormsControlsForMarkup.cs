@@ -222,6 +222,14 @@ namespace Bentley.UI.Controls.WinForms.ListViewEx
             EndEditing(true);
         }
 
+        /// <summary>Scrolls the item into view while the list is shown; a hidden or collapsed list
+        /// has nothing to scroll.</summary>
+        public new void EnsureVisible(int index)
+        {
+            if (Visible && ClientSize.Height > 0)
+                base.EnsureVisible(index);
+        }
+
         /// <summary>The sub-item's cell, from the columns' display order and widths.</summary>
         Rectangle GetSubItemBounds(ListViewItem item, int subItem)
         {
@@ -336,8 +344,10 @@ namespace Bentley.UI.Controls.WinForms.ListViewEx
                 return;
             }
 
-            e.DrawBackground();
             Rectangle r = e.Bounds;
+            if (r.Width <= 0)
+                return;
+            e.DrawBackground();
             int size = Math.Min(r.Height - 4, 12);
             Rectangle mark = new Rectangle(r.Left + (r.Width - size) / 2, r.Top + (r.Height - size) / 2, size, size);
             if (null != SmallImageList && editSubItem.ImageIndex < SmallImageList.Images.Count)
