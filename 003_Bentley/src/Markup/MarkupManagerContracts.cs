@@ -94,7 +94,6 @@ namespace Bentley.Markup
         bool IsMarkupAttached(string fileName, string markupName);
         bool IsMarkupEditable(string fileName, string markupName);
         bool IsMarkupOpeningAllowed();
-        bool IsMarkupCommitMode();
         bool IsValidMarkupName(string markupName);
         bool IsUniqueMarkupName(string fileName, string markupName);
         bool IsMarkupEditingAllowedOnActive();
