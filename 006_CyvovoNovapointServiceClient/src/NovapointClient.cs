@@ -259,11 +259,11 @@ namespace Cyvovo.Novapoint.Service.Client
         }
 
         /// <summary>
-        /// -1 means no timeout, so reads and writes block indefinitely.
+        /// 0 means no timeout, so reads and writes block indefinitely.
         /// </summary>
-        protected int m_readTimeout = -1;
+        protected int m_readTimeout = 0;
 
-        protected int m_writeTimeout = -1;
+        protected int m_writeTimeout = 0;
 
         protected static NovapointClient m_instance = new NovapointClient();
     }

@@ -90,7 +90,7 @@ namespace Cyvovo.Novapoint.Service.Streaming
                     currOffset += n;
                 }
 
-                stream.Data = buffer;
+                stream.Write(buffer, stream.CurrentPosition, buffer.Length - stream.CurrentPosition);
 
                 return 1;
             }
