@@ -7,6 +7,7 @@ using Cyvovo.Novapoint.Service;
 using Cyvovo.Novapoint.Service.Client;
 using Cyvovo.Novapoint.Service.Commands;
 using Cyvovo.Novapoint.Service.Geometry;
+using Cyvovo.Novapoint.Service.LocationalAttributes;
 using Cyvovo.Novapoint.Service.Streaming;
 using Microsoft.Win32;
 using Xunit;
@@ -84,6 +85,87 @@ namespace Tests
             var outer = Assert.IsType<NDAPI_LineString>(surface.OuterBoundary);
             Assert.True(outer.IsClosed);
             Assert.Equal(new[] { 0.0, 0, 1, 4, 0, 2, 4, 3, 3 }, outer.Points.SelectMany(q => new[] { q.X, q.Y, q.Z }));
+        }
+
+        /// <summary>Sends a command to the stand-in as the client encodes it and decodes the answer into its Result.</summary>
+        private static T Ask<T>(Server server, T command) where T : NovapointCommandBase
+        {
+            var request = new BinaryStream();
+            command.Encode(request);
+            request.Seek(0, System.IO.SeekOrigin.Begin);
+            var reply = server.Answer(request);
+            reply.Seek(0, System.IO.SeekOrigin.Begin);
+            command.Result.Decode(reply);
+            return command;
+        }
+
+        [Fact]
+        public void StandIn_KeepsTasksFoldersPropertiesAttachmentsAndQueries()
+        {
+            var server = new Server(0);
+            int folder = ((CreateTaskFolderCommandResult)Ask(server, new CreateTaskFolderCommand { TaskFolderName = "Veg" }).Result).TaskFolderId;
+            var design = ((GeneralDesignTaskCommandResult)Ask(server, new GeneralDesignTaskCommand { Mode = GeneralDesignTaskCommand.CommandMode.MODE_CREATE_TASK, TaskName = "Plan", TaskDefinitionParent = folder.ToString() }).Result).ResultTaskType;
+            var created = (CreateTaskDefinitionCommandResult)Ask(server, new CreateTaskDefinitionCommand { TAG = "CLASSIFICATION", TaskDefinitionName = "Klasser" }).Result;
+            Assert.Equal(-5, Ask(server, new CreateTaskDefinitionCommand { TAG = "X", TaskDefinitionParent = "77" }).Result.ErrorCode);
+
+            var tree = ((GetTaskTypesCommandResult)Ask(server, new GetTaskTypesCommand { ToolType = "GENERALDESIGN" }).Result).ResultTaskType;
+            Assert.Equal(("Veg", "Plan", design.GUID), (tree.ChildTaskTypes.Single().Name, tree.ChildTaskTypes.Single().ChildTaskTypes.Single().Name, tree.ChildTaskTypes[0].ChildTaskTypes[0].GUID));
+            Assert.Equal("Veg", ((GetTaskFolderNameFromIdCommandResult)Ask(server, new GetTaskFolderNameFromIdCommand { TaskFolderId = folder }).Result).TaskFolderName);
+
+            var props = new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("Fase", "1") };
+            Ask(server, new TaskDefinitionPropertiesCommand { Mode = 2, TaskGUID = design.GUID, Properties = props });
+            var read = (TaskDefinitionPropertiesCommandResult)Ask(server, new TaskDefinitionPropertiesCommand { Mode = 0, TaskGUID = design.GUID, Properties = new List<KeyValuePair<string, string>>() }).Result;
+            Assert.Contains(props[0], read.Properties);
+
+            Ask(server, new SetTaskAttachmentsCommand { TaskGuid = design.GUID, AttachmentListName = "MiscProjectFiles", FullFileNames = new List<string> { "/a.txt", "/b.txt" } });
+            Assert.Equal(new[] { "/a.txt", "/b.txt" }, ((GetTaskAttachmentsCommandResult)Ask(server, new GetTaskAttachmentsCommand { TaskGuid = design.GUID, AttachmentListName = "MiscProjectFiles" }).Result).FullFileNames);
+
+            Ask(server, new SetQueryObjectIdsCommand { TaskGUID = design.GUID, QueryName = "CALCBASIS", ObjectIdList = { created.TaskGUID.ToString() } });
+            var query = (GetQueryObjectIdsCommandResult)Ask(server, new GetQueryObjectIdsCommand { TaskGUID = design.GUID, QueryName = "CALCBASIS" }).Result;
+            Assert.Equal(created.TaskGUID.ToString(), query.TaskIdList.Single());
+
+            Ask(server, new DeleteTaskCommand { TaskGUID = created.TaskGUID, Mode = DeleteTaskCommand.DeleteMode.DeleteTaskDefinition, Erasing = true });
+            Assert.Equal(-6, Ask(server, new GetTaskTypesFromIdCommand { TaskGUID = created.TaskGUID }).Result.ErrorCode);
+            Ask(server, new DeleteTaskCommand { TaskGUID = created.TaskGUID, Mode = DeleteTaskCommand.DeleteMode.DeleteLastTaskExecution, Erasing = false });
+            Assert.Equal("Klasser", ((GetTaskTypesFromIdCommandResult)Ask(server, new GetTaskTypesFromIdCommand { TaskGUID = created.TaskGUID }).Result).ResultTaskType.Name);
+        }
+
+        [Fact]
+        public void StandIn_ConvertsTempModelFeaturesIntoResultFeaturesWithQuantities()
+        {
+            var server = new Server(0);
+            var task = ((CreateTaskDefinitionCommandResult)Ask(server, new CreateTaskDefinitionCommand { TAG = "GENERALDESIGN", TaskDefinitionName = "T" }).Result).TaskGUID;
+            string Open() => ((OpenTempQuadriCommandResult)Ask(server, new OpenTempQuadriCommand()).Result).GUID;
+            FeatureCommand Create(string temp, string external, Geometry geometry) => Ask(server, new FeatureCommand { Mode = FeatureCommand.MODE_CREATE, TaskGuid = task, TempDbGuid = new Guid(temp), RealWorlObjId = external, SpatialAttribute = geometry, Attributes = new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("Navn", external) } });
+
+            string aborted = Open();
+            Create(aborted, "x", new NDAPI_Point(1, 1, 1));
+            Ask(server, new CloseTempQuadriCommand { GUID = aborted });
+
+            string temp = Open();
+            var line = new NDAPI_LineString { Points = { new NDAPI_Point(0, 0, 0), new NDAPI_Point(3, 4, 0) } };
+            var square = new NDAPI_Polyline { IsClosed = true };
+            foreach (var p in new[] { (0, 0), (2, 0), (2, 2), (0, 2) })
+                square.AppendVertex(p.Item1, p.Item2, 0, 0);
+            Create(temp, "line", line);
+            Create(temp, "square", square);
+            var converted = (FeatureCommandResult)Ask(server, new FeatureCommand { Mode = FeatureCommand.MODE_CONVERT, TaskGuid = task, TempDbGuid = new Guid(temp) }).Result;
+            Assert.Equal(-100, converted.ErrorCode);
+            Assert.Equal(new[] { "line", "square" }, converted.FeatureIDRealWorldObjectIdPairList.Select(p => p.Value));
+            int lineId = int.Parse(converted.FeatureIDRealWorldObjectIdPairList[0].Key);
+
+            var content = (GetFeaturesContentCommandResult)Ask(server, new GetFeaturesContentCommand { TaskGuid = task, QueryName = "" }).Result;
+            Assert.Equal(new[] { "line", "square" }, content.FeatureInfoList.Select(f => f.Attributes.Single().Value));
+            Assert.Equal(new[] { 0.0, 0, 0, 3, 4, 0 }, Assert.IsType<NDAPI_LineString>(content.FeatureInfoList[0].Geom).Points.SelectMany(p => new[] { p.X, p.Y, p.Z }));
+
+            var quantities = (GetQuantitiesCommandResult)Ask(server, new GetQuantitiesCommand { ObjectIds = content.FeatureInfoList.Select(f => f.EncodedObjectId).ToList() }).Result;
+            Assert.Equal(new[] { (5.0, 0.0), (8.0, 4.0) }, quantities.QuantityValues.Select(q => (q.length, q.area)));
+
+            var extent = new PointExtent { Position = 0.25, NetElementId = 7 };
+            var id = new FeatureId { Id = lineId };
+            Ask(server, new SetLocationalAttributesCommand { LocationalAttributes = { Tuple.Create(id, new List<LocationalAttributeBase> { extent }) } });
+            var located = (GetLocationalAttributesCommandResult)Ask(server, new GetLocationalAttributesCommand { FeatureIds = { id } }).Result;
+            Assert.Equal((lineId, 0.25, 7), (located.LocationalAttributes.Single().Item1.Id, ((PointExtent)located.LocationalAttributes[0].Item2.Single()).Position, ((PointExtent)located.LocationalAttributes[0].Item2[0]).NetElementId));
         }
 
         [Fact]
