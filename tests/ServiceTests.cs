@@ -169,6 +169,64 @@ namespace Tests
         }
 
         [Fact]
+        public void StandIn_ComputesPointsAndStationsAlongALineThenArcAlignment()
+        {
+            var server = new Server(0);
+            var line = new HorizontalAlignmentElement { HorizontalElementType = HorizontalAlignmentElement.ElementType.LINE_HORIZONTAL, FromStation = 0, ToStation = 100, EndX = 100 };
+            var arc = new HorizontalAlignmentElement { HorizontalElementType = HorizontalAlignmentElement.ElementType.ARC_HORIZONTAL, FromStation = 100, ToStation = 100 + 50 * Math.PI, StartX = 100, EndX = 200, EndY = 100, FromRadius = 100, ToRadius = 100 };
+            var grade = new VerticalAlignmentElement { VerticalElementType = VerticalAlignmentElement.ElementType.LINE_VERTICAL, StartStation = 0, EndStation = arc.ToStation, StartElevation = 10, EndElevation = 20 };
+            var created = (CreateReferencedAlignmentCommandResult)Ask(server, new CreateReferencedAlignmentCommand { TaskName = "A", Horizontal = new List<HorizontalAlignmentElement> { line, arc }, Vertical = new List<VerticalAlignmentElement> { grade }, VerticalPI = new List<VerticalAlignmentPIElement>() }).Result;
+
+            var points = ((GetAlignmentPolylineCommandResult)Ask(server, new GetAlignmentPolylineCommand { TaskGUID = created.AlignmentTaskGUID, Option = GetAlignmentPolylineCommand.CalcOption.UsingStep, OptionValue = 25 * Math.PI }).Result).Polyline;
+            var middle = points.Single(p => Math.Abs(p.Key - (100 + 25 * Math.PI)) < 1e-9).Value;
+            Assert.Equal((170.711, 29.289, Math.Round(10 + 10 * (100 + 25 * Math.PI) / arc.ToStation, 3)), (Math.Round(middle.X, 3), Math.Round(middle.Y, 3), Math.Round(middle.Z, 3)));
+            Assert.Equal((200.0, 100.0, 20.0), (Math.Round(points.Last().Value.X, 6), Math.Round(points.Last().Value.Y, 6), Math.Round(points.Last().Value.Z, 6)));
+
+            var onLine = new NDAPI_LineString { Points = { new NDAPI_Point(40, -3, 0), new NDAPI_Point(100 + 110 * Math.Sqrt(0.5), 100 - 110 * Math.Sqrt(0.5), 0) } };
+            var stations = ((GetStationNumberCommandResult)Ask(server, new GetStationNumberCommand { AlignmentTaskGuid = created.AlignmentTaskGUID, LineString = onLine }).Result).PointsOnAlignment;
+            Assert.Equal(new[] { 40.0, 100 + 25 * Math.PI }, stations.Select(k => Math.Round(k.Key, 4)).ToArray(), new ToleranceComparer(1e-3));
+
+            server.Model.CompleteInfoSupported = false;
+            Assert.Equal(-100, Ask(server, new GetAlignmentCompleteInfoCommand { TaskGUID = created.AlignmentTaskGUID }).Result.ErrorCode);
+            Assert.Equal(2, ((GetAlignmentCommandResult)Ask(server, new GetAlignmentCommand { AlignmentTaskGUID = created.AlignmentTaskGUID, IsHorizontal = true, IsVertical = true }).Result).HorizontalElements.Count);
+        }
+
+        private class ToleranceComparer : IEqualityComparer<double>
+        {
+            private readonly double m_tolerance;
+            public ToleranceComparer(double tolerance) { m_tolerance = tolerance; }
+            public bool Equals(double x, double y) => Math.Abs(x - y) <= m_tolerance;
+            public int GetHashCode(double obj) => 0;
+        }
+
+        [Fact]
+        public void StandIn_InterpolatesHeightsSectionsAndTrianglesOfSurfaces()
+        {
+            var server = new Server(0);
+            var task = ((CreateTaskDefinitionCommandResult)Ask(server, new CreateTaskDefinitionCommand { TAG = "GENERALDESIGN", TaskDefinitionName = "Terreng" }).Result).TaskGUID;
+            var tin = new NDAPI_TinSurface { Vertexes = { new NDAPI_Point(0, 0, 0), new NDAPI_Point(4, 0, 4), new NDAPI_Point(4, 4, 4), new NDAPI_Point(0, 4, 0) }, Indexes = { 0, 1, 2, 0, 2, 3 } };
+            string temp = ((OpenTempQuadriCommandResult)Ask(server, new OpenTempQuadriCommand()).Result).GUID;
+            Ask(server, new FeatureCommand { Mode = FeatureCommand.MODE_CREATE, TaskGuid = task, TempDbGuid = new Guid(temp), RealWorlObjId = "tin", SpatialAttribute = tin });
+            Ask(server, new FeatureCommand { Mode = FeatureCommand.MODE_CONVERT, TaskGuid = task, TempDbGuid = new Guid(temp) });
+
+            var inside = (GetHeightCommandResult)Ask(server, new GetHeightCommand { TaskGUID = task, Pos = new Point(1.5, 3, 0) }).Result;
+            var outside = (GetHeightCommandResult)Ask(server, new GetHeightCommand { TaskGUID = task, Pos = new Point(5, 3, 0) }).Result;
+            Assert.Equal((1, 1.5, 1, 0), (inside.ErrorCode, inside.Heights.Single().Height, outside.ErrorCode, outside.Heights.Count));
+
+            var section = new GetSectionCommand { TaskGUID = task };
+            section.CuttingSectionList.Add(new CuttingSection { Station = 7, Start = new Point(-1, 1, 0), End = new Point(5, 1, 0) });
+            var cut = ((GetSectionCommandResult)Ask(server, section).Result).Sections.Single();
+            Assert.Equal(new[] { (1.0, 0.0), (2.0, 1.0), (5.0, 4.0) }, cut.ObjectSections.Values.Single().SpatialSections.Single().Points.Select(p => (Math.Round(p.Distance, 9), Math.Round(p.Height, 9))));
+
+            var square = new NDAPI_LineString { IsClosed = true, Points = { new NDAPI_Point(0, 0, 0), new NDAPI_Point(4, 0, 0), new NDAPI_Point(4, 4, 0), new NDAPI_Point(0, 4, 0) } };
+            var hole = new NDAPI_LineString { IsClosed = true, Points = { new NDAPI_Point(1, 1, 0), new NDAPI_Point(3, 1, 0), new NDAPI_Point(3, 3, 0), new NDAPI_Point(1, 3, 0) } };
+            var triangles = ((TriangulateBoundedSurfaceCommandResult)Ask(server, new TriangulateBoundedSurfaceCommand { Surface = new NDAPI_BoundedSurface { OuterBoundary = square, InnerBoundaries = { hole } } }).Result).Triangles;
+            var v = triangles.Vertices;
+            double area = Enumerable.Range(0, triangles.Indexes.Count / 3).Sum(i => Math.Abs((v[(int)triangles.Indexes[3 * i + 1]].X - v[(int)triangles.Indexes[3 * i]].X) * (v[(int)triangles.Indexes[3 * i + 2]].Y - v[(int)triangles.Indexes[3 * i]].Y) - (v[(int)triangles.Indexes[3 * i + 1]].Y - v[(int)triangles.Indexes[3 * i]].Y) * (v[(int)triangles.Indexes[3 * i + 2]].X - v[(int)triangles.Indexes[3 * i]].X)) / 2);
+            Assert.Equal(12.0, area, 9);
+        }
+
+        [Fact]
         public void Client_GetsTheVersionTheStandInHolds()
         {
             var server = new Server(0);
