@@ -226,17 +226,24 @@ namespace Tests
             Assert.Equal(12.0, area, 9);
         }
 
+        /// <summary>Starts the stand-in on a free port and points the registry value the client reads at it.</summary>
+        internal static Server StartStandIn()
+        {
+            var server = new Server(0);
+            server.Start();
+            using (var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Brimeto\Novapoint\DCMConnect"))
+                key.SetValue("DCMPort", server.Port);
+            NovapointClient.Instance.Reset(false);
+            return server;
+        }
+
         [Fact]
         public void Client_GetsTheVersionTheStandInHolds()
         {
-            var server = new Server(0);
-            server.Model.MainApplicationVersion = new Version(3, 1, 4, 15);
-            server.Start();
+            var server = StartStandIn();
             try
             {
-                using (var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Brimeto\Novapoint\DCMConnect"))
-                    key.SetValue("DCMPort", server.Port);
-                NovapointClient.Instance.Reset(false);
+                server.Model.MainApplicationVersion = new Version(3, 1, 4, 15);
                 Assert.True(NovapointClient.Instance.Connect());
                 var command = new VersionNumberCommand();
                 NovapointClient.Instance.ProcessCommand(command);

@@ -16,6 +16,7 @@ namespace CommandServer
         private readonly TcpListener m_listener;
         private readonly Dictionary<uint, Type> m_commandTypes = new Dictionary<uint, Type>();
         private readonly ManualResetEvent m_stopped = new ManualResetEvent(false);
+        private readonly List<Socket> m_connections = new List<Socket>();
 
         public CommandServer(int port)
         {
@@ -46,9 +47,12 @@ namespace CommandServer
             new Thread(AcceptLoop) { IsBackground = true }.Start();
         }
 
+        /// <summary>Stops listening and closes the open connections, so a client must reconnect.</summary>
         public void Stop()
         {
             m_listener.Stop();
+            lock (m_connections)
+                m_connections.ForEach(c => c.Close());
             m_stopped.Set();
         }
 
@@ -67,6 +71,8 @@ namespace CommandServer
                 {
                     return;
                 }
+                lock (m_connections)
+                    m_connections.Add(socket);
                 new Thread(() => Serve(socket)) { IsBackground = true }.Start();
             }
         }
