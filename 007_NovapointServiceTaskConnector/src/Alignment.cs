@@ -40,15 +40,15 @@ namespace Novapoint.Service.TaskConnector
 
         public List<KeyValuePair<double, Point>> GetHorizontalGeometry(CalcOption option, double optionValue)
         {
-            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.Horizontal);
+            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.HorizontalGeomerty);
         }
         public List<KeyValuePair<double, Point>> GetVerticalGeometry(CalcOption option, double optionValue)
 		{
-            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.Vertical);
+            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.VerticalGeometry);
         }
         public List<KeyValuePair<double, Point>> GetFullGeometry(CalcOption option, double optionValue)
 		{
-            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.Full);
+            return GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.FullGeomertry);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Cyvovo.Novapoint.NDAPI;
+using Cyvovo.Novapoint.Service;
 
 namespace Novapoint.Service.TaskConnector
 {

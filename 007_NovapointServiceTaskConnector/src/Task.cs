@@ -80,7 +80,7 @@ namespace Novapoint.Service.TaskConnector
         /// <summary>
         /// Type of the task.
         /// </summary>
-        public TypeOfTask TaskType { get { return this.m_taskType.Type; } }
+        public TypeOfTask TaskType { get { return (TypeOfTask)this.m_taskType.Type; } }
     
         /// <summary>
         /// Type of task.
@@ -683,10 +683,10 @@ namespace Novapoint.Service.TaskConnector
             command.RightSectionWidth = options.RightSectionWidth;
             command.Step = options.Step;
             command.Offset = options.Offset;
-            command.Method = options.Method;
+            command.Method = (GetSectionCommand.OperatingMethod)options.Method;
             command.IgnoreIllustrationObjects = options.IgnoreIllustrationObjects;
-            command.SectionComputationMode = options.ComputationMode;
-            command.ComposedSectionFlags = options.ComposedSection;
+            command.SectionComputationMode = (GetSectionCommand.ComputationMode)options.ComputationMode;
+            command.ComposedSectionFlags = (GetSectionCommand.ComposedSection)options.ComposedSection;
             command.TaskGUID = this.GUID;
 
             // Baseline elements are added only when the list has items; with null or an empty
@@ -733,10 +733,10 @@ namespace Novapoint.Service.TaskConnector
             command.RightSectionWidth = options.RightSectionWidth;
             command.Step = options.Step;
             command.Offset = options.Offset;
-            command.Method = options.Method;
+            command.Method = (GetSectionFromResultCommand.OperatingMethod)options.Method;
             command.IgnoreIllustrationObjects = options.IgnoreIllustrationObjects;
-            command.SectionComputationMode = options.ComputationMode;
-            command.ComposedSectionFlags = options.ComposedSection;
+            command.SectionComputationMode = (GetSectionFromResultCommand.ComputationMode)options.ComputationMode;
+            command.ComposedSectionFlags = (GetSectionFromResultCommand.ComposedSection)options.ComposedSection;
             command.TaskGUID = this.GUID;
 
             if (elements != null && elements.Count > 0)
