@@ -140,11 +140,14 @@ namespace Cyvovo.Novapoint.NDAPI
 
         /// <summary>
         /// Connects when needed and sends the command; false when the service could not be reached
-        /// or the answer did not arrive.
+        /// or no answer came back.
         /// </summary>
         private bool Send(ICommand command)
         {
             NovapointClient client = NovapointClient.Instance;
+            // The client does not report a lost answer, so the result is marked first: an answer
+            // that arrived has overwritten the mark.
+            command.Result.ErrorCode = int.MinValue;
             try
             {
                 if (!client.Connect()) return false;
@@ -154,7 +157,7 @@ namespace Cyvovo.Novapoint.NDAPI
             {
                 return false;
             }
-            return client.IsConnected;
+            return command.Result.ErrorCode != int.MinValue;
         }
 
         /// <summary>

@@ -143,7 +143,7 @@ namespace Novapoint.Service.TaskConnector
         private List<Tuple<SCriptAPI.FeatureId, List<SCriptAPI.LocationalAttributes.LocationalAttributeBase>>> PostProcessConversionResult(SCriptAPI.Commands.FeatureCommandResult resultCmd)
         {
             var result = new List<Tuple<SCriptAPI.FeatureId, List<SCriptAPI.LocationalAttributes.LocationalAttributeBase>>>();
-            foreach (var kvp in resultCmd.FeatureIDRealWorldObjectIdPairList)
+            foreach (var kvp in resultCmd.FeatureIDRealWorldObjectIdPairList ?? new List<KeyValuePair<string, string>>())
             {
                 Feature f;
                 if (FeatureList.TryGetValue(kvp.Value, out f))
