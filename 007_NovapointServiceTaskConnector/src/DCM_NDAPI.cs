@@ -175,8 +175,8 @@ namespace Cyvovo.Novapoint.NDAPI
         }
 
         /// <summary>
-        /// -22 when the service's task connector major version differs from the one the client was
-        /// built for (NovapointClient.ServerVersion), -23 when its minor version is older.
+        /// -22 when the service's major version differs from the one the client expects
+        /// (NovapointClient.ServerVersion), -23 when its minor version is older.
         /// </summary>
         private int CheckVersions()
         {
@@ -185,7 +185,7 @@ namespace Cyvovo.Novapoint.NDAPI
             var result = (VersionNumberCommandResult)command.Result;
             if (result.ErrorCode != 0) return result.ErrorCode;
             Version expected = NovapointClient.Instance.ServerVersion;
-            Version actual = result.TaskConnectorVersion;
+            Version actual = result.MainApplicationVersion;
             if (actual == null || actual.Major != expected.Major) return -22;
             if (actual.Minor < expected.Minor) return -23;
             m_versionsChecked = true;
