@@ -86,7 +86,16 @@ namespace CommandServer
                     var request = new BinaryStream();
                     if (!StreamHelper.ReadCompleteStream(socket, request))
                         return;
-                    var reply = Answer(request);
+                    BinaryStream reply;
+                    try
+                    {
+                        reply = Answer(request);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Request not decoded: {0}", e.Message);
+                        return;
+                    }
                     if (reply == null || !StreamHelper.SendStream(socket, reply, true))
                         return;
                 }
@@ -117,9 +126,17 @@ namespace CommandServer
                 return null;
             lock (Model)
             {
-                if (!Model.Handle(command))
+                try
                 {
-                    Console.Error.WriteLine("{0} is not served by the stand-in", command.GetType().Name);
+                    if (!Model.Handle(command))
+                    {
+                        Console.Error.WriteLine("{0} is not served by the stand-in", command.GetType().Name);
+                        command.Result.ErrorCode = -1;
+                    }
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    Console.Error.WriteLine("{0} failed: {1}", command.GetType().Name, e.InnerException?.Message);
                     command.Result.ErrorCode = -1;
                 }
             }
