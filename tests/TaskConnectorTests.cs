@@ -195,5 +195,136 @@ namespace Tests
             Assert.Throws<FormatException>(() => session.EndSession());
             Assert.Empty(task.GetResultFeatureIds());
         }
+        private static readonly double ArcEnd = 100 + 25 * Math.PI;
+
+        /// <summary>A 100 m line along x, then a quarter arc of radius 50 turning left to (150, 50); rising from 10 to 20.</summary>
+        private static Alignment LineThenArc(string name)
+        {
+            var a = new Alignment { Name = name };
+            a.HorizontalAlignmentElementList.Add(new HorizontalAlignmentElement { ElementNo = 1, HorizontalElementType = HorizontalAlignmentElement.ElementType.LINE_HORIZONTAL, FromStation = 0, ToStation = 100, EndX = 100 });
+            a.HorizontalAlignmentElementList.Add(new HorizontalAlignmentElement { ElementNo = 2, HorizontalElementType = HorizontalAlignmentElement.ElementType.ARC_HORIZONTAL, FromStation = 100, ToStation = ArcEnd, StartX = 100, EndX = 150, EndY = 50, FromRadius = 50, ToRadius = 50 });
+            a.VerticalAlignmentElementList.Add(new VerticalAlignmentElement { ElementsNo = 1, VerticalElementType = VerticalAlignmentElement.ElementType.LINE_VERTICAL, StartStation = 0, EndStation = ArcEnd, StartElevation = 10, EndElevation = 20 });
+            return a;
+        }
+
+        private Alignment StoredAlignment(string name)
+        {
+            var owner = NewTask("Owner of " + name);
+            return TaskConnectionManager.CreateReferencedAlignmentTask(owner, LineThenArc(name), AlignmentType.Road, owner.GUID).GetAlignment();
+        }
+
+        [Fact]
+        public void Alignment_IsCreatedUpdatedReadAndSampled()
+        {
+            var a = StoredAlignment("A1");
+            Assert.Equal(("A1", AlignmentType.Road, 2, 1), (a.Name, a.AlignmentType, a.HorizontalAlignmentElementList.Count, a.VerticalAlignmentElementList.Count));
+            var plan = a.GetHorizontalGeometry(Alignment.CalcOption.UsingStep, 50);
+            Assert.Equal(new[] { 0, 50, 100, 150, ArcEnd }, plan.Select(p => p.Key).ToArray(), new Near());
+            Assert.All(plan.Where(p => p.Key > 100), p => Assert.Equal(50, Math.Sqrt((p.Value.X - 100) * (p.Value.X - 100) + (p.Value.Y - 50) * (p.Value.Y - 50)), 6));
+            Assert.All(a.GetFullGeometry(Alignment.CalcOption.UsingStep, 50), p => Assert.Equal(10 + 10 * p.Key / ArcEnd, p.Value.Z, 6));
+            Assert.All(a.GetVerticalGeometry(Alignment.CalcOption.UsingStep, 50), p => Assert.Equal(p.Key, p.Value.X, 9));
+            Assert.Equal((50.0, 50.0, 0.0), Station(GeometryHelper.ComputeStationNumbers(a, Line(false, 50, 7))[0]));
+            int link = a.LinkSequenceId;
+            TaskConnectionManager.UpdateReferencedAlignmentTask(a.TaskGUID, "A2", a.HorizontalAlignmentElementList.Take(1).ToList(), a.VerticalAlignmentElementList, AlignmentType.Railway);
+            TaskConnectionManager.GetAlignmentCompleteInfo(a.TaskGUID, out string name, out _, out int refLink, out var horizontal, out _, out _, out AlignmentType type);
+            Assert.Equal(("A2", AlignmentType.Railway, link, 1), (name, type, refLink, horizontal.Count));
+            var free = TaskConnectionManager.CreateNonReferencedAlignmentTask(NewTask("Owner"), LineThenArc("Free"), new List<KeyValuePair<string, string>>(), Guid.Empty);
+            Assert.Equal(2, free.GetAlignment().HorizontalAlignmentElementList.Count);
+        }
+
+        private static (double, double, double) Station(KeyValuePair<double, Point> p) => (Math.Round(p.Key, 4), Math.Round(p.Value.X, 4), Math.Round(p.Value.Y, 4));
+
+        private class Near : IEqualityComparer<double>
+        {
+            public bool Equals(double x, double y) => Math.Abs(x - y) < 1e-6;
+
+            public int GetHashCode(double x) => 0;
+        }
+
+        [Fact]
+        public void StationAndPosition_AlongLineThenArcAndOutsideIt()
+        {
+            var a = LineThenArc("Local");
+            Assert.Equal((0.0, ArcEnd), (a.StartStation, a.EndStation));
+            Assert.Equal(100 / ArcEnd, a.ComputePositionFromStation(100), 12);
+            Assert.Equal(ArcEnd / 2, a.ComputeStationFromPosition(0.5), 12);
+            Assert.Equal((0.0, 1.0), (a.ComputePositionFromStation(-10), a.ComputePositionFromStation(ArcEnd + 1)));
+            Assert.Throws<ArgumentException>(() => a.ComputeStationFromPosition(1.5));
+        }
+
+        [Fact]
+        public void GetAlignment_FallsBackToTheOlderCommandWhenCompleteInfoIsNotSupported()
+        {
+            var owner = NewTask("Old service");
+            var task = TaskConnectionManager.CreateReferencedAlignmentTask(owner, LineThenArc("Old"), AlignmentType.Road, owner.GUID);
+            m_service.Server.Model.CompleteInfoSupported = false;
+            try
+            {
+                var a = task.GetAlignment();
+                Assert.Equal(("Old", 2, 0), (a.Name, a.HorizontalAlignmentElementList.Count, a.VerticalAlignmentElementList.Count));
+                Assert.Equal(new[] { 10.0, 20.0 }, a.VerticalAlignmentPIElementList.Select(p => p.Height));
+            }
+            finally
+            {
+                m_service.Server.Model.CompleteInfoSupported = true;
+            }
+        }
+
+        /// <summary>A task holding a 10 x 10 TIN whose plane rises with x (z = x).</summary>
+        private static Task TaskWithSurface()
+        {
+            var task = NewTask("Terrain");
+            var tin = new NDAPI_TinSurface { Vertexes = new List<NDAPI_Point> { new NDAPI_Point(0, 0, 0), new NDAPI_Point(10, 0, 10), new NDAPI_Point(10, 10, 10), new NDAPI_Point(0, 10, 0) }, Indexes = new List<uint> { 0, 1, 2, 0, 2, 3 } };
+            task.CreateMultiFeatures(new List<Feature> { new Feature { Geometry = tin } });
+            return task;
+        }
+
+        [Fact]
+        public void Heights_AndSections_OfTheTasksSurface()
+        {
+            var task = TaskWithSurface();
+            Assert.Equal(4.0, Assert.Single(task.ComputeElevation(Task.HeightMode.AllLevels, new Point(4, 3, 0))).Height, 9);
+            Assert.Equal(new[] { 2.5, 7.5 }, task.ComputeElevations(Task.HeightMode.AllLevels, new List<Point> { new Point(2.5, 9, 0), new Point(7.5, 1, 0) }).Select(p => Math.Round(p.Value.Single().Height, 9)));
+            var baseLine = new List<HorizontalAlignmentElement> { new HorizontalAlignmentElement { ElementNo = 1, HorizontalElementType = HorizontalAlignmentElement.ElementType.LINE_HORIZONTAL, FromStation = 0, ToStation = 10, StartY = 5, EndX = 10, EndY = 5 } };
+            var options = new GetSectionOptions { FromStation = 0, ToStation = 10, Step = 5, Method = SectionMethod.ALongBaseLine };
+            foreach (var sections in new[] { task.GetSection(options, baseLine), task.GetSectionFromResult(options, baseLine) })
+            {
+                var points = Assert.Single(Assert.Single(sections).ObjectSections.Values).SpatialSections.SelectMany(s => s.Points).ToList();
+                Assert.True(points.Count >= 3);
+                Assert.All(points, p => Assert.Equal(p.Distance, p.Height, 9));
+            }
+        }
+
+        [Fact]
+        public void Elevation_OutsideEveryTriangleGivesNoHeight()
+        {
+            Assert.Empty(TaskWithSurface().ComputeElevation(Task.HeightMode.AllLevels, new Point(11, 5, 0)));
+        }
+
+        private static double Area(TriangleSet set) => Enumerable.Range(0, set.Indexes.Count / 3).Sum(i =>
+        {
+            var p = set.Vertices[(int)set.Indexes[3 * i]];
+            var q = set.Vertices[(int)set.Indexes[3 * i + 1]];
+            var r = set.Vertices[(int)set.Indexes[3 * i + 2]];
+            double ux = q.X - p.X, uy = q.Y - p.Y, uz = q.Z - p.Z, vx = r.X - p.X, vy = r.Y - p.Y, vz = r.Z - p.Z;
+            return Math.Sqrt(Math.Pow(uy * vz - uz * vy, 2) + Math.Pow(uz * vx - ux * vz, 2) + Math.Pow(ux * vy - uy * vx, 2)) / 2;
+        });
+
+        [Fact]
+        public void GeometryServices_TessellateTriangulateAndParabola()
+        {
+            var square = Line(true, -0.5, 0, 0.5, 0, 0.5, 1, -0.5, 1);
+            var path = new NDAPI_LineString { Points = { new NDAPI_Point(0, 0, 0), new NDAPI_Point(10, 0, 0) } };
+            Assert.Equal(4 * 10 + 2 * 1, Area(GeometryHelper.Tesselate(new NDAPI_ExtrusionSolid { Profile = square, Path = path }, true, 0.1)), 9);
+            var ell = Line(true, 0, 0, 20, 0, 20, 10, 10, 10, 10, 20, 0, 20);
+            var triangles = GeometryHelper.Triangulate(new NDAPI_BoundedSurface { OuterBoundary = ell });
+            Assert.Equal((4, 300.0), (triangles.Indexes.Count / 3, Math.Round(Area(triangles), 9)));
+            Assert.True(GeometryHelper.GetParabolaParameters(new Point(0, 0, 0), new Point(50, 0, 5), new Point(100, 0, 0), out double focal, out bool convex));
+            Assert.True(GeometryHelper.GetRadiusOfParabola(new Point(0, 0, 0), new Point(50, 0, 5), new Point(100, 0, 0), out double radius));
+            Assert.Equal((250.0, true, 500.0), (Math.Round(focal, 9), convex, Math.Round(radius, 9)));
+            Assert.True(GeometryHelper.GetParabolaParameters(new Point(0, 0, 0), new Point(50, 0, -5), new Point(100, 0, 0), out _, out convex) && !convex);
+            Assert.False(GeometryHelper.GetRadiusOfParabola(new Point(0, 0, 0), new Point(50, 0, 0), new Point(100, 0, 0), out _));
+            Assert.Equal((1.0 / 6, 9.0 / 6, -1.0 / 6), (GeometryHelper.RadiusToBulge(0, 0, 6, 0, 5, false), GeometryHelper.RadiusToBulge(0, 0, 6, 0, 5, true), GeometryHelper.RadiusToBulge(0, 0, 6, 0, -5, false)));
+        }
     }
 }

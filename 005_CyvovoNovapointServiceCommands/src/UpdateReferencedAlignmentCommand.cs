@@ -149,8 +149,6 @@ namespace Cyvovo.Novapoint.Service.Commands
 			UpdateMode = updateMode;
 
 			// Alignment type
-			string unused;
-			stream.Read(out unused);
 			int alignmentType;
 			stream.Read(out alignmentType);
 			AlignmentType = alignmentType;
