@@ -71,6 +71,7 @@ namespace Tests
             DCM_NDAPI.DecodeFeatureId(DCM_NDAPI.EncodeFeatureIdToString(70011, -5, 3), ref typeId, ref id, ref version);
             Assert.Equal((70011, -5, (short)3), (typeId, id, version));
         }
+
         private static GeneralDesignTask NewTask(string name) => TaskConnectionManager.CreateGeneralDesignTask(name, "Standard", (TaskFolder)null);
 
         private static IEnumerable<Task> Tree(Task task) => new[] { task }.Concat(task.ChildTasks.SelectMany(Tree));

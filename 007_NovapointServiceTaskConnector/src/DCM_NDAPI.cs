@@ -192,10 +192,12 @@ namespace Cyvovo.Novapoint.NDAPI
             return 0;
         }
 
+        /// <summary>
+        /// Sends any command and gives its result, or null when it could not be sent.
+        /// </summary>
         public ICommandResult ExecuteCommand(ICommand command)
         {
-            var baseCommand = command as NovapointCommandBase;
-            if (baseCommand != null && m_checkVersions && !m_versionsChecked && CheckVersions() != 0) return null;
+            if (m_checkVersions && !m_versionsChecked && CheckVersions() != 0) return null;
             return Send(command) ? command.Result : null;
         }
 
