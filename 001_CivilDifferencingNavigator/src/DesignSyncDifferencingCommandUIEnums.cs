@@ -21,7 +21,7 @@ namespace CivilDifferencingNavigator
         /// <summary>
         /// Explicit values keep each mode's number fixed if members are reordered.
         /// </summary>
-        Manager = 0,
+        Normal = 0,
         Push = 1,
         Pull = 2,
         Revision = 3
