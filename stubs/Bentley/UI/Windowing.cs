@@ -74,8 +74,8 @@ namespace Bentley.Windowing
                 default: content.Dock = DockStyle.Fill; break;
             }
             m_form.Controls.Add(content);
-            // Docked panels go behind the form's own top-docked controls (menus), in front of fill controls.
-            m_form.Controls.SetChildIndex(content, m_form.Controls.Count - 1);
+            // Docked last, so the form's own docked controls (its menu) keep their edges.
+            m_form.Controls.SetChildIndex(content, 0);
             m_contents.Add(content);
             return content;
         }
