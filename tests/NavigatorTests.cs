@@ -36,6 +36,14 @@ public class NavigatorTests : IDisposable
         return "<Instance schema=\"Civil\" class=\"" + cls + "\" id=\"" + id + "\"><P name=\"Name\">" + name + "</P><P name=\"SyncId\">S-" + id + "</P>" + extra + "</Instance>";
     }
 
+    /// <summary>The same instances under other ids (the SyncIds still pair them), in a repository with a design history.</summary>
+    private string Consensus(string name, string instances)
+    {
+        string path = Repo(name, System.Text.RegularExpressions.Regex.Replace(instances, "(id|source|target)=\"", "$1=\"c-"));
+        File.WriteAllText(path, File.ReadAllText(path).Replace("</Repository>", "<History /></Repository>"));
+        return path;
+    }
+
     private static string Rel(string cls, string id, string source, string target)
     {
         return "<Relationship schema=\"Civil\" class=\"" + cls + "\" id=\"" + id + "\" source=\"" + source + "\" target=\"" + target + "\"/>";
@@ -281,5 +289,36 @@ public class NavigatorTests : IDisposable
         Assert.Equal(new[] { "Alignment:Main", "Alignment_LinearEntity3d_Active:Main>Main 3d", "Alignment_Profile:Main>Main profile",
                              "LinearEntity3d:Main 3d", "Profile:Main profile" }, pull);
         Assert.Equal(14, PreFilter(file, "Create").Count);
+    }
+
+    private static Bentley.DesignSync.Controls.DifferencingControl DiffControl(Form dialog)
+    {
+        return All(dialog).OfType<Bentley.DesignSync.Controls.DifferencingControl>().Single();
+    }
+
+    [Fact]
+    public void Push_ListsTheApplicationsChanges_AcceptWithMessageWritesThemAsARevision()
+    {
+        string app = Repo("road.dgn", Road.Replace(Line(100), Line(120)).Replace(Inst("Corridor", "c1", "Corridor"), "") +
+                                      Inst("Profile", "p9", "New profile") + Rel("Alignment_Profile", "r9", "a1", "p9"));
+        string icm = Consensus("road.icm.dgn", Road);
+        CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs { AppRepoFile = app, IcmRepoFile = icm }, new ListBox());
+        string[] shown = null;
+        OnDialog<FormDifferencingNavigator>(d =>
+        {
+            shown = DiffControl(d).DisplayedItems.Select(s => s.ECKey.ToString()).ToArray();
+            OnDialog<Bentley.DesignSync.Controls.CommitMessage>(m => { m.CommitMessageText = "Widen main"; m.IsMajorChange = true; m.AcceptButton.PerformClick(); });
+            DiffControl(d).AcceptChangesButton.PerformClick();
+        });
+        Assert.True(navigator.UpdateConsensusRepository());
+        Assert.Equal(0, Program.ExitCode);
+        Assert.Equal(4, shown.Length);
+        Bentley.ECSystem.Repository.RepositoryFile written = Bentley.ECSystem.Repository.RepositoryFile.Load(icm);
+        Assert.Equal("Widen main", written.Revisions.Last().Message);
+        Assert.True(written.Revisions.Last().IsMajor);
+        Assert.Equal(120.0, ((LineSegment)written.Find("c-a1")["Geometry"].NativeValue).Length());
+        Assert.Null(written.Find("c-c1"));
+        IECRelationshipInstance added = written.Instances.OfType<IECRelationshipInstance>().Single(r => r.Target["Name"].StringValue == "New profile");
+        Assert.Equal("c-a1", added.Source.InstanceId);
     }
 }
