@@ -100,6 +100,18 @@ public class NavigatorTests : IDisposable
         });
     }
 
+    /// <summary>Application.Exit posts a quit that ends the next modal loop: an empty dialog takes it.</summary>
+    private static void AbsorbQuit()
+    {
+        using (Form sink = new Form())
+        using (Timer timer = new Timer { Interval = 2000 })
+        {
+            timer.Tick += (s, e) => sink.Close();
+            timer.Start();
+            sink.ShowDialog();
+        }
+    }
+
     private static ToolStripMenuItem Menu(Form form, string top, string item)
     {
         ToolStripMenuItem topItem = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == top);
@@ -145,14 +157,7 @@ public class NavigatorTests : IDisposable
             Assert.Equal(9, browser.Nodes[0].Nodes.Cast<TreeNode>().Sum(n => n.Nodes.Count));
 
             Menu(form, "&File", "E&xit").PerformClick();
-            // Application.Exit posts a quit that ends the next modal loop: an empty dialog takes it.
-            using (Form sink = new Form())
-            using (Timer timer = new Timer { Interval = 2000 })
-            {
-                timer.Tick += (s, e) => sink.Close();
-                timer.Start();
-                sink.ShowDialog();
-            }
+            AbsorbQuit();
             Assert.False(form.CivilDifferencing.LocalConnection.IsOpen);
             Assert.False(form.CivilDifferencing.ConsensusConnection.Connection.IsOpen);
         }
@@ -320,5 +325,108 @@ public class NavigatorTests : IDisposable
         Assert.Null(written.Find("c-c1"));
         IECRelationshipInstance added = written.Instances.OfType<IECRelationshipInstance>().Single(r => r.Target["Name"].StringValue == "New profile");
         Assert.Equal("c-a1", added.Source.InstanceId);
+    }
+
+    private static readonly string Corridor =
+        Inst("Corridor", "c2", "Corridor 2") + Inst("CorridorLine", "cl", "Edge") + Inst("LinearEntity3d", "l2", "Edge 3d") +
+        Rel("Corridor_CorridorLine", "r6", "c2", "cl") + Rel("CorridorLine_LinearEntity3d", "r7", "cl", "l2");
+
+    [Fact]
+    public void DifferencingDialog_AcceptStateSpreadsOverACorridor_PreviewWritesACopy_RejectWritesNothing()
+    {
+        string app = Repo("road.dgn", Road.Replace(Line(100), Line(120)) + Corridor + Inst("Profile", "p9", "New profile") + Rel("Alignment_Profile", "r9", "a1", "p9"));
+        string icm = Consensus("road.icm.dgn", Road);
+        string before = File.ReadAllText(icm);
+        CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs { AppRepoFile = app, IcmRepoFile = icm }, new ListBox());
+        Dictionary<string, Bentley.DesignSync.Interfaces.AcceptState> states = null;
+        string preview = Path.Combine(Path.GetTempPath(), "road.icm.dgn");
+        OnDialog<FormDifferencingNavigator>(d =>
+        {
+            Bentley.DesignSync.Controls.DifferencingControl control = DiffControl(d);
+            Bentley.DesignSync.Interfaces.IObjectStatus corridor = control.ObjectStatusCollection.Single(o => o.ECKey.ToString() == "Corridor:S-c2");
+            control.SetAcceptState(corridor.ECKey, Bentley.DesignSync.Interfaces.AcceptState.Rejected);
+            control.SetAcceptState(new ECKey("Alignment:S-a1"), Bentley.DesignSync.Interfaces.AcceptState.Rejected);
+            states = control.ObjectStatusCollection.ToDictionary(o => o.ECKey.ToString(), o => o.AcceptedState);
+            control.SetAcceptState(corridor.ECKey, Bentley.DesignSync.Interfaces.AcceptState.Accepted);
+            control.PreviewChangesButton.PerformClick();
+            control.RejectChangesButton.PerformClick();
+        });
+        Assert.False(navigator.UpdateConsensusRepository());
+        // The corridor's line and its 3d line follow the corridor.
+        Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Rejected, states["CorridorLine:S-cl"]);
+        Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Rejected, states["LinearEntity3d:S-l2"]);
+        // So does the alignment's new profile; a relationship is accepted unless an end that already exists is rejected.
+        Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Rejected, states["Profile:S-p9"]);
+        Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Rejected, states["Alignment_Profile:(Alignment:S-a1)->(Profile:S-p9)"]);
+        Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Accepted, states["Corridor_CorridorLine:(Corridor:S-c2)->(CorridorLine:S-cl)"]);
+        Assert.Equal(14, Bentley.ECSystem.Repository.RepositoryFile.Load(preview).Instances.Count);
+        Assert.Equal(before, File.ReadAllText(icm));
+    }
+
+    [Fact]
+    public void Push_InstanceThatFailsToWrite_IsLoggedAndGivesExitCode3()
+    {
+        // The consensus's schema lacks the terrain surface class that the application adds.
+        string app = Repo("road.dgn", Road + Inst("TerrainSurface", "t1", "Ground"));
+        string icm = Consensus("road.icm.dgn", Road);
+        File.WriteAllText(icm, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(icm), "<ECClass typeName=\"TerrainSurface\".*?</ECClass>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
+        CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs { AppRepoFile = app, IcmRepoFile = icm }, new ListBox());
+        string[] errors = null;
+        OnDialog<FormDifferencingNavigator>(d =>
+        {
+            OnDialog<Bentley.DesignSync.Controls.CommitMessage>(m =>
+            {
+                OnDialog<CommitErrorLog>(log => { errors = All(log).OfType<ListBox>().Single().Items.Cast<string>().ToArray(); log.Close(); });
+                m.CommitMessageText = "Ground";
+                m.AcceptButton.PerformClick();
+            });
+            DiffControl(d).AcceptChangesButton.PerformClick();
+        });
+        Assert.True(navigator.UpdateConsensusRepository());
+        Assert.Equal(3, Program.ExitCode);
+        Assert.EndsWith(" - Class TerrainSurface is not in the repository's schemas", errors.Single());
+    }
+
+    [Fact]
+    public void PullMode_WritesTheConsensusChangesIntoTheApplicationFile_AndEndsWithExitCode1()
+    {
+        string app = Repo("road.dgn", Road), icm = Consensus("road.icm.dgn", Road.Replace(">Main<", ">Main street<"));
+        OnDialog<FormDifferencingNavigator>(d => DiffControl(d).AcceptChangesButton.PerformClick());
+        CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs(new[] { "/mode:pull", "/app:" + app, "/icm:" + icm }), new ListBox());
+        AbsorbQuit();
+        Assert.Equal(1, Program.ExitCode);
+        Assert.False(navigator.LocalConnection.IsOpen);
+        Assert.Equal("Main street", Bentley.ECSystem.Repository.RepositoryFile.Load(app).Find("a1")["Name"].StringValue);
+    }
+
+    [Fact]
+    public void RevisionManagement_ListsTheRevisions_AndShowsARevisionsChanges()
+    {
+        string app = Repo("road.dgn", Road.Replace(Line(100), Line(130))), icm = Consensus("road.icm.dgn", Road);
+        CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs { AppRepoFile = app, IcmRepoFile = icm }, new ListBox());
+        OnDialog<FormDifferencingNavigator>(d =>
+        {
+            OnDialog<Bentley.DesignSync.Controls.CommitMessage>(m => { m.CommitMessageText = "Longer"; m.AcceptButton.PerformClick(); });
+            DiffControl(d).AcceptChangesButton.PerformClick();
+        });
+        navigator.UpdateConsensusRepository();
+        navigator.OpenConsensusRepository(icm);
+
+        string[] revisions = null, changes = null;
+        OnDialog<AuditTrailUI>(ui =>
+        {
+            Bentley.DesignSync.DesignViewer.AuditTrailControl trail = All(ui).OfType<Bentley.DesignSync.DesignViewer.AuditTrailControl>().Single();
+            revisions = trail.Revisions.Select(r => r.Revision + " " + r.Message).ToArray();
+            OnDialog<FormDifferencingNavigator>(d =>
+            {
+                changes = DiffControl(d).DisplayedItems.Select(o => o.ECKey + " " + d.Text).ToArray();
+                DiffControl(d).RejectChangesButton.PerformClick();
+            });
+            trail.ShowRevision(0);
+            ui.Close();
+        });
+        navigator.RevisionManagement();
+        Assert.Equal(new[] { "0 Longer" }, revisions);
+        Assert.Equal(new[] { "Alignment:S-a1 Civil Design Synchronization Navigator - Revision Data" }, changes);
     }
 }
