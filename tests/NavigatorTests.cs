@@ -429,4 +429,23 @@ public class NavigatorTests : IDisposable
         Assert.Equal(new[] { "0 Longer" }, revisions);
         Assert.Equal(new[] { "Alignment:S-a1 Civil Design Synchronization Navigator - Revision Data" }, changes);
     }
+
+    [Fact]
+    public void UpdateApplicationRepositoryMenu_EnablesExitAndRead_WhichEndsWithExitCode1()
+    {
+        string app = Repo("road.dgn", Road), icm = Consensus("road.icm.dgn", Road.Replace(">Main profile<", ">Main grade<"));
+        using (CivilDifferencingNavigatorForm form = new CivilDifferencingNavigatorForm(new ParseArgs(new[] { "/app:" + app, "/icm:" + icm })))
+        {
+            form.Show();
+            ToolStripMenuItem exitAndRead = Menu(form, "&File", "&Exit and Read Application Repository");
+            Assert.False(exitAndRead.Enabled);
+            OnDialog<FormDifferencingNavigator>(d => DiffControl(d).AcceptChangesButton.PerformClick());
+            Menu(form, "&Design Synchronization", "Update &Application Repository").PerformClick();
+            Assert.Equal("Main grade", Bentley.ECSystem.Repository.RepositoryFile.Load(app).Find("p1")["Name"].StringValue);
+            Assert.True(exitAndRead.Enabled);
+            exitAndRead.PerformClick();
+            AbsorbQuit();
+            Assert.Equal(1, Program.ExitCode);
+        }
+    }
 }

@@ -273,18 +273,16 @@ namespace Bentley.DesignSync
             return DesignSyncHelper.QueryAll(Connection, schemaNames, queryOptions);
         }
 
-        /// <summary>Writes the change set and records it as a new revision (when the host keeps a transaction log).</summary>
+        /// <summary>Writes the change set and records it as a new revision (when the history is started and the host keeps a transaction log).</summary>
         public void UpdateRepository(ChangeSet changeSet, string message, WriteModifiers modifiers, object a = null, object b = null,
             BatchExecutionController<IECInstance> batchController = null, object c = null, object d = null, bool isMajorChange = false)
         {
             Connection.CheckWritable();
             RepositoryFile file = Connection.File;
-            if (!file.HistoryStarted)
-                throw new InvalidOperationException("The design history of " + Connection.DisplayLabel + " is not started");
             if (HostManager.MandateCommitMessages && string.IsNullOrEmpty(message))
                 throw new ArgumentException("A commit message is required");
             XmlElement revision = DesignSyncHelper.Apply(file, changeSet, batchController);
-            if (HostManager.CreateTransactionLogEntries)
+            if (file.HistoryStarted && HostManager.CreateTransactionLogEntries)
                 AddRevision(revision, message, isMajorChange);
             file.Save();
         }

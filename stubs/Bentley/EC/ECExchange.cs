@@ -68,7 +68,7 @@ namespace Bentley.EC.Persistence
             m_entries.Add(new ChangeSetEntry(instance, state));
         }
 
-        public void Add(IList<IECInstance> instances, ChangeSetElementState state)
+        public void Add(IEnumerable<IECInstance> instances, ChangeSetElementState state)
         {
             foreach (IECInstance i in instances)
                 Add(i, state);
