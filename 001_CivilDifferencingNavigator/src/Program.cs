@@ -45,7 +45,6 @@ namespace CivilDifferencingNavigator
                 }
             }
 
-            Properties.Settings.Default.Save();
             return ExitCode;
         }
     }
