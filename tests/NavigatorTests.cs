@@ -448,4 +448,30 @@ public class NavigatorTests : IDisposable
             Assert.Equal(1, Program.ExitCode);
         }
     }
+
+    [Fact]
+    public void GeometryTreeView_DescribesAnArcAndASpiral()
+    {
+        Func<IGeometry, Dictionary<string, string>> describe = g =>
+        {
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            System.Xml.XmlElement root = doc.CreateElement("Geometry");
+            doc.AppendChild(root);
+            GeometryTreeViewContentProvider.GetTreeViewContent(g, doc, root, "Alignment");
+            return root.ChildNodes.Cast<System.Xml.XmlElement>().ToDictionary(e => e.GetAttribute("displayLabel"),
+                e => e.Name == "Point" ? string.Join(" ", e.ChildNodes.Cast<System.Xml.XmlElement>().Select(c => c.InnerText)) : e.InnerText);
+        };
+        // A quarter circle of radius 50 about the origin, from (50,0) to (0,50).
+        Dictionary<string, string> arc = describe(new CircularArc(new DPoint3d(0, 0, 0), 50, Angle.FromRadians(0), Angle.FromRadians(Math.PI / 2)));
+        Assert.Equal("50.000000 50.000000 0.000000", arc["PI Point"]);
+        Assert.Equal("50.000000m", arc["Tangent"]);
+        Assert.Equal("70.710678m", arc["Chord"]);
+        Assert.Equal("78.539816m", arc["Length"]);
+        Assert.StartsWith("114.591559", arc["Degree of Curve - Arc"]);
+        // A clothoid from a straight into a radius of 100 over 50: it turns 0.25 rad.
+        Dictionary<string, string> spiral = describe(new TransitionSpiral(new DPoint3d(0, 0, 0), Angle.FromRadians(0), 0, 100, 50, 1));
+        Assert.StartsWith("14.323945", spiral["End Direction"]);
+        Assert.Equal("49.688403m", spiral["Xs"]);
+        Assert.Equal("4.148102m", spiral["Ys"]);
+    }
 }

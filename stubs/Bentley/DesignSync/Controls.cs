@@ -205,6 +205,8 @@ namespace Bentley.DesignSync.Controls
             IObjectStatus s = (IObjectStatus)m_items.SelectedItems[0].Tag;
             IECInstance instance = m_set.GetInstance(s.ECKey), old = m_set.GetTargetInstance(s.ECKey);
             IList<string> differing = m_set.GetDifferingProperties(s.ECKey);
+            if (ComponentViewToolBar.SynchronizeSelection && m_host.GetComponentViewHandler() != null)
+                m_host.GetComponentViewHandler().ShowInstances(new[] { instance });
             if (instance is IECRelationshipInstance rel)
             {
                 foreach (IECInstance end in new[] { rel.Source, rel.Target })

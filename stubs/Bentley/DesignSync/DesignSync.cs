@@ -118,10 +118,9 @@ namespace Bentley.DesignSync
             foreach (ChangeSetEntry e in ordered)
             {
                 string error = null;
-                ECInstance written = null;
                 try
                 {
-                    written = ApplyEntry(file, e, revision);
+                    ApplyEntry(file, e, revision);
                 }
                 catch (Exception ex)
                 {
@@ -133,11 +132,10 @@ namespace Bentley.DesignSync
             return revision;
         }
 
-        private static ECInstance ApplyEntry(RepositoryFile file, ChangeSetEntry entry, XmlElement revision)
+        private static void ApplyEntry(RepositoryFile file, ChangeSetEntry entry, XmlElement revision)
         {
             IECInstance source = entry.Instance;
             ECInstance existing = file.Find(source.InstanceId);
-            ECInstance stored = null;
             if (entry.State == ChangeSetElementState.Deleted)
             {
                 if (existing == null)
@@ -150,7 +148,7 @@ namespace Bentley.DesignSync
                     }
                 file.Instances.Remove(existing);
                 Record(revision, existing, "Deleted");
-                return existing;
+                return;
             }
             IECClass ecClass = file.FindClass(source.ClassDefinition.Schema.Name, source.ClassDefinition.Name);
             if (ecClass == null)
@@ -159,7 +157,7 @@ namespace Bentley.DesignSync
                 throw new InvalidOperationException("Instance " + source.InstanceId + " is already in the repository");
             if (entry.State == ChangeSetElementState.Modified && existing == null)
                 throw new InvalidOperationException("Instance " + source.InstanceId + " is not in the repository");
-            stored = (ECInstance)ecClass.CreateInstance();
+            ECInstance stored = (ECInstance)ecClass.CreateInstance();
             stored.InstanceId = source.InstanceId;
             stored.CopyValuesFrom(source);
             if (stored is ECRelationshipInstance storedRel)
@@ -183,7 +181,6 @@ namespace Bentley.DesignSync
                     }
             }
             Record(revision, stored, entry.State == ChangeSetElementState.Created ? "Created" : "Modified");
-            return stored;
         }
 
         private static void Record(XmlElement revision, IECInstance instance, string state)
@@ -250,7 +247,6 @@ namespace Bentley.DesignSync
             RepositoryFile file = Connection.File;
             if (file.HistoryStarted)
                 throw new InvalidOperationException("The design history of " + Connection.DisplayLabel + " is already started");
-            ChangeSet initial = new ChangeSet(false);
             XmlDocument doc = new XmlDocument();
             XmlElement revision = doc.CreateElement("Revision");
             doc.AppendChild(revision);

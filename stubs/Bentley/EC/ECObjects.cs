@@ -171,7 +171,7 @@ namespace Bentley.ECObjects.Schema
         private readonly List<IECClass> m_classes = new List<IECClass>();
         private XmlElement m_xml;
 
-        public ECSchema(string name) { Name = name; }
+        private ECSchema(string name) { Name = name; }
 
         public string Name { get; private set; }
 

@@ -183,7 +183,7 @@ namespace Bentley.ECSystem.Operations
 namespace Bentley.ECSystem.Querying
 {
     /// <summary>Names the schemas and classes a query reads; null schema names read every schema.</summary>
-    public class QuerySchemaFilter
+    internal class QuerySchemaFilter
     {
         public QuerySchemaFilter(string[] schemaNames) { SchemaNames = schemaNames; }
 

@@ -452,15 +452,18 @@ namespace Bentley.Geometry.Common
 
         public override DPoint3d PointAtFraction(double fraction, out DVector3d tangent)
         {
+            // Simpson's rule over the direction along the spiral.
             double s = fraction * m_length;
-            const int steps = 200;
-            double h = s / steps, x = m_start.x, y = m_start.y;
-            for (int i = 0; i < steps; i++)
+            const int steps = 128;
+            double h = s / steps, x = 0, y = 0;
+            for (int i = 0; i <= steps; i++)
             {
-                double a = DirectionAt((i + 0.5) * h);
-                x += h * Math.Cos(a);
-                y += h * Math.Sin(a);
+                double a = DirectionAt(i * h), w = (i == 0 || i == steps) ? 1 : (i % 2 == 1 ? 4 : 2);
+                x += w * Math.Cos(a);
+                y += w * Math.Sin(a);
             }
+            x = m_start.x + x * h / 3;
+            y = m_start.y + y * h / 3;
             double end = DirectionAt(s);
             tangent = new DVector3d(Math.Cos(end), Math.Sin(end), 0);
             return new DPoint3d(x, y, m_start.z);

@@ -45,8 +45,6 @@ namespace Bentley.DgnNavigator
             }
         }
 
-        public string ViewDescription { get { return m_label.Text; } }
-
         public override void Refresh()
         {
             Display();
