@@ -15,6 +15,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("WinForms")]
     public class MarkupTests
     {
         const string File1 = @"r\a.dgn";

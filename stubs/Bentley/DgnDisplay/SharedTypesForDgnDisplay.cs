@@ -1,16 +1,5 @@
-// Stands in for the CAD platform's EC objects and geometry (Bentley.ECObjects, Bentley.GeometryNET) as far as the
-// text-editor/view UI (003) needs them: it imports the EC namespaces without naming their types (markers, as a
-// namespace only exists through a type) and keeps a 2D point. To be reconciled with the full EC/geometry stand-in.
-namespace Bentley.ECObjects.Schema
-{
-    internal static class DgnDisplayNamespaceMarker { }
-}
-
-namespace Bentley.ECObjects.Instance
-{
-    internal static class DgnDisplayNamespaceMarker { }
-}
-
+// Stands in for the CAD platform's geometry (Bentley.GeometryNET) as far as the text-editor/view UI (003) needs it:
+// a 2D point. (The EC namespaces it imports are in ../EC/ECObjects.cs.)
 namespace Bentley.GeometryNET
 {
     /// <summary>A point in the plane.</summary>

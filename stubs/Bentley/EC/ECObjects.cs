@@ -1,6 +1,7 @@
 // Stand-in for the CAD platform framework's EC object model (Bentley.ECObjects.*): schemas read from
 // ECSchema XML, classes and properties, instances and their property values (primitive, geometry,
-// struct, array), relationship instances.
+// struct, array), relationship instances. Schemas, classes (with base classes) and properties can also be
+// built in code, as the markup manager (003 src/Markup) does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,24 @@ namespace Bentley.ECObjects
     public interface IECNamed
     {
         string Name { get; }
+    }
+
+    /// <summary>The primitive types properties are declared with.</summary>
+    public static class ECObjects
+    {
+        public static readonly Bentley.ECObjects.Schema.IECType StringType = new Bentley.ECObjects.Schema.ECPrimitiveType("string");
+    }
+
+    public class ECObjectsException : Exception
+    {
+        public ECObjectsException(string message) : base(message) { }
+
+        /// <summary>A value that cannot be converted from one type to another.</summary>
+        public class CantConvert : ECObjectsException
+        {
+            public CantConvert(string fromType, string toType)
+                : base(string.Format("Cannot convert {0} to {1}", fromType, toType)) { }
+        }
     }
 }
 
@@ -58,17 +77,22 @@ namespace Bentley.ECObjects.Schema
     public interface IECClass : IECType, IEnumerable<IECProperty>
     {
         IECSchema Schema { get; }
-        /// <summary>The property of that name, or null when the class has none.</summary>
+        /// <summary>The class's own property of that name, else the first base class's; null if none.</summary>
         IECProperty this[string propertyName] { get; }
         bool IsStruct { get; }
         bool IsRelationship { get; }
         IECInstance CreateInstance();
+        void Add(IECProperty property);
+        void AddBaseClass(IECClass baseClass);
+        /// <summary>Own properties, then those of the base classes, each name once.</summary>
+        IEnumerable<IECProperty> Properties { get; }
     }
 
     public interface IECSchema : Bentley.ECObjects.IECNamed
     {
         IList<IECClass> Classes { get; }
         IECClass GetClass(string className);
+        void AddClass(IECClass ecClass);
         void WriteXml(XmlWriter writer);
     }
 
@@ -126,35 +150,88 @@ namespace Bentley.ECObjects.Schema
     public class ECProperty : IECProperty
     {
         public ECProperty(string name, IECType type, IECClass owner) { Name = name; Type = type; ClassDefinition = owner; }
+        /// <summary>A property for a class built in code; the class it is added to becomes its owner.</summary>
+        public ECProperty(string name, IECType type) : this(name, type, null) { }
 
         public string Name { get; private set; }
         public IECType Type { get; internal set; }
-        public IECClass ClassDefinition { get; private set; }
+        public IECClass ClassDefinition { get; internal set; }
     }
 
     public class ECClass : IECClass
     {
         internal readonly List<IECProperty> m_properties = new List<IECProperty>();
+        private readonly List<IECClass> m_baseClasses = new List<IECClass>();
 
         public ECClass(string name, IECSchema schema, bool isStruct) { Name = name; Schema = schema; IsStruct = isStruct; }
+        /// <summary>A class built in code; the schema it is added to becomes its schema.</summary>
+        public ECClass(string name) : this(name, null, false) { }
+        public ECClass(string name, IECClass baseClass) : this(name)
+        {
+            if (null != baseClass)
+                AddBaseClass(baseClass);
+        }
 
         public string Name { get; private set; }
-        public IECSchema Schema { get; private set; }
+        public IECSchema Schema { get; internal set; }
         public bool IsStruct { get; private set; }
         public virtual bool IsRelationship { get { return false; } }
 
         public IECProperty this[string propertyName]
         {
-            get { return m_properties.Find(p => p.Name == propertyName); }
+            get
+            {
+                IECProperty own = m_properties.Find(p => p.Name == propertyName);
+                if (null != own)
+                    return own;
+                foreach (IECClass baseClass in m_baseClasses)
+                {
+                    IECProperty inherited = baseClass[propertyName];
+                    if (null != inherited)
+                        return inherited;
+                }
+                return null;
+            }
+        }
+
+        public void Add(IECProperty property)
+        {
+            if (null != m_properties.Find(p => p.Name == property.Name))
+                throw new Bentley.ECObjects.ECObjectsException("Property " + property.Name + " already exists in class " + Name);
+            ECProperty ecProperty = property as ECProperty;
+            if (null != ecProperty && null == ecProperty.ClassDefinition)
+                ecProperty.ClassDefinition = this;
+            m_properties.Add(property);
+        }
+
+        public void AddBaseClass(IECClass baseClass)
+        {
+            if (!m_baseClasses.Contains(baseClass))
+                m_baseClasses.Add(baseClass);
+        }
+
+        public IEnumerable<IECProperty> Properties
+        {
+            get
+            {
+                HashSet<string> seen = new HashSet<string>();
+                foreach (IECProperty p in m_properties)
+                    if (seen.Add(p.Name))
+                        yield return p;
+                foreach (IECClass baseClass in m_baseClasses)
+                    foreach (IECProperty p in baseClass.Properties)
+                        if (seen.Add(p.Name))
+                            yield return p;
+            }
         }
 
         public virtual IECInstance CreateInstance() { return new ECInstance(this); }
 
-        public IEnumerator<IECProperty> GetEnumerator() { return m_properties.GetEnumerator(); }
+        public IEnumerator<IECProperty> GetEnumerator() { return Properties.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
-        public override string ToString() { return Schema.Name + ":" + Name; }
+        public override string ToString() { return (null == Schema ? "" : Schema.Name + ":") + Name; }
     }
 
     public class ECRelationshipClass : ECClass
@@ -171,13 +248,23 @@ namespace Bentley.ECObjects.Schema
         private readonly List<IECClass> m_classes = new List<IECClass>();
         private XmlElement m_xml;
 
-        private ECSchema(string name) { Name = name; }
+        public ECSchema(string name) { Name = name; }
 
         public string Name { get; private set; }
 
         public IList<IECClass> Classes { get { return m_classes; } }
 
         public IECClass GetClass(string className) { return m_classes.Find(c => c.Name == className); }
+
+        public void AddClass(IECClass ecClass)
+        {
+            if (null != GetClass(ecClass.Name))
+                throw new Bentley.ECObjects.ECObjectsException("Class " + ecClass.Name + " already exists in schema " + Name);
+            ECClass own = ecClass as ECClass;
+            if (null != own && null == own.Schema)
+                own.Schema = this;
+            m_classes.Add(ecClass);
+        }
 
         public void WriteXml(XmlWriter writer) { m_xml.WriteTo(writer); }
 
@@ -370,10 +457,12 @@ namespace Bentley.ECObjects.Instance
 
         public override bool IsNull { get { return m_value == null; } }
 
+        /// <summary>A string property keeps the object it is given (as the markup manager's date and point values);
+        /// the other types convert it to their own.</summary>
         public override object NativeValue
         {
             get { return m_value; }
-            set { m_value = value == null ? null : ((ECPrimitiveType)Type).Parse(ECPrimitiveType.Format(value)); }
+            set { m_value = value == null || Type.Name == "string" ? value : ((ECPrimitiveType)Type).Parse(ECPrimitiveType.Format(value)); }
         }
 
         public override string StringValue
@@ -504,6 +593,8 @@ namespace Bentley.ECObjects.Instance
 
         public ECInstance(IECClass ecClass)
         {
+            if (null == ecClass)
+                throw new ArgumentNullException("ecClass");
             ClassDefinition = ecClass;
             InstanceId = Guid.NewGuid().ToString();
             m_values = new ECValueContainer(ecClass, this, "");
@@ -546,5 +637,9 @@ namespace Bentley.ECObjects.Instance
         public IECInstance Source { get; set; }
 
         public IECInstance Target { get; set; }
+    }
+
+    public class ECInstanceList : List<IECInstance>
+    {
     }
 }
