@@ -813,6 +813,222 @@ namespace iModelImportExport
             return outList;
         }
 
+        /// <summary>
+        /// Collects the horizontal intersection points of an alignment's geometry: line vertices become
+        /// points, arcs become arcs at their tangent intersections (split so that no piece turns more than a
+        /// quarter circle), spirals become entry or exit spirals at theirs. firstPoint is where the geometry
+        /// is expected to start (the end of what the list holds) and is left at its end. Returns false when
+        /// there is no geometry; throws UnsupportedDataException for geometry that cannot be expressed.
+        /// </summary>
+        internal bool PopulateHorizontalAlignmentGeometry(EnumUnknownList<object> list, IGeometry geom, ref DPoint3d firstPoint)
+        {
+            if (geom == null)
+                return false;
+
+            AddHorizontalElements(list, geom, ref firstPoint);
+
+            // The alignment ends at a plain point, as it starts at one.
+            if (list.Count > 0 && !(list[list.Count - 1] is MyQtmPoint))
+                list.Add(new MyQtmPoint(firstPoint.x, firstPoint.y, firstPoint.z));
+
+            return list.Count > 1;
+        }
+
+        private void AddHorizontalElements(EnumUnknownList<object> list, IGeometry geom, ref DPoint3d firstPoint)
+        {
+            ICurveChain chain = geom as ICurveChain;
+            if (chain != null)
+            {
+                foreach (IGeometry curve in chain.Curves())
+                    AddHorizontalElements(list, curve, ref firstPoint);
+                return;
+            }
+
+            List<DPoint3d> vertices = LinearVertices(geom);
+            if (vertices != null)
+            {
+                foreach (DPoint3d vertex in vertices)
+                    AddPoint(list, vertex, ref firstPoint, (x, y, z) => new MyQtmPoint(x, y, z));
+                return;
+            }
+
+            IBoundedParametricCurve curveGeom = geom as IBoundedParametricCurve;
+            DVector3d startTangent, endTangent;
+            DPoint3d start = curveGeom == null ? new DPoint3d() : curveGeom.PointAtFraction(0.0, out startTangent);
+            DPoint3d end = curveGeom == null ? new DPoint3d() : curveGeom.PointAtFraction(1.0, out endTangent);
+            AddPoint(list, start, ref firstPoint, (x, y, z) => new MyQtmPoint(x, y, z));
+
+            ICircularArc arc = geom as ICircularArc;
+            TransitionSpiral spiral = geom as TransitionSpiral;
+            if (arc != null)
+            {
+                IPlacement placement;
+                double radius;
+                Angle startAngle, sweep;
+                arc.GetCircularArc(out placement, out radius, out startAngle, out sweep);
+                DPoint3d centre;
+                DVector3d normal, xAxis;
+                ((PlacementZX)placement).GetOriginZX(out centre, out normal, out xAxis);
+                bool clockwise = sweep.Radians * normal.z < 0;
+
+                int pieces = Math.Max(1, (int)Math.Ceiling(Math.Abs(sweep.Radians) / (Math.PI / 2.0) - 1.0e-9));
+                for (int p = 0; p < pieces; ++p)
+                {
+                    double f0 = (double)p / pieces, f1 = (double)(p + 1) / pieces;
+                    DPoint3d pi = TangentIntersection(curveGeom, f0, f1);
+                    list.Add(new MyQtmArc(pi.x, pi.y, pi.z, radius, clockwise, arc, f0, f1));
+                }
+            }
+            else if (spiral != null)
+            {
+                // One end of a transition spiral is straight (radius 0), the other joins the arc.
+                DPoint3d spi = TangentIntersection(curveGeom, 0.0, 1.0);
+                DPoint3d origin;
+                DVector3d normal, xAxis;
+                ((PlacementZX)spiral.GetPlacement()).GetOriginZX(out origin, out normal, out xAxis);
+                bool clockwise = (spiral.GetEndBearing() - spiral.GetStartBearing()).Radians * normal.z < 0;
+                if (spiral.StartRadius == 0.0 && spiral.EndRadius != 0.0)
+                    list.Add(new MyQtmEntrySpiral(spi.x, spi.y, spi.z, spiral.EndRadius, clockwise, spiral.Length(), spiral));
+                else if (spiral.EndRadius == 0.0 && spiral.StartRadius != 0.0)
+                    list.Add(new MyQtmExitSpiral(spi.x, spi.y, spi.z, spiral.StartRadius, clockwise, spiral.Length(), spiral));
+                else
+                    throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
+            }
+            else
+            {
+                throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
+            }
+
+            // The curve's end is kept as a point; it lies on the tangent to what follows, so the
+            // collinear pass removes it unless the alignment ends there.
+            list.Add(new MyQtmPoint(end.x, end.y, end.z));
+            firstPoint = end;
+        }
+
+        /// <summary>
+        /// Collects the vertical intersection points of a profile, drawn with station as x and elevation as
+        /// y: line vertices become sections, vertical curves (a parabola as a three-pole B-spline, or a
+        /// circular arc) become curve sections at their tangent intersections. firstPoint is used as in the
+        /// horizontal case.
+        /// </summary>
+        internal bool PopulateVerticalAlignmentGeometry(EnumUnknownList<object> list, IGeometry geom, ref DPoint3d firstPoint)
+        {
+            if (geom == null)
+                return false;
+
+            AddVerticalElements(list, geom, ref firstPoint);
+
+            if (list.Count > 0 && list[list.Count - 1] is MyQtmCurveSection)
+                list.Add(new MyQtmSection(firstPoint.x, firstPoint.y));
+
+            return list.Count > 1;
+        }
+
+        private void AddVerticalElements(EnumUnknownList<object> list, IGeometry geom, ref DPoint3d firstPoint)
+        {
+            ICurveChain chain = geom as ICurveChain;
+            if (chain != null)
+            {
+                foreach (IGeometry curve in chain.Curves())
+                    AddVerticalElements(list, curve, ref firstPoint);
+                return;
+            }
+
+            List<DPoint3d> vertices = LinearVertices(geom);
+            if (vertices != null)
+            {
+                foreach (DPoint3d vertex in vertices)
+                    AddPoint(list, vertex, ref firstPoint, (x, y, z) => new MyQtmSection(x, y));
+                return;
+            }
+
+            BsplineCurve parabola = geom as BsplineCurve;
+            ICircularArc arc = geom as ICircularArc;
+            if (parabola != null && parabola.GetOrder() == 3 && parabola.GetControlPointCount() == 3)
+            {
+                // A quadratic B-spline with three poles is a parabola whose middle pole is the
+                // intersection of its grades; its radius is the length over the change of grade.
+                List<DPoint3d> poles = parabola.ControlPoints().ToList();
+                AddPoint(list, poles[0], ref firstPoint, (x, y, z) => new MyQtmSection(x, y));
+                double length = poles[2].x - poles[0].x;
+                double gradeIn = (poles[1].y - poles[0].y) / (poles[1].x - poles[0].x);
+                double gradeOut = (poles[2].y - poles[1].y) / (poles[2].x - poles[1].x);
+                list.Add(new MyQtmCurveSection(poles[1].x, poles[1].y, Math.Abs(length / (gradeOut - gradeIn)), length, Integrator5Lib.curveType.parabolic));
+                list.Add(new MyQtmSection(poles[2].x, poles[2].y));
+                firstPoint = poles[2];
+            }
+            else if (arc != null)
+            {
+                IBoundedParametricCurve curveGeom = (IBoundedParametricCurve)geom;
+                DPoint3d start = curveGeom.PointAtFraction(0.0), end = curveGeom.PointAtFraction(1.0);
+                IPlacement placement;
+                double radius;
+                Angle startAngle, sweep;
+                arc.GetCircularArc(out placement, out radius, out startAngle, out sweep);
+                AddPoint(list, start, ref firstPoint, (x, y, z) => new MyQtmSection(x, y));
+                DPoint3d pvi = TangentIntersection(curveGeom, 0.0, 1.0);
+                list.Add(new MyQtmCurveSection(pvi.x, pvi.y, radius, end.x - start.x, Integrator5Lib.curveType.circular));
+                list.Add(new MyQtmSection(end.x, end.y));
+                firstPoint = end;
+            }
+            else
+            {
+                throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
+            }
+        }
+
+        /// <summary>The vertices of a line or line string, or null for any other geometry.</summary>
+        private static List<DPoint3d> LinearVertices(IGeometry geom)
+        {
+            LineSegment segment = geom as LineSegment;
+            if (segment != null)
+            {
+                DPoint3d start, end;
+                segment.GetLineSegment(out start, out end);
+                return new List<DPoint3d> { start, end };
+            }
+
+            LineString lineString = geom as LineString;
+            if (lineString != null)
+            {
+                List<DPoint3d> points = new List<DPoint3d>();
+                for (int i = 0; i < lineString.GetPointCount(); ++i)
+                {
+                    DPoint3d point;
+                    lineString.TryGetPoint(i, out point);
+                    points.Add(point);
+                }
+                return points;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Adds a plain point unless it repeats the point where the list ends, and moves firstPoint to it.
+        /// </summary>
+        private static void AddPoint(EnumUnknownList<object> list, DPoint3d point, ref DPoint3d firstPoint, Func<double, double, double, object> make)
+        {
+            if (list.Count == 0 || point.Distance(ref firstPoint) >= Common.Tolerance)
+                list.Add(make(point.x, point.y, point.z));
+            firstPoint = point;
+        }
+
+        /// <summary>Where the curve's tangents at two fractions meet, in plan.</summary>
+        private static DPoint3d TangentIntersection(IBoundedParametricCurve curve, double f0, double f1)
+        {
+            DVector3d t0, t1;
+            DPoint3d p0 = curve.PointAtFraction(f0, out t0);
+            DPoint3d p1 = curve.PointAtFraction(f1, out t1);
+            DRay3d ray0 = new DRay3d(ref p0, ref t0);
+            DRay3d ray1 = new DRay3d(ref p1, ref t1);
+            double fraction0, fraction1;
+            DPoint3d intersect0, intersect1;
+            if (DRay3d.IntersectXY(ref ray0, ref ray1, out fraction0, out intersect0, out fraction1, out intersect1) == false)
+                throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
+            return intersect0;
+        }
+
         #endregion
 
         #endregion        

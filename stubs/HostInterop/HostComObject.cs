@@ -1,0 +1,70 @@
+// Stand-in for the host program's side of COM: the host hands its own objects (alignments, projects,
+// property bags, layers) to plug-ins as COM objects, which plug-ins release with Marshal.ReleaseComObject.
+// Here the host's objects are managed, so each is handed out behind a COM interface pointer of its own
+// (a copy of the runtime's callable-wrapper entry with its own QueryInterface), which the runtime does not
+// recognise as one of its own wrappers and so wraps in a runtime-callable wrapper, as for a native object.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace HostInterop
+{
+    public static unsafe class HostComObject
+    {
+        private delegate int QueryInterfaceFn(IntPtr self, ref Guid iid, out IntPtr ppv);
+
+        private const int VtableSlots = 64;
+        private static readonly QueryInterfaceFn s_queryInterface = QueryInterface;
+        private static readonly IntPtr s_queryInterfacePtr = Marshal.GetFunctionPointerForDelegate(s_queryInterface);
+        private static readonly Dictionary<IntPtr, IntPtr> s_vtables = new Dictionary<IntPtr, IntPtr>();
+
+        /// <summary>The host object as a COM object (a runtime-callable wrapper).</summary>
+        public static object Wrap(object hostObject)
+        {
+            IntPtr unknown = Marshal.GetIUnknownForObject(hostObject);
+            try
+            {
+                return Marshal.GetObjectForIUnknown(Entry(unknown));
+            }
+            finally
+            {
+                Marshal.Release(unknown);
+            }
+        }
+
+        /// <summary>Copy of a wrapper entry {vtable, owner}: the same methods, but this QueryInterface.</summary>
+        private static IntPtr Entry(IntPtr runtimeEntry)
+        {
+            IntPtr vtable = *(IntPtr*)runtimeEntry;
+            IntPtr copy;
+            lock (s_vtables)
+            {
+                if (!s_vtables.TryGetValue(vtable, out copy))
+                {
+                    // The block starts with the runtime's vtable, so QueryInterface can find the original.
+                    IntPtr block = Marshal.AllocHGlobal((VtableSlots + 1) * IntPtr.Size);
+                    *(IntPtr*)block = vtable;
+                    copy = block + IntPtr.Size;
+                    for (int i = 0; i < VtableSlots; i++)
+                        ((IntPtr*)copy)[i] = ((IntPtr*)vtable)[i];
+                    ((IntPtr*)copy)[0] = s_queryInterfacePtr;
+                    s_vtables.Add(vtable, copy);
+                }
+            }
+            IntPtr entry = Marshal.AllocHGlobal(2 * IntPtr.Size);
+            ((IntPtr*)entry)[0] = copy;
+            ((IntPtr*)entry)[1] = ((IntPtr*)runtimeEntry)[1];
+            return entry;
+        }
+
+        private static int QueryInterface(IntPtr self, ref Guid iid, out IntPtr ppv)
+        {
+            IntPtr runtimeVtable = *((IntPtr*)(*(IntPtr*)self) - 1);
+            QueryInterfaceFn original = (QueryInterfaceFn)Marshal.GetDelegateForFunctionPointer(*(IntPtr*)runtimeVtable, typeof(QueryInterfaceFn));
+            IntPtr found;
+            int hr = original(self, ref iid, out found);
+            ppv = hr == 0 ? Entry(found) : IntPtr.Zero;
+            return hr;
+        }
+    }
+}
