@@ -13,10 +13,10 @@ namespace HostInterop
     {
         private delegate int QueryInterfaceFn(IntPtr self, ref Guid iid, out IntPtr ppv);
 
-        private const int VtableSlots = 64;
         private static readonly QueryInterfaceFn s_queryInterface = QueryInterface;
         private static readonly IntPtr s_queryInterfacePtr = Marshal.GetFunctionPointerForDelegate(s_queryInterface);
         private static readonly Dictionary<IntPtr, IntPtr> s_vtables = new Dictionary<IntPtr, IntPtr>();
+        private static readonly Dictionary<IntPtr, Type> s_owners = new Dictionary<IntPtr, Type>();
 
         /// <summary>The host object as a COM object (a runtime-callable wrapper).</summary>
         public static object Wrap(object hostObject)
@@ -24,7 +24,7 @@ namespace HostInterop
             IntPtr unknown = Marshal.GetIUnknownForObject(hostObject);
             try
             {
-                return Marshal.GetObjectForIUnknown(Entry(unknown));
+                return Marshal.GetObjectForIUnknown(Entry(unknown, hostObject.GetType(), 3));
             }
             finally
             {
@@ -32,8 +32,11 @@ namespace HostInterop
             }
         }
 
-        /// <summary>Copy of a wrapper entry {vtable, owner}: the same methods, but this QueryInterface.</summary>
-        private static IntPtr Entry(IntPtr runtimeEntry)
+        /// <summary>
+        /// Copy of a wrapper entry {vtable, owner} whose vtable has that many slots: the same methods, but
+        /// this QueryInterface.
+        /// </summary>
+        private static IntPtr Entry(IntPtr runtimeEntry, Type owner, int slots)
         {
             IntPtr vtable = *(IntPtr*)runtimeEntry;
             IntPtr copy;
@@ -42,10 +45,10 @@ namespace HostInterop
                 if (!s_vtables.TryGetValue(vtable, out copy))
                 {
                     // The block starts with the runtime's vtable, so QueryInterface can find the original.
-                    IntPtr block = Marshal.AllocHGlobal((VtableSlots + 1) * IntPtr.Size);
+                    IntPtr block = Marshal.AllocHGlobal((slots + 1) * IntPtr.Size);
                     *(IntPtr*)block = vtable;
                     copy = block + IntPtr.Size;
-                    for (int i = 0; i < VtableSlots; i++)
+                    for (int i = 0; i < slots; i++)
                         ((IntPtr*)copy)[i] = ((IntPtr*)vtable)[i];
                     ((IntPtr*)copy)[0] = s_queryInterfacePtr;
                     s_vtables.Add(vtable, copy);
@@ -54,6 +57,8 @@ namespace HostInterop
             IntPtr entry = Marshal.AllocHGlobal(2 * IntPtr.Size);
             ((IntPtr*)entry)[0] = copy;
             ((IntPtr*)entry)[1] = ((IntPtr*)runtimeEntry)[1];
+            lock (s_vtables)
+                s_owners[entry] = owner;
             return entry;
         }
 
@@ -63,8 +68,24 @@ namespace HostInterop
             QueryInterfaceFn original = (QueryInterfaceFn)Marshal.GetDelegateForFunctionPointer(*(IntPtr*)runtimeVtable, typeof(QueryInterfaceFn));
             IntPtr found;
             int hr = original(self, ref iid, out found);
-            ppv = hr == 0 ? Entry(found) : IntPtr.Zero;
+            Type owner;
+            lock (s_vtables)
+                owner = s_owners[self];
+            ppv = hr == 0 ? Entry(found, owner, Slots(owner, iid)) : IntPtr.Zero;
             return hr;
+        }
+
+        /// <summary>IUnknown's three slots, IDispatch's four more unless the interface is IUnknown-based, then its own methods.</summary>
+        private static int Slots(Type owner, Guid iid)
+        {
+            foreach (Type i in owner.GetInterfaces())
+            {
+                if (i.GUID != iid)
+                    continue;
+                var kind = (InterfaceTypeAttribute)Attribute.GetCustomAttribute(i, typeof(InterfaceTypeAttribute));
+                return (kind != null && kind.Value == ComInterfaceType.InterfaceIsIUnknown ? 3 : 7) + i.GetMethods().Length;
+            }
+            return iid == new Guid("00020400-0000-0000-C000-000000000046") ? 7 : 3;
         }
     }
 }

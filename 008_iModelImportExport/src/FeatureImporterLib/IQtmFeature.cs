@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// COM interface bound by GUID and vtable order; members must stay in this order and signature,
     /// since calls go by slot position, not by name.
     /// </summary>
-    [ComImport, Guid("E5E47AC9-D9E9-4E25-AD3A-96AE88FFF853"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("E5E47AC9-D9E9-4E25-AD3A-96AE88FFF853"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmFeature
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Layers are added first, then Export writes them all; slot order must match the native
     /// vtable.
     /// </summary>
-    [ComImport, Guid("CF9A1E43-FF31-4146-B3E9-BBB96A9EF94F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("CF9A1E43-FF31-4146-B3E9-BBB96A9EF94F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmFeatureExporter
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

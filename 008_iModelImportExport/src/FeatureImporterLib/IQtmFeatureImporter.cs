@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Import must run before the extents and layer getters are read; member order fixes the vtable
     /// slots.
     /// </summary>
-    [ComImport, Guid("4F53811E-993F-49EB-8DB3-10BDC07F2878"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("4F53811E-993F-49EB-8DB3-10BDC07F2878"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmFeatureImporter
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Redeclares the inherited IQtmPoints members with new so they occupy the first vtable slots,
     /// ahead of the width and closure members.
     /// </summary>
-    [ComImport, Guid("3850AD58-23D1-47C2-8B02-B629BDA1B2E7"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("3850AD58-23D1-47C2-8B02-B629BDA1B2E7"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmLine : IQtmPoints
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Vtable order here must match the native layer exactly; each collection has its own count and
     /// zero-based getter.
     /// </summary>
-    [ComImport, Guid("94F07CB2-C166-432A-91BA-0526DE02D8E2"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("94F07CB2-C166-432A-91BA-0526DE02D8E2"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmObjectLayer
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Base vertex interface; its slot order is inherited by IQtmLine, so members cannot be
     /// reordered.
     /// </summary>
-    [ComImport, Guid("6461441B-5344-414D-87C7-E175A657969A"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("6461441B-5344-414D-87C7-E175A657969A"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmPoints
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

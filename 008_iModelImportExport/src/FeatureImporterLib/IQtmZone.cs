@@ -6,7 +6,7 @@ namespace FeatureImporterLib
     /// <summary>
     /// A zone is bounded by one or more rings, each returned as a line.
     /// </summary>
-    [ComImport, Guid("7EB1A750-A4D8-4D7B-93AE-6430AD456A13"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("7EB1A750-A4D8-4D7B-93AE-6430AD456A13"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmZone
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

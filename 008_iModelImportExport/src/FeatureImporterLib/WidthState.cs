@@ -6,7 +6,7 @@ namespace FeatureImporterLib
     /// <summary>
     /// Values are fixed by the type library and must not be renumbered.
     /// </summary>
-    [Guid("0F09CB2A-B038-416F-9BEC-72892E2DECD9"), TypeIdentifier("45434185-9594-4962-830A-BE92213085EE", "FeatureImporterLib.WidthState")]
+    [Guid("0F09CB2A-B038-416F-9BEC-72892E2DECD9")]
     public enum WidthState
     {
         NoWidth = 0,

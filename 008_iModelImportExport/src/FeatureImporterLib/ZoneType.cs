@@ -7,7 +7,7 @@ namespace FeatureImporterLib
     /// Members number implicitly from zero, so inserting or reordering one shifts every later value
     /// the native side returns.
     /// </summary>
-    [Guid("9A16F345-8874-48FC-84FA-68ED70286413"), TypeIdentifier("45434185-9594-4962-830A-BE92213085EE", "FeatureImporterLib.ZoneType")]
+    [Guid("9A16F345-8874-48FC-84FA-68ED70286413")]
     public enum ZoneType
     {
         UndefinedZone,

@@ -7,7 +7,7 @@ namespace Integrator5Lib
     /// Values are explicit and not contiguous; the native side matches these exact numbers, so keep
     /// them unchanged.
     /// </summary>
-    [Guid("0C8DD764-04BA-442E-9A45-F5945E409030"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.CONSTRUCTIONTYPE")]
+    [Guid("0C8DD764-04BA-442E-9A45-F5945E409030")]
     public enum CONSTRUCTIONTYPE
     {
         TUNNEL_Construction = 0x3e8,

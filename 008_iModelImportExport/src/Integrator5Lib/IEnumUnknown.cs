@@ -7,7 +7,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Standard COM enumerator; only the remote Next slot is declared here.
     /// </summary>
-    [ComImport, Guid("00000100-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("00000100-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IEnumUnknown
     {
         /// <summary>

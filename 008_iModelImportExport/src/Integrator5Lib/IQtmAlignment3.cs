@@ -7,7 +7,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Redeclares nothing from IQtmAlignment2, so its slots follow that interface's in order.
     /// </summary>
-    [ComImport, Guid("6DA01070-A963-4D60-AC61-C2305755196B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("6DA01070-A963-4D60-AC61-C2305755196B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmAlignment3 : IQtmAlignment2
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

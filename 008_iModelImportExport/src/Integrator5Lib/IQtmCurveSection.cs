@@ -8,7 +8,7 @@ namespace Integrator5Lib
     /// One section can be queried as line, curve or spiral; the caller must use the getter matching
     /// the section's geometry.
     /// </summary>
-    [ComImport, Guid("B4178C57-7BA2-45AA-BD0F-6C1221840B80"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("B4178C57-7BA2-45AA-BD0F-6C1221840B80"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmCurveSection : IQtmSection
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

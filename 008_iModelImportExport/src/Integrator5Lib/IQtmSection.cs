@@ -7,7 +7,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Adds stations to a point; the new GetPoint keeps the base slot first.
     /// </summary>
-    [ComImport, Guid("F08E8439-802D-4F5E-8D16-ADC08E7350AD"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("F08E8439-802D-4F5E-8D16-ADC08E7350AD"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmSection : IQtmPoint
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

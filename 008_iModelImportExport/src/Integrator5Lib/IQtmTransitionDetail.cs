@@ -8,7 +8,7 @@ namespace Integrator5Lib
     /// Every inherited member is redeclared with new in base order so later slots line up with the
     /// native vtable.
     /// </summary>
-    [ComImport, Guid("B8B15A27-B5B7-476B-8649-7BA6B4C1FAE2"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("B8B15A27-B5B7-476B-8649-7BA6B4C1FAE2"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmTransitionDetail : IQtmCurveSection
     {
         // Methods

@@ -6,7 +6,7 @@ namespace Integrator5Lib
     /// <summary>
     /// The end marker only bounds the range and is not a real point type.
     /// </summary>
-    [Guid("C6AE1527-6580-4E81-AE1D-70DD9EBBC055"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.alignmentPointType")]
+    [Guid("C6AE1527-6580-4E81-AE1D-70DD9EBBC055")]
     public enum alignmentPointType
     {
         centre,

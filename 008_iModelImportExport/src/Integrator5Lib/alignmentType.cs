@@ -6,7 +6,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Implicit values from zero must match the native numbering.
     /// </summary>
-    [Guid("12567477-E71B-4C6D-B529-C75A8678AF0C"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.alignmentType")]
+    [Guid("12567477-E71B-4C6D-B529-C75A8678AF0C")]
     public enum alignmentType
     {
         unknownAlignmentType,

@@ -6,7 +6,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Picks the zero direction for the bearing methods.
     /// </summary>
-    [Guid("05063B58-803B-45E4-95DD-CE629DD43177"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.bearingOrigin")]
+    [Guid("05063B58-803B-45E4-95DD-CE629DD43177")]
     public enum bearingOrigin
     {
         north,

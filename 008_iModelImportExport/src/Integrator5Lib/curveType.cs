@@ -6,7 +6,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Values start at one, so a zero returned is none of these.
     /// </summary>
-    [Guid("8BBA93EC-627C-41EF-97BC-65BB8499CB02"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.curveType")]
+    [Guid("8BBA93EC-627C-41EF-97BC-65BB8499CB02")]
     public enum curveType
     {
         circular = 1,

@@ -6,7 +6,7 @@ namespace Integrator5Lib
     /// <summary>
     /// Implicit values from zero; order must follow the native library.
     /// </summary>
-    [Guid("29620257-152A-453C-8928-C5124AC6E909"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.spiralDefinitionType")]
+    [Guid("29620257-152A-453C-8928-C5124AC6E909")]
     public enum spiralDefinitionType
     {
         clothoid,

@@ -3,7 +3,7 @@ namespace Integrator5Lib
     using System;
     using System.Runtime.InteropServices;
 
-    [Guid("1E9E9387-C2BE-49EE-B3F5-46365E43F77C"), TypeIdentifier("CE29C721-C83A-4BE8-B984-A387C591F8C8", "Integrator5Lib.spiralType")]
+    [Guid("1E9E9387-C2BE-49EE-B3F5-46365E43F77C")]
     public enum spiralType
     {
         /// <summary>

@@ -66,7 +66,7 @@ namespace Bentley.DesignSync
             List<ECRelationshipInstance> relationships = new List<ECRelationshipInstance>();
             foreach (ECInstance i in instances)
             {
-                if (!filter.Accepts(i.ClassDefinition.Schema.Name))
+                if (!filter.Accepts(i.ClassDefinition.Schema.Name) && !filter.Accepts(i.ClassDefinition.Schema.FullName))
                     continue;
                 ECInstance copy = i.Clone();
                 copies[i] = copy;
@@ -284,6 +284,7 @@ namespace Bentley.DesignSync
             if (HostManager.MandateCommitMessages && string.IsNullOrEmpty(message))
                 throw new ArgumentException("A commit message is required");
             XmlElement revision = DesignSyncHelper.Apply(file, changeSet, batchController);
+            Bentley.DgnECPlugin.DgnECPluginHelper.OnInserted(Connection, changeSet);
             if (HostManager.CreateTransactionLogEntries)
                 AddRevision(revision, message, isMajorChange);
             file.Save();

@@ -65,7 +65,7 @@ namespace Bentley.ECObjects.Schema
         IECInstance CreateInstance();
     }
 
-    public interface IECSchema : Bentley.ECObjects.IECNamed
+    public partial interface IECSchema : Bentley.ECObjects.IECNamed
     {
         IList<IECClass> Classes { get; }
         IECClass GetClass(string className);
@@ -166,7 +166,7 @@ namespace Bentley.ECObjects.Schema
         public override IECInstance CreateInstance() { return new ECRelationshipInstance(this); }
     }
 
-    public class ECSchema : IECSchema
+    public partial class ECSchema : IECSchema
     {
         private readonly List<IECClass> m_classes = new List<IECClass>();
         private XmlElement m_xml;
@@ -235,7 +235,7 @@ namespace Bentley.ECObjects.Instance
         IECInstance Target { get; set; }
     }
 
-    public interface IECPropertyValue
+    public partial interface IECPropertyValue
     {
         object NativeValue { get; set; }
         string StringValue { get; set; }
@@ -316,7 +316,7 @@ namespace Bentley.ECObjects.Instance
         }
     }
 
-    public abstract class ECPropertyValue : IECPropertyValue
+    public abstract partial class ECPropertyValue : IECPropertyValue
     {
         protected ECPropertyValue(IECProperty property, IECType type, IECInstance instance, string accessString)
         {

@@ -9,7 +9,7 @@ using System.Xml;
 
 namespace Bentley.Geometry
 {
-    public struct DPoint3d
+    public partial struct DPoint3d
     {
         public double x, y, z;
 
@@ -30,7 +30,7 @@ namespace Bentley.Geometry
         }
     }
 
-    public struct DVector3d
+    public partial struct DVector3d
     {
         public double X, Y, Z;
 
@@ -41,7 +41,7 @@ namespace Bentley.Geometry
         public Angle AngleXY { get { return Angle.FromRadians(Math.Atan2(Y, X)); } }
     }
 
-    public struct Angle
+    public partial struct Angle
     {
         public double Radians;
 
@@ -98,7 +98,7 @@ namespace Bentley.Geometry.Common
     }
 
     /// <summary>Common part of the geometry classes: extended data and XML reading/writing.</summary>
-    public abstract class GeometryBase : IGeometry
+    public abstract partial class GeometryBase : IGeometry
     {
         private readonly Dictionary<string, object> m_extendedData = new Dictionary<string, object>();
 
@@ -308,7 +308,7 @@ namespace Bentley.Geometry.Common
         }
     }
 
-    public class LineString : ParametricCurveBase
+    public partial class LineString : ParametricCurveBase
     {
         protected List<DPoint3d> m_points = new List<DPoint3d>();
 
@@ -340,7 +340,7 @@ namespace Bentley.Geometry.Common
     }
 
     /// <summary>A closed polygon: its points, the last joined back to the first.</summary>
-    public class Polygon : GeometryBase
+    public partial class Polygon : GeometryBase
     {
         private List<DPoint3d> m_points = new List<DPoint3d>();
 
@@ -360,7 +360,7 @@ namespace Bentley.Geometry.Common
     }
 
     /// <summary>A circular arc in a horizontal plane: centre, radius, start direction and signed sweep (radians).</summary>
-    public class CircularArc : ParametricCurveBase
+    public partial class CircularArc : ParametricCurveBase
     {
         private DPoint3d m_center;
         private double m_radius, m_startAngle, m_sweepAngle;
@@ -414,7 +414,7 @@ namespace Bentley.Geometry.Common
     /// A clothoid transition spiral in a horizontal plane: start point and direction, start and end radius
     /// (0 means a straight end), length, and the side it turns to (+1 left, -1 right).
     /// </summary>
-    public class TransitionSpiral : ParametricCurveBase
+    public partial class TransitionSpiral : ParametricCurveBase
     {
         private DPoint3d m_start;
         private double m_startDirection, m_startRadius, m_endRadius, m_length, m_turn = 1;
@@ -640,7 +640,7 @@ namespace Bentley.Geometry.Common
     }
 
     /// <summary>A chain of primitive curves, in order.</summary>
-    public class CurveChain : GeometryBase, ICurveChain, IBoundedParametricCurve
+    public partial class CurveChain : GeometryBase, ICurveChain, IBoundedParametricCurve
     {
         private List<IPrimitiveCurve> m_curves = new List<IPrimitiveCurve>();
 

@@ -5,32 +5,32 @@ using System.Runtime.InteropServices;
 
 namespace FeatureImporterLib
 {
-    [ComImport, Guid("3850AD58-23D1-47C2-8B02-B629BDA1B2E7"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("B5432FE0-582E-468C-85C8-85A84BE74D8A"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface QtmLine : IQtmLine
     {
     }
 
-    [ComImport, Guid("E5E47AC9-D9E9-4E25-AD3A-96AE88FFF853"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("20808626-56DF-4852-9220-3FFE28A85047"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface QtmFeature : IQtmFeature
     {
     }
 
-    [ComImport, Guid("7EB1A750-A4D8-4D7B-93AE-6430AD456A13"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("405E06A0-3C3C-47B7-9C81-8A2AE9C54E74"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface QtmZone : IQtmZone
     {
     }
 
-    [ComImport, Guid("94F07CB2-C166-432A-91BA-0526DE02D8E2"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("65586486-806D-4C67-AFE6-A6B92090EC0C"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface QtmObjectLayer : IQtmObjectLayer
     {
     }
 
-    [ComImport, Guid("5B0E3C61-6A7D-4F0B-9C1E-2D8A4E7F1A41"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [ComImport, Guid("5B0E3C61-6A7D-4F0B-9C1E-2D8A4E7F1A41"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IQtmPointCloud
     {
     }
 
-    [ComImport, Guid("5B0E3C61-6A7D-4F0B-9C1E-2D8A4E7F1A41"), CoClass(typeof(object)), TypeIdentifier]
+    [ComImport, Guid("5B0E3C61-6A7D-4F0B-9C1E-2D8A4E7F1A42"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface QtmPointCloud : IQtmPointCloud
     {
     }
