@@ -1,8 +1,10 @@
 // Stand-in for the host program's side of COM: the host hands its own objects (alignments, projects,
 // property bags, layers) to plug-ins as COM objects, which plug-ins release with Marshal.ReleaseComObject.
 // Here the host's objects are managed, so each is handed out behind a COM interface pointer of its own
-// (a copy of the runtime's callable-wrapper entry with its own QueryInterface), which the runtime does not
-// recognise as one of its own wrappers and so wraps in a runtime-callable wrapper, as for a native object.
+// (a copy of the runtime's callable-wrapper entry with its own QueryInterface, AddRef and Release), which
+// the runtime does not recognise as one of its own wrappers and so wraps in a runtime-callable wrapper, as
+// for a native object. The host keeps the objects it hands out for the life of the process, so these
+// pointers are not reference-counted.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -12,29 +14,26 @@ namespace HostInterop
     public static unsafe class HostComObject
     {
         private delegate int QueryInterfaceFn(IntPtr self, ref Guid iid, out IntPtr ppv);
+        private delegate uint CountFn(IntPtr self);
 
         private static readonly QueryInterfaceFn s_queryInterface = QueryInterface;
         private static readonly IntPtr s_queryInterfacePtr = Marshal.GetFunctionPointerForDelegate(s_queryInterface);
+        private static readonly CountFn s_count = self => 1;
+        private static readonly IntPtr s_countPtr = Marshal.GetFunctionPointerForDelegate(s_count);
         private static readonly Dictionary<IntPtr, IntPtr> s_vtables = new Dictionary<IntPtr, IntPtr>();
         private static readonly Dictionary<IntPtr, Type> s_owners = new Dictionary<IntPtr, Type>();
 
         /// <summary>The host object as a COM object (a runtime-callable wrapper).</summary>
         public static object Wrap(object hostObject)
         {
+            // The reference taken here is never released: it keeps the object alive.
             IntPtr unknown = Marshal.GetIUnknownForObject(hostObject);
-            try
-            {
-                return Marshal.GetObjectForIUnknown(Entry(unknown, hostObject.GetType(), 3));
-            }
-            finally
-            {
-                Marshal.Release(unknown);
-            }
+            return Marshal.GetObjectForIUnknown(Entry(unknown, hostObject.GetType(), 3));
         }
 
         /// <summary>
         /// Copy of a wrapper entry {vtable, owner} whose vtable has that many slots: the same methods, but
-        /// this QueryInterface.
+        /// this QueryInterface and no reference counting.
         /// </summary>
         private static IntPtr Entry(IntPtr runtimeEntry, Type owner, int slots)
         {
@@ -51,6 +50,8 @@ namespace HostInterop
                     for (int i = 0; i < slots; i++)
                         ((IntPtr*)copy)[i] = ((IntPtr*)vtable)[i];
                     ((IntPtr*)copy)[0] = s_queryInterfacePtr;
+                    ((IntPtr*)copy)[1] = s_countPtr;
+                    ((IntPtr*)copy)[2] = s_countPtr;
                     s_vtables.Add(vtable, copy);
                 }
             }
