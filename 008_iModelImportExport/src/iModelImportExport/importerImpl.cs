@@ -826,11 +826,6 @@ namespace iModelImportExport
                 return false;
 
             AddHorizontalElements(list, geom, ref firstPoint);
-
-            // The alignment ends at a plain point, as it starts at one.
-            if (list.Count > 0 && !(list[list.Count - 1] is MyQtmPoint))
-                list.Add(new MyQtmPoint(firstPoint.x, firstPoint.y, firstPoint.z));
-
             return list.Count > 1;
         }
 
@@ -852,14 +847,15 @@ namespace iModelImportExport
                 return;
             }
 
-            IBoundedParametricCurve curveGeom = geom as IBoundedParametricCurve;
-            DVector3d startTangent, endTangent;
-            DPoint3d start = curveGeom == null ? new DPoint3d() : curveGeom.PointAtFraction(0.0, out startTangent);
-            DPoint3d end = curveGeom == null ? new DPoint3d() : curveGeom.PointAtFraction(1.0, out endTangent);
-            AddPoint(list, start, ref firstPoint, (x, y, z) => new MyQtmPoint(x, y, z));
-
             ICircularArc arc = geom as ICircularArc;
             TransitionSpiral spiral = geom as TransitionSpiral;
+            IBoundedParametricCurve curveGeom = geom as IBoundedParametricCurve;
+            if (curveGeom == null || (arc == null && spiral == null))
+                throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
+
+            DPoint3d end = curveGeom.PointAtFraction(1.0);
+            AddPoint(list, curveGeom.PointAtFraction(0.0), ref firstPoint, (x, y, z) => new MyQtmPoint(x, y, z));
+
             if (arc != null)
             {
                 IPlacement placement;
@@ -894,13 +890,9 @@ namespace iModelImportExport
                 else
                     throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
             }
-            else
-            {
-                throw new UnsupportedDataException(StringTable.GeometryImport_GeometryComputeError);
-            }
 
-            // The curve's end is kept as a point; it lies on the tangent to what follows, so the
-            // collinear pass removes it unless the alignment ends there.
+            // The curve's end is kept as a point, so the alignment always ends at one; it lies on the
+            // tangent to what follows, so the collinear pass removes it unless the alignment ends there.
             list.Add(new MyQtmPoint(end.x, end.y, end.z));
             firstPoint = end;
         }
@@ -917,10 +909,6 @@ namespace iModelImportExport
                 return false;
 
             AddVerticalElements(list, geom, ref firstPoint);
-
-            if (list.Count > 0 && list[list.Count - 1] is MyQtmCurveSection)
-                list.Add(new MyQtmSection(firstPoint.x, firstPoint.y));
-
             return list.Count > 1;
         }
 
