@@ -33,20 +33,6 @@ namespace Bentley.DgnPlatformNET
     {
     }
 
-    namespace Elements
-    {
-        /// <summary>An element of a model.</summary>
-        public class Element
-        {
-            public Element (DgnModel dgnModel)
-            {
-                DgnModel = dgnModel;
-            }
-
-            public DgnModel DgnModel { get; }
-        }
-    }
-
     /// <summary>An ordered set of elements to act on.</summary>
     public class ElementAgenda
     {

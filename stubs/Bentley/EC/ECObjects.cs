@@ -19,7 +19,7 @@ namespace Bentley.ECObjects
     }
 
     /// <summary>The primitive types properties are declared with.</summary>
-    public static class ECObjects
+    public static partial class ECObjects
     {
         public static readonly Bentley.ECObjects.Schema.IECType StringType = new Bentley.ECObjects.Schema.ECPrimitiveType("string");
     }
@@ -88,7 +88,7 @@ namespace Bentley.ECObjects.Schema
         IEnumerable<IECProperty> Properties { get; }
     }
 
-    public interface IECSchema : Bentley.ECObjects.IECNamed
+    public partial interface IECSchema : Bentley.ECObjects.IECNamed
     {
         IList<IECClass> Classes { get; }
         IECClass GetClass(string className);
@@ -243,7 +243,7 @@ namespace Bentley.ECObjects.Schema
         public override IECInstance CreateInstance() { return new ECRelationshipInstance(this); }
     }
 
-    public class ECSchema : IECSchema
+    public partial class ECSchema : IECSchema
     {
         private readonly List<IECClass> m_classes = new List<IECClass>();
         private XmlElement m_xml;
@@ -322,7 +322,7 @@ namespace Bentley.ECObjects.Instance
         IECInstance Target { get; set; }
     }
 
-    public interface IECPropertyValue
+    public partial interface IECPropertyValue
     {
         object NativeValue { get; set; }
         string StringValue { get; set; }
@@ -403,7 +403,7 @@ namespace Bentley.ECObjects.Instance
         }
     }
 
-    public abstract class ECPropertyValue : IECPropertyValue
+    public abstract partial class ECPropertyValue : IECPropertyValue
     {
         protected ECPropertyValue(IECProperty property, IECType type, IECInstance instance, string accessString)
         {
