@@ -1,32 +1,13 @@
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace CivilDifferencingNavigator
 {
     /// <summary>The per-instance errors of the program's commits, shown as a list.</summary>
-    public class CommitErrorLog : Form
+    public class CommitErrorLog : ErrorListForm
     {
-        private readonly ListBox m_errors = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
-
-        public CommitErrorLog()
-        {
-            Text = StringLocalizer.Instance.GetLocalizedString("Commit Error Log");
-            ClientSize = new Size(560, 300);
-            Button close = new Button { Text = StringLocalizer.Instance.GetLocalizedString("Close"), DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            Controls.Add(m_errors);
-            Controls.Add(close);
-            AcceptButton = close;
-            CancelButton = close;
-        }
+        public CommitErrorLog() : base("Commit Error Log") { }
 
         public void AddErrorItem(string error)
         {
-            m_errors.Items.Add(error);
-        }
-
-        public int ErrorCount()
-        {
-            return m_errors.Items.Count;
+            Add(error);
         }
     }
 }
