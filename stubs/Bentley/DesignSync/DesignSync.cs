@@ -183,7 +183,7 @@ namespace Bentley.DesignSync
             Record(revision, stored, entry.State == ChangeSetElementState.Created ? "Created" : "Modified");
         }
 
-        private static void Record(XmlElement revision, IECInstance instance, string state)
+        internal static void Record(XmlElement revision, IECInstance instance, string state)
         {
             StringBuilder xml = new StringBuilder();
             using (XmlWriter w = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
@@ -251,14 +251,7 @@ namespace Bentley.DesignSync
             XmlElement revision = doc.CreateElement("Revision");
             doc.AppendChild(revision);
             foreach (ECInstance i in file.Instances)
-            {
-                StringBuilder xml = new StringBuilder();
-                using (XmlWriter w = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
-                    RepositoryFile.WriteInstance(w, i, "Created");
-                XmlDocument d = new XmlDocument();
-                d.LoadXml(xml.ToString());
-                revision.AppendChild(doc.ImportNode(d.DocumentElement, true));
-            }
+                DesignSyncHelper.Record(revision, i, "Created");
             file.HistoryStarted = true;
             AddRevision(revision, message, false);
             file.Save();
