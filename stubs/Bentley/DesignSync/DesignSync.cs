@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 using Bentley.DesignSync.Interfaces;
@@ -106,16 +107,7 @@ namespace Bentley.DesignSync
             XmlDocument doc = new XmlDocument();
             XmlElement revision = doc.CreateElement("Revision");
             doc.AppendChild(revision);
-            List<ChangeSetEntry> ordered = new List<ChangeSetEntry>();
-            foreach (bool relationships in new[] { false, true })
-                foreach (ChangeSetEntry e in changeSet.Entries)
-                    if ((e.Instance is IECRelationshipInstance) == relationships && e.State != ChangeSetElementState.Deleted)
-                        ordered.Add(e);
-            foreach (bool relationships in new[] { true, false })
-                foreach (ChangeSetEntry e in changeSet.Entries)
-                    if ((e.Instance is IECRelationshipInstance) == relationships && e.State == ChangeSetElementState.Deleted)
-                        ordered.Add(e);
-            foreach (ChangeSetEntry e in ordered)
+            foreach (ChangeSetEntry e in changeSet.Entries.OrderBy(Rank))
             {
                 string error = null;
                 try
@@ -181,6 +173,14 @@ namespace Bentley.DesignSync
                     }
             }
             Record(revision, stored, entry.State == ChangeSetElementState.Created ? "Created" : "Modified");
+        }
+
+        /// <summary>Write order: instances, then relationships; deleted relationships, then deleted instances.</summary>
+        internal static int Rank(ChangeSetEntry e)
+        {
+            bool rel = e.Instance is IECRelationshipInstance;
+            if (e.State == ChangeSetElementState.Deleted) return rel ? 2 : 3;
+            return rel ? 1 : 0;
         }
 
         internal static void Record(XmlElement revision, IECInstance instance, string state)
@@ -363,17 +363,10 @@ namespace Bentley.DesignSync
         private static void OrderChangeSet(ChangeSet changeSet)
         {
             List<ChangeSetEntry> entries = new List<ChangeSetEntry>(changeSet.Entries);
-            entries.Sort((x, y) => Rank(x).CompareTo(Rank(y)));
+            entries.Sort((x, y) => DesignSyncHelper.Rank(x).CompareTo(DesignSyncHelper.Rank(y)));
             changeSet.Entries.Clear();
             foreach (ChangeSetEntry e in entries)
                 changeSet.Entries.Add(e);
-        }
-
-        private static int Rank(ChangeSetEntry e)
-        {
-            bool rel = e.Instance is IECRelationshipInstance;
-            if (e.State == ChangeSetElementState.Deleted) return rel ? 2 : 3;
-            return rel ? 1 : 0;
         }
 
         public DesignSyncPolicy GetPolicy()
