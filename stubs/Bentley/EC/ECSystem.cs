@@ -166,9 +166,7 @@ namespace Bentley.ECSystem.Operations
     /// <summary>Receives one result per item of a batch write and raises ExecutionResultAvailable for each.</summary>
     public class BatchExecutionController<T>
     {
-        public BatchExecutionController(bool stopOnError) { StopOnError = stopOnError; }
-
-        public bool StopOnError { get; private set; }
+        public BatchExecutionController(bool stopOnError) { }
 
         public event EventHandler<ExecutionResultAvailableEventArgs<T>> ExecutionResultAvailable;
 

@@ -379,8 +379,6 @@ namespace Bentley.Geometry.Common
 
         public double Radius { get { return m_radius; } }
 
-        public Angle StartAngle { get { return Angle.FromRadians(m_startAngle); } }
-
         public Angle SweepAngle { get { return Angle.FromRadians(m_sweepAngle); } }
 
         public override DPoint3d PointAtFraction(double fraction, out DVector3d tangent)
