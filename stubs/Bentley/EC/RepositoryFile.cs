@@ -58,7 +58,7 @@ namespace Bentley.ECSystem.Repository
             if (root.HasAttribute("masterUnit"))
                 file.MasterUnit = root.GetAttribute("masterUnit");
             foreach (XmlElement s in Children(root, "Schemas", "ECSchema"))
-                file.Schemas.Add(new Bentley.ECObjects.XML.ECSchemaXmlStreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(s.OuterXml))).Deserialize());
+                file.Schemas.Add(ECSchema.FromXml(s));
             XmlElement instances = First(root, "Instances");
             if (instances != null)
                 file.Instances = file.ReadInstances(instances, null);
