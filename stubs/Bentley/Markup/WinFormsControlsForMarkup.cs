@@ -64,22 +64,12 @@ namespace Bentley.UI.Controls.WinForms.ListViewEx
     public enum ListViewEditMode
     {
         None,
-        /// <summary>Any click on a sub-item.</summary>
-        Click,
         /// <summary>A click on an item that was already the only selected one.</summary>
         DelayedClick,
-        DoubleClick,
     }
 
     public class RightClickEventArgs : EventArgs
     {
-        public RightClickEventArgs(int column, Point location)
-        {
-            Column = column;
-            Location = location;
-        }
-        public int Column { get; private set; }
-        public Point Location { get; private set; }
     }
 
     public delegate void ListViewExRightClickEventHandler(object sender, RightClickEventArgs e);
@@ -284,21 +274,13 @@ namespace Bentley.UI.Controls.WinForms.ListViewEx
                 if (null == GetItemAt(e.X, e.Y) && e.Y < HeaderBottom())
                 {
                     if (null != ColumnRightClick)
-                        ColumnRightClick(this, new RightClickEventArgs(ColumnAt(e.X), e.Location));
+                        ColumnRightClick(this, new RightClickEventArgs());
                 }
                 return;
             }
             if (e.Button != MouseButtons.Left)
                 return;
-            if (EditMode == ListViewEditMode.Click ||
-                (EditMode == ListViewEditMode.DelayedClick && m_clickedItemWasOnlySelection))
-                RaiseSubItemClicked(e.Location);
-        }
-
-        protected override void OnMouseDoubleClick(MouseEventArgs e)
-        {
-            base.OnMouseDoubleClick(e);
-            if (EditMode == ListViewEditMode.DoubleClick && e.Button == MouseButtons.Left)
+            if (EditMode == ListViewEditMode.DelayedClick && m_clickedItemWasOnlySelection)
                 RaiseSubItemClicked(e.Location);
         }
 
