@@ -7,24 +7,19 @@ namespace Bentley.DgnPlatform
     /// </summary>
     internal class ModelComboBox : ComboBox
     {
-        private readonly ModelPanel m_panel;
-        private unsafe DgnModel* m_rootModel;
-
         public unsafe ModelComboBox (DgnModel* rootModel, ModelPanel panel, ImageList images)
         {
-            m_panel         = panel;
             DropDownStyle   = ComboBoxStyle.DropDownList;
             Dock            = DockStyle.Fill;
             SetRootModel (rootModel);
         }
 
         /// <summary>
-        /// Shows the given model; null (the view closed) leaves the box empty and disabled.
+        /// Enabled while the panel has a model; null (the view closed) disables the box.
         /// </summary>
         public unsafe void SetRootModel (DgnModel* rootModel)
         {
-            m_rootModel = rootModel;
-            Enabled     = null != rootModel;
+            Enabled = null != rootModel;
         }
     }
 }
