@@ -1,6 +1,6 @@
-// Stands in for the CAD platform's WinForms controls and drawing helpers (Bentley.UI.Controls.WinForms,
-// Bentley.UI.Drawing) as far as the view panels (003) use them: the sub panel contract, the tab control that
-// shows sub panels and the multi-select tree view. To be reconciled with the markup manager's copy.
+// Stands in for the CAD platform's WinForms controls (Bentley.UI.Controls.WinForms) as far as the view panels (003)
+// use them: the sub panel contract, the tab control that shows sub panels and the multi-select tree view. (The
+// drawing helpers' namespace, Bentley.UI.Drawing, which 003 imports without naming its types, is in ../Markup/.)
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -53,11 +53,4 @@ namespace Bentley.UI.Controls.WinForms
             base.OnAfterSelect (e);
         }
     }
-}
-
-namespace Bentley.UI.Drawing
-{
-    // The view panels import this namespace without naming its types (the markup manager's stand-in has its
-    // tool strip renderer).
-    internal static class DgnDisplayNamespaceMarker { }
 }
