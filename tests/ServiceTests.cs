@@ -7,9 +7,7 @@ using Cyvovo.Novapoint.Service;
 using Cyvovo.Novapoint.Service.Client;
 using Cyvovo.Novapoint.Service.Commands;
 using Cyvovo.Novapoint.Service.Geometry;
-using Cyvovo.Novapoint.Service.LocationalAttributes;
 using Cyvovo.Novapoint.Service.Streaming;
-using Microsoft.Win32;
 using Xunit;
 using Server = CommandServer.CommandServer;
 
@@ -87,34 +85,17 @@ namespace Tests
             Assert.Equal(new[] { 0.0, 0, 1, 4, 0, 2, 4, 3, 3 }, outer.Points.SelectMany(q => new[] { q.X, q.Y, q.Z }));
         }
 
-        /// <summary>Starts the stand-in on a free port and points the registry value the client reads at it.</summary>
-        internal static Server StartStandIn()
-        {
-            var server = new Server(0);
-            server.Start();
-            using (var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Brimeto\Novapoint\DCMConnect"))
-                key.SetValue("DCMPort", server.Port);
-            NovapointClient.Instance.Reset(false);
-            return server;
-        }
-
         [Fact]
         public void Client_GetsTheVersionTheStandInHolds()
         {
-            var server = StartStandIn();
-            try
+            using (var service = new StandInService())
             {
-                server.Model.MainApplicationVersion = new Version(3, 1, 4, 15);
+                service.Server.Model.MainApplicationVersion = new Version(3, 1, 4, 15);
                 Assert.True(NovapointClient.Instance.Connect());
                 var command = new VersionNumberCommand();
                 NovapointClient.Instance.ProcessCommand(command);
                 var result = (VersionNumberCommandResult)command.Result;
                 Assert.Equal((0, new Version(3, 1, 4, 15)), (result.ErrorCode, result.MainApplicationVersion));
-            }
-            finally
-            {
-                NovapointClient.Instance.Disconnect();
-                server.Stop();
             }
         }
     }
