@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cyvovo.Novapoint.Service.Geometry;
 using Cyvovo.Novapoint.Service.Streaming;
 
 namespace Cyvovo.Novapoint.Service
