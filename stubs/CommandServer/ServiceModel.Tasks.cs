@@ -518,7 +518,7 @@ namespace CommandServer
             var r = (GetClippedFeaturesFromTaskQueryCommandResult)c.Result;
             var polygon = c.ClippingRegions?.Polygon ?? new List<Point>();
             r.FeatureInfoList = QueryFeatures(c.TaskGuid, c.QueryName, out int error)
-                .Where(f => polygon.Count < 3 || Geo.Vertices(f.Geom).Any(p => Geo.Inside(polygon, p.X, p.Y))).Select(f => InfoOf(f)).ToList();
+                .Where(f => Geo.InClip(polygon, f.Geom)).Select(f => InfoOf(f)).ToList();
             r.ErrorCode = error;
         }
 
@@ -530,7 +530,7 @@ namespace CommandServer
                 Task(c.TaskGUID)?.LocationQueries.TryGetValue(c.QueryName ?? "", out where);
             var polygon = where?.Polygon ?? new List<Point>();
             r.FeatureInfoList.AddRange(QueryFeatures(c.TaskGUID, c.QueryName, out int error)
-                .Where(f => f.Geom is NDAPI_Surface && (polygon.Count < 3 || Geo.Vertices(f.Geom).Any(p => Geo.Inside(polygon, p.X, p.Y))))
+                .Where(f => f.Geom is NDAPI_Surface && Geo.InClip(polygon, f.Geom))
                 .Select(f => new GetTaskSurfacesCommandResult.FeatureInfo { ObjectId = f.Id, EncodedObjectId = f.Encoded, Geom = f.Geom }));
             r.ErrorCode = error == 0 ? 1 : error;
         }
