@@ -226,17 +226,19 @@ namespace CommandServer
             c.Result.ErrorCode = task == null ? -5 : 0;
         }
 
+        private static string TemplateKey(string tag, string config, string folder) => tag + "|" + config + "|" + folder;
+
         private void On(RegisterTaskTemplateCommand c)
         {
-            Templates.Add(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName);
+            Templates.Add(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName));
             c.Result.ErrorCode = 0;
         }
 
-        private void On(UnregisterTaskTemplateCommand c) => c.Result.ErrorCode = Templates.Remove(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName) ? 0 : -5;
+        private void On(UnregisterTaskTemplateCommand c) => c.Result.ErrorCode = Templates.Remove(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName)) ? 0 : -5;
 
         private void On(IsTaskTemplateRegisteredCommand c)
         {
-            ((IsTaskTemplateRegisteredCommandResult)c.Result).IsRegistered = Templates.Contains(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName);
+            ((IsTaskTemplateRegisteredCommandResult)c.Result).IsRegistered = Templates.Contains(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName));
             c.Result.ErrorCode = 0;
         }
 
