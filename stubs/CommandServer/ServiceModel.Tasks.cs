@@ -472,8 +472,10 @@ namespace CommandServer
             int id;
             if (!int.TryParse(parts.Length == 3 ? parts[1] : parts[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out id))
                 return null;
-            return Features.FirstOrDefault(f => f.Id == id && !f.Deleted);
+            return FeatureById(id);
         }
+
+        private Feature FeatureById(int id) => Features.FirstOrDefault(f => f.Id == id && !f.Deleted);
 
         /// <summary>The features a task's query holds: its result features for "" and RESULT, else the features and tasks the query names.</summary>
         private List<Feature> QueryFeatures(Guid guid, string query, out int error)
@@ -539,16 +541,22 @@ namespace CommandServer
 
         private void On(SetLocationalAttributesCommand c)
         {
-            var missing = c.LocationalAttributes.Where(t => Features.FirstOrDefault(f => f.Id == t.Item1.Id && !f.Deleted) == null).ToList();
-            foreach (var t in c.LocationalAttributes.Except(missing))
-                Features.First(f => f.Id == t.Item1.Id && !f.Deleted).Locational = t.Item2;
-            c.Result.ErrorCode = missing.Count == 0 ? 0 : -6;
+            int missing = 0;
+            foreach (var t in c.LocationalAttributes)
+            {
+                var feature = FeatureById(t.Item1.Id);
+                if (feature == null)
+                    missing++;
+                else
+                    feature.Locational = t.Item2;
+            }
+            c.Result.ErrorCode = missing == 0 ? 0 : -6;
         }
 
         private void On(GetLocationalAttributesCommand c)
         {
             var r = (GetLocationalAttributesCommandResult)c.Result;
-            r.LocationalAttributes = c.FeatureIds.Select(id => Features.FirstOrDefault(f => f.Id == id.Id && !f.Deleted))
+            r.LocationalAttributes = c.FeatureIds.Select(id => FeatureById(id.Id))
                 .Where(f => f?.Locational != null).Select(f => Tuple.Create(new FeatureId { Id = f.Id, TypeId = f.TypeId, VersionId = f.Version }, f.Locational)).ToList();
             r.ErrorCode = 0;
         }
