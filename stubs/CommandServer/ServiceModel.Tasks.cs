@@ -85,9 +85,13 @@ namespace CommandServer
         {
             var type = new TaskType(node.Type) { ID = node.Id, GUID = node.Guid, Name = node.Name, Time = node.Time, ToolType = node.Tag, Status = TaskType.ReservationStatus.ADDED, VersionState = TaskType.TaskVersionState.OK };
             if (children)
-                type.ChildTaskTypes = Nodes.Where(n => n.Parent == node && !n.Deleted && Holds(n, filter)).Select(n => TypeOf(n, true, filter)).ToList();
+                type.ChildTaskTypes = Children(node, filter);
             return type;
         }
+
+        /// <summary>The parent's children (the top level for null) whose subtree holds a task the filter accepts, with theirs.</summary>
+        private List<TaskType> Children(Node parent, Func<Node, bool> filter) =>
+            Nodes.Where(n => n.Parent == parent && !n.Deleted && Holds(n, filter)).Select(n => TypeOf(n, true, filter)).ToList();
 
         private bool Holds(Node node, Func<Node, bool> filter) =>
             filter == null || node.Guid != Guid.Empty && filter(node) || Nodes.Any(n => n.Parent == node && !n.Deleted && Holds(n, filter));
@@ -96,8 +100,7 @@ namespace CommandServer
         private TaskType Tree(string tag)
         {
             var root = TypeOf(new Node { Name = Info.Name, Type = TaskType.TaskType_Type.COMPOSED }, false);
-            root.ChildTaskTypes = Nodes.Where(n => n.Parent == null && !n.Deleted && Holds(n, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase)))
-                .Select(n => TypeOf(n, true, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase))).ToList();
+            root.ChildTaskTypes = Children(null, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase));
             return root;
         }
 
