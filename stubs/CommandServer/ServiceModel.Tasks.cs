@@ -85,9 +85,13 @@ namespace CommandServer
         {
             var type = new TaskType(node.Type) { ID = node.Id, GUID = node.Guid, Name = node.Name, Time = node.Time, ToolType = node.Tag, Status = TaskType.ReservationStatus.ADDED, VersionState = TaskType.TaskVersionState.OK };
             if (children)
-                type.ChildTaskTypes = Nodes.Where(n => n.Parent == node && !n.Deleted && Holds(n, filter)).Select(n => TypeOf(n, true, filter)).ToList();
+                type.ChildTaskTypes = Children(node, filter);
             return type;
         }
+
+        /// <summary>The parent's children (the top level for null) whose subtree holds a task the filter accepts, with theirs.</summary>
+        private List<TaskType> Children(Node parent, Func<Node, bool> filter) =>
+            Nodes.Where(n => n.Parent == parent && !n.Deleted && Holds(n, filter)).Select(n => TypeOf(n, true, filter)).ToList();
 
         private bool Holds(Node node, Func<Node, bool> filter) =>
             filter == null || node.Guid != Guid.Empty && filter(node) || Nodes.Any(n => n.Parent == node && !n.Deleted && Holds(n, filter));
@@ -96,8 +100,7 @@ namespace CommandServer
         private TaskType Tree(string tag)
         {
             var root = TypeOf(new Node { Name = Info.Name, Type = TaskType.TaskType_Type.COMPOSED }, false);
-            root.ChildTaskTypes = Nodes.Where(n => n.Parent == null && !n.Deleted && Holds(n, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase)))
-                .Select(n => TypeOf(n, true, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase))).ToList();
+            root.ChildTaskTypes = Children(null, t => string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase));
             return root;
         }
 
@@ -226,17 +229,19 @@ namespace CommandServer
             c.Result.ErrorCode = task == null ? -5 : 0;
         }
 
+        private static string TemplateKey(string tag, string config, string folder) => tag + "|" + config + "|" + folder;
+
         private void On(RegisterTaskTemplateCommand c)
         {
-            Templates.Add(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName);
+            Templates.Add(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName));
             c.Result.ErrorCode = 0;
         }
 
-        private void On(UnregisterTaskTemplateCommand c) => c.Result.ErrorCode = Templates.Remove(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName) ? 0 : -5;
+        private void On(UnregisterTaskTemplateCommand c) => c.Result.ErrorCode = Templates.Remove(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName)) ? 0 : -5;
 
         private void On(IsTaskTemplateRegisteredCommand c)
         {
-            ((IsTaskTemplateRegisteredCommandResult)c.Result).IsRegistered = Templates.Contains(c.TaskTypeTag + "|" + c.Config + "|" + c.TemplateFolderName);
+            ((IsTaskTemplateRegisteredCommandResult)c.Result).IsRegistered = Templates.Contains(TemplateKey(c.TaskTypeTag, c.Config, c.TemplateFolderName));
             c.Result.ErrorCode = 0;
         }
 
@@ -470,8 +475,10 @@ namespace CommandServer
             int id;
             if (!int.TryParse(parts.Length == 3 ? parts[1] : parts[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out id))
                 return null;
-            return Features.FirstOrDefault(f => f.Id == id && !f.Deleted);
+            return FeatureById(id);
         }
+
+        private Feature FeatureById(int id) => Features.FirstOrDefault(f => f.Id == id && !f.Deleted);
 
         /// <summary>The features a task's query holds: its result features for "" and RESULT, else the features and tasks the query names.</summary>
         private List<Feature> QueryFeatures(Guid guid, string query, out int error)
@@ -518,7 +525,7 @@ namespace CommandServer
             var r = (GetClippedFeaturesFromTaskQueryCommandResult)c.Result;
             var polygon = c.ClippingRegions?.Polygon ?? new List<Point>();
             r.FeatureInfoList = QueryFeatures(c.TaskGuid, c.QueryName, out int error)
-                .Where(f => polygon.Count < 3 || Geo.Vertices(f.Geom).Any(p => Geo.Inside(polygon, p.X, p.Y))).Select(f => InfoOf(f)).ToList();
+                .Where(f => Geo.InClip(polygon, f.Geom)).Select(f => InfoOf(f)).ToList();
             r.ErrorCode = error;
         }
 
@@ -530,23 +537,29 @@ namespace CommandServer
                 Task(c.TaskGUID)?.LocationQueries.TryGetValue(c.QueryName ?? "", out where);
             var polygon = where?.Polygon ?? new List<Point>();
             r.FeatureInfoList.AddRange(QueryFeatures(c.TaskGUID, c.QueryName, out int error)
-                .Where(f => f.Geom is NDAPI_Surface && (polygon.Count < 3 || Geo.Vertices(f.Geom).Any(p => Geo.Inside(polygon, p.X, p.Y))))
+                .Where(f => f.Geom is NDAPI_Surface && Geo.InClip(polygon, f.Geom))
                 .Select(f => new GetTaskSurfacesCommandResult.FeatureInfo { ObjectId = f.Id, EncodedObjectId = f.Encoded, Geom = f.Geom }));
             r.ErrorCode = error == 0 ? 1 : error;
         }
 
         private void On(SetLocationalAttributesCommand c)
         {
-            var missing = c.LocationalAttributes.Where(t => Features.FirstOrDefault(f => f.Id == t.Item1.Id && !f.Deleted) == null).ToList();
-            foreach (var t in c.LocationalAttributes.Except(missing))
-                Features.First(f => f.Id == t.Item1.Id && !f.Deleted).Locational = t.Item2;
-            c.Result.ErrorCode = missing.Count == 0 ? 0 : -6;
+            int missing = 0;
+            foreach (var t in c.LocationalAttributes)
+            {
+                var feature = FeatureById(t.Item1.Id);
+                if (feature == null)
+                    missing++;
+                else
+                    feature.Locational = t.Item2;
+            }
+            c.Result.ErrorCode = missing == 0 ? 0 : -6;
         }
 
         private void On(GetLocationalAttributesCommand c)
         {
             var r = (GetLocationalAttributesCommandResult)c.Result;
-            r.LocationalAttributes = c.FeatureIds.Select(id => Features.FirstOrDefault(f => f.Id == id.Id && !f.Deleted))
+            r.LocationalAttributes = c.FeatureIds.Select(id => FeatureById(id.Id))
                 .Where(f => f?.Locational != null).Select(f => Tuple.Create(new FeatureId { Id = f.Id, TypeId = f.TypeId, VersionId = f.Version }, f.Locational)).ToList();
             r.ErrorCode = 0;
         }
