@@ -315,7 +315,7 @@ namespace Tests
         public void GeometryServices_TessellateTriangulateAndParabola()
         {
             var square = Line(true, -0.5, 0, 0.5, 0, 0.5, 1, -0.5, 1);
-            var path = new NDAPI_LineString { Points = { new NDAPI_Point(0, 0, 0), new NDAPI_Point(10, 0, 0) } };
+            var path = Line(false, 0, 0, 10, 0);
             Assert.Equal(4 * 10 + 2 * 1, Area(GeometryHelper.Tesselate(new NDAPI_ExtrusionSolid { Profile = square, Path = path }, true, 0.1)), 9);
             var ell = Line(true, 0, 0, 20, 0, 20, 10, 10, 10, 10, 20, 0, 20);
             var triangles = GeometryHelper.Triangulate(new NDAPI_BoundedSurface { OuterBoundary = ell });
