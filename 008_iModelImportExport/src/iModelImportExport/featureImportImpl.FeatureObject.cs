@@ -1,4 +1,3 @@
-using Bentley.Geometry;
 using Bentley.Geometry.Common;
 
 namespace iModelImportExport
@@ -30,27 +29,16 @@ namespace iModelImportExport
                 }
 
                 var line = new ObjectLine();
+                var vertices = importerImpl.LinearVertices(geom);
                 if (geom is IPolygon)
                 {
                     foreach (var pt in ((IPolygon)geom).PointsWithClosure())
                         line.AddVertex(pt);
                 }
-                else if (geom is LineSegment)
+                else if (null != vertices)
                 {
-                    DPoint3d start, end;
-                    ((LineSegment)geom).GetLineSegment(out start, out end);
-                    line.AddVertex(start);
-                    line.AddVertex(end);
-                }
-                else if (geom is LineString)
-                {
-                    var lineString = (LineString)geom;
-                    for (int i = 0; i < lineString.GetPointCount(); ++i)
-                    {
-                        DPoint3d pt;
-                        lineString.TryGetPoint(i, out pt);
+                    foreach (var pt in vertices)
                         line.AddVertex(pt);
-                    }
                 }
                 else if (geom is IBoundedParametricCurve)
                 {

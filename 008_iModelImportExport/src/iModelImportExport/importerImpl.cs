@@ -966,7 +966,7 @@ namespace iModelImportExport
         }
 
         /// <summary>The vertices of a line or line string, or null for any other geometry.</summary>
-        private static List<DPoint3d> LinearVertices(IGeometry geom)
+        internal static List<DPoint3d> LinearVertices(IGeometry geom)
         {
             LineSegment segment = geom as LineSegment;
             if (segment != null)
