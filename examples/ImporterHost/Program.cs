@@ -29,9 +29,10 @@ static class Program
         {
             page.SetObjects(1, new object[] { importer });
             page.Activate(IntPtr.Zero, new olePropertyPages.RECT { right = 500, bottom = 250 }, false);
-            foreach (var grid in Grids(page))
+            var grids = Grids(page);
+            foreach (var grid in grids)
                 foreach (DataGridViewRow row in grid.Rows)
-                    Console.WriteLine("  page {0}: {1} import={2}", grid == Grids(page)[0] ? "main " : "other", row.Cells["Name"].Value, row.Cells["Import"].Value);
+                    Console.WriteLine("  page {0}: {1} import={2}", grid == grids[0] ? "main " : "other", row.Cells["Name"].Value, row.Cells["Import"].Value);
         }
         int count;
         importer.GetCountToImport(out count);
