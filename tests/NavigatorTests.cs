@@ -67,8 +67,8 @@ public class NavigatorTests : IDisposable
         return path;
     }
 
-    /// <summary>Runs <paramref name="act"/> on the first open form of type T once a modal loop idles.</summary>
-    private static void OnDialog<T>(Action<T> act) where T : Form
+    /// <summary>Runs <paramref name="act"/> on the first open form of type T once a modal loop idles; returns the waiting handler.</summary>
+    private static EventHandler OnDialog<T>(Action<T> act) where T : Form
     {
         EventHandler idle = null;
         idle = (s, e) =>
@@ -79,6 +79,7 @@ public class NavigatorTests : IDisposable
             act(form);
         };
         Application.Idle += idle;
+        return idle;
     }
 
     private static IEnumerable<Control> All(Control c)
@@ -302,22 +303,32 @@ public class NavigatorTests : IDisposable
     }
 
     [Fact]
-    public void Push_ListsTheApplicationsChanges_AcceptWithMessageWritesThemAsARevision()
+    public void Push_ListsTheApplicationsChanges_AcceptWithMessageWritesThemAsARevision_ARejectedNewItemTakesItsRelationships()
     {
         string app = Repo("road.dgn", Road.Replace(Line(100), Line(120)).Replace(Inst("Corridor", "c1", "Corridor"), "") +
-                                      Inst("Profile", "p9", "New profile") + Rel("Alignment_Profile", "r9", "a1", "p9"));
+                                      Inst("Profile", "p9", "New profile") + Rel("Alignment_Profile", "r9", "a1", "p9") +
+                                      Inst("Alignment", "a3", "New", Line(50)) + Inst("LinearEntity3d", "l3", "New 3d") + Inst("Profile", "p3", "New alignment's profile") +
+                                      Rel("Alignment_LinearEntity3d_Active", "r10", "a3", "l3") + Rel("Alignment_Profile", "r11", "a3", "p3"));
         string icm = Consensus("road.icm.dgn", Road);
         CivilDifferencingNavigatorClass navigator = new CivilDifferencingNavigatorClass(new ParseArgs { AppRepoFile = app, IcmRepoFile = icm }, new ListBox());
-        string[] shown = null;
+        string[] shown = null, errors = null;
+        EventHandler logShown = null;
         OnDialog<FormDifferencingNavigator>(d =>
         {
             shown = DiffControl(d).DisplayedItems.Select(s => s.ECKey.ToString()).ToArray();
-            OnDialog<Bentley.DesignSync.Controls.CommitMessage>(m => { m.CommitMessageText = "Widen main"; m.IsMajorChange = true; m.AcceptButton.PerformClick(); });
+            DiffControl(d).SetAcceptState(new ECKey("Alignment:S-a3"), Bentley.DesignSync.Interfaces.AcceptState.Rejected);
+            OnDialog<Bentley.DesignSync.Controls.CommitMessage>(m =>
+            {
+                logShown = OnDialog<CommitErrorLog>(log => { errors = All(log).OfType<ListBox>().Single().Items.Cast<string>().ToArray(); log.Close(); });
+                m.CommitMessageText = "Widen main"; m.IsMajorChange = true; m.AcceptButton.PerformClick();
+            });
             DiffControl(d).AcceptChangesButton.PerformClick();
         });
         Assert.True(navigator.UpdateConsensusRepository());
+        Application.Idle -= logShown;
         Assert.Equal(0, Program.ExitCode);
-        Assert.Equal(4, shown.Length);
+        Assert.Null(errors);
+        Assert.Equal(9, shown.Length);
         Bentley.ECSystem.Repository.RepositoryFile written = Bentley.ECSystem.Repository.RepositoryFile.Load(icm);
         Assert.Equal("Widen main", written.Revisions.Last().Message);
         Assert.True(written.Revisions.Last().IsMajor);
@@ -325,6 +336,8 @@ public class NavigatorTests : IDisposable
         Assert.Null(written.Find("c-c1"));
         IECRelationshipInstance added = written.Instances.OfType<IECRelationshipInstance>().Single(r => r.Target["Name"].StringValue == "New profile");
         Assert.Equal("c-a1", added.Source.InstanceId);
+        // The consensus's nine, less the corridor, with the new profile and its relationship; nothing of the rejected alignment.
+        Assert.Equal(10, written.Instances.Count);
     }
 
     private static readonly string Corridor =

@@ -45,6 +45,8 @@ namespace CivilDifferencingNavigator
                 }
             }
 
+            // The audit trail window keeps its bounds in the user's settings.
+            Properties.Settings.Default.Save();
             return ExitCode;
         }
     }

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace CivilDifferencingNavigator.Properties
 {
-    /// <summary>The user's settings: the names of the preference files and the audit trail window's bounds.</summary>
+    /// <summary>The settings: the names of the preference files, and the user's audit trail window bounds.</summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
         private static readonly Settings s_default = (Settings)Synchronized(new Settings());
@@ -13,20 +13,18 @@ namespace CivilDifferencingNavigator.Properties
             get { return s_default; }
         }
 
-        [UserScopedSetting]
+        [ApplicationScopedSetting]
         [DefaultSettingValue("CivilDifferencingNavigatorApplicationSettings.xml")]
         public string ApplicationSettingsPrefs
         {
             get { return (string)this["ApplicationSettingsPrefs"]; }
-            set { this["ApplicationSettingsPrefs"] = value; }
         }
 
-        [UserScopedSetting]
+        [ApplicationScopedSetting]
         [DefaultSettingValue("CivilDifferencingNavigatorWindowManager.xml")]
         public string CivilDifferencingNavigatorWindowManagerPrefs
         {
             get { return (string)this["CivilDifferencingNavigatorWindowManagerPrefs"]; }
-            set { this["CivilDifferencingNavigatorWindowManagerPrefs"] = value; }
         }
 
         [UserScopedSetting]

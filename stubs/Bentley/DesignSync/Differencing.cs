@@ -250,6 +250,10 @@ namespace Bentley.DesignSync.Differencing.ObjectSets
                     changeSet.Add(c.Target, ChangeSetElementState.Deleted);
                     continue;
                 }
+                IECRelationshipInstance from = (c.Source ?? c.Target) as IECRelationshipInstance;
+                // An inserted relationship is left out when an end is neither in the target nor accepted.
+                if (from != null && a.Value == DiffStatus.Inserted && (LeftOut(targetIds, from.Source) || LeftOut(targetIds, from.Target)))
+                    continue;
                 ECInstance written;
                 if (a.Value == DiffStatus.Modified)
                 {
@@ -262,7 +266,6 @@ namespace Bentley.DesignSync.Differencing.ObjectSets
                 written.InstanceId = targetIds[c.Key];
                 if (written is ECRelationshipInstance rel)
                 {
-                    IECRelationshipInstance from = (IECRelationshipInstance)(c.Source ?? c.Target);
                     rel.Source = EndIn(targetIds, from.Source);
                     rel.Target = EndIn(targetIds, from.Target);
                 }
@@ -270,6 +273,12 @@ namespace Bentley.DesignSync.Differencing.ObjectSets
             }
             ChangeSetPreprocessHandler?.Invoke(changeSet);
             return changeSet;
+        }
+
+        private bool LeftOut(Dictionary<IECKey, string> targetIds, IECInstance end)
+        {
+            IECKey key = Utility.GetSyncKey(end, true, true);
+            return Item(key) != null && !targetIds.ContainsKey(key);
         }
 
         private static IECInstance EndIn(Dictionary<IECKey, string> targetIds, IECInstance end)
