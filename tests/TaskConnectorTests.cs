@@ -169,6 +169,13 @@ namespace Tests
             var other = NewTask("Counter");
             other.CalculationBasis = new List<string> { plot.Id.ToString() };
             Assert.Equal(200.0, Assert.Single(other.CalculationBasisQuery.Quantities).area, 9);
+            var bay = NewTask("Bay");
+            // A 10 x 10 square whose right side is a half circle outwards: chord 10, bulge 0.5 (arc height / chord).
+            var outline = new NDAPI_Polyline { IsClosed = true, Vertices = { new PolylineVertex(0, 0, 0, 0), new PolylineVertex(10, 0, 0, 0.5), new PolylineVertex(10, 10, 0, 0), new PolylineVertex(0, 10, 0, 0) } };
+            bay.CreateMultiFeatures(new List<Feature> { new Feature { Geometry = outline } });
+            var arc = Assert.Single(bay.Quantities);
+            Assert.Equal(30 + 5 * Math.PI, arc.length, 9);
+            Assert.Equal(100 + 12.5 * Math.PI, arc.area, 9);
         }
 
         [Fact]
