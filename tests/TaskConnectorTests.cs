@@ -108,6 +108,8 @@ namespace Tests
             var task = TaskConnectionManager.CreateGeneralDesignTask("Bridge", "Standard", folder);
             Assert.Equal(("Design", "Bridge"), (folder.Name, TaskConnectionManager.GetTaskByGUID(task.GUID).Name));
             Assert.True(Listed(task));
+            var road = TaskWithTwoFeatures();
+            Assert.Equal(road.task.GUID, Assert.Single(TaskConnectionManager.GetTasksByNetElementId(road.line.Id, DCM_NDAPI.TaskCategories.GeneralDesign)).GUID);
             var set = TaskConnectionManager.CreateClassificationSetTask("Codes", Guid.Empty);
             set.CreateClassificationTask("Asphalt");
             set.RetrieveClassificationTasks();

@@ -31,12 +31,15 @@ namespace CommandServer
                 else
                     SharedIds[(CommandIds)group.Key] = group.Select(t => t.Name).ToList();
             }
+            // Both classes of this id send an int and the tag and read an error code and tasks, so one class decodes and answers both.
+            m_commandTypes[(uint)CommandIds.GET_TASKSWITHOBJECTIDASRESULT_COMMAND] = typeof(GetTasksWithObjectIdAsResultCommand);
+            SharedIds.Remove(CommandIds.GET_TASKSWITHOBJECTIDASRESULT_COMMAND);
         }
 
         /// <summary>The in-memory model that the handlers read and change.</summary>
         public ServiceModel Model { get; } = new ServiceModel();
 
-        /// <summary>Ids that more than one command class sends; such requests cannot be decoded and are not answered.</summary>
+        /// <summary>Ids that more than one command class sends with different layouts; such requests cannot be decoded and are not answered.</summary>
         public Dictionary<CommandIds, List<string>> SharedIds { get; } = new Dictionary<CommandIds, List<string>>();
 
         public int Port => ((IPEndPoint)m_listener.LocalEndpoint).Port;

@@ -185,11 +185,14 @@ namespace CommandServer
             r.ErrorCode = task == null ? -5 : 0;
         }
 
+        /// <summary>The tasks whose result features hold the object id, of the tag given (any tag when empty).</summary>
+        private IEnumerable<Node> TasksWithResult(int objectId, string tag) => Features.Where(f => f.Id == objectId && !f.Deleted).Select(f => Task(f.Task))
+            .Where(t => t != null && (string.IsNullOrEmpty(tag) || string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase))).Distinct();
+
         private void On(GetTaskWithObjectIdAsResultCommand c)
         {
             var r = (GetTaskWithObjectIdAsResultCommandResult)c.Result;
-            var task = Features.Where(f => f.Id == c.ObjectId && !f.Deleted).Select(f => Task(f.Task))
-                .FirstOrDefault(t => t != null && (string.IsNullOrEmpty(c.TAG) || string.Equals(t.Tag, c.TAG, StringComparison.OrdinalIgnoreCase)));
+            var task = TasksWithResult(c.ObjectId, c.TAG).FirstOrDefault();
             if (task != null)
             {
                 var found = r.TaskTypeFound;
@@ -201,6 +204,14 @@ namespace CommandServer
                 found.Status = TaskType.ReservationStatus.ADDED;
             }
             r.ErrorCode = task == null ? -5 : 0;
+        }
+
+        /// <summary>Also answers GetTasksByNetElementIdCommand, which sends the same id and layout.</summary>
+        private void On(GetTasksWithObjectIdAsResultCommand c)
+        {
+            var r = (GetTasksWithObjectIdAsResultCommandResult)c.Result;
+            r.TasksFound.AddRange(TasksWithResult(c.ObjectId, c.TAG).Select(t => TypeOf(t, false)));
+            r.ErrorCode = 0;
         }
 
         private void On(DeleteTaskCommand c)
