@@ -181,6 +181,14 @@ namespace Tests
         }
 
         [Fact]
+        public void Quantities_ClippedToTheLocationQuerysPolygon()
+        {
+            var (task, _, _) = TaskWithTwoFeatures();
+            var left = new LocationQuery { Polygon = new List<Point> { new Point(-5, -5, 0), new Point(1.5, -5, 0), new Point(1.5, 15, 0), new Point(-5, 15, 0) } };
+            Assert.Equal(new[] { (2.5, 0.0), (13.0, 15.0) }, task.ComputeQuantities(left).Select(q => (Math.Round(q.length, 9), Math.Round(q.area, 9))));
+        }
+
+        [Fact]
         public void ServiceErrorCode_BecomesExceptionWithItsResourceMessage()
         {
             var task = NewTask("Gone");

@@ -575,19 +575,20 @@ namespace CommandServer
             r.ErrorCode = 0;
         }
 
-        /// <summary>Length of curves, area of closed curves and surfaces, per feature; clipping is not done here.</summary>
+        /// <summary>Length of curves, area of closed curves and surfaces, per feature; with DoClipGeometries, of their parts inside the location query's polygon (one of under three points clips nothing).</summary>
         private void On(GetQuantitiesCommand c)
         {
             var r = (GetQuantitiesCommandResult)c.Result;
             int error = 0;
             var features = c.ObjectIds != null && c.ObjectIds.Count > 0 ? c.ObjectIds.Select(FeatureById).ToList() : QueryFeatures(c.TaskGUID, c.QueryName, out error);
-            if (c.DoClipGeometries || features.Contains(null))
-                error = c.DoClipGeometries ? -1 : -6;
+            if (features.Contains(null))
+                error = -6;
+            var clip = c.DoClipGeometries && c.LocationQuery?.Polygon?.Count > 2 ? c.LocationQuery.Polygon : null;
             r.QuantityValues = error != 0 ? new List<QuantityValue>() : features.Select(f => new QuantityValue
             {
                 featureId = f.Encoded,
-                length = Geo.Length(f.Geom),
-                area = Geo.Area(f.Geom),
+                length = Geo.Length(f.Geom, clip),
+                area = Geo.Area(f.Geom, clip),
                 volume = 0
             }).ToList();
             r.ErrorCode = error;
