@@ -130,6 +130,7 @@ namespace Tests
             Assert.Equal("Bo", task.GetProperty("Owner"));
             task.MiscProjectFiles = new List<string> { "a.xml", "b.xml" };
             Assert.Equal(new[] { "a.xml", "b.xml" }, task.MiscProjectFiles);
+            Assert.Null(task.MainProjectFile);
             string file = Path.GetTempFileName();
             task.MainProjectFile = file;
             Assert.Equal(file, task.MainProjectFile);

@@ -319,7 +319,7 @@ namespace CommandServer
             string file = null;
             task?.Attachments.TryGetValue(c.AttachmentName ?? "", out file);
             r.AttachmentFile = file ?? "";
-            r.ErrorCode = task == null ? -2 : 0;
+            r.ErrorCode = task == null ? -2 : file == null ? -3 : 0;
         }
 
         private void On(SetTaskAttachmentCommand c)
