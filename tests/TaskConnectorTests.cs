@@ -52,6 +52,7 @@ namespace Tests
             m_service.Server.Model.MainApplicationVersion = new Version(2, 7, 1, 0);
             Assert.Equal(0, TaskConnectionManager.VersionNumber(out Version main, out Version _));
             Assert.Equal(new Version(2, 7, 1, 0), main);
+            Assert.Equal((0, new Version(1, 0, 0, 0)), (TaskConnectionManager.LowestApiVersionNumber(out Version api), api));
             Assert.Equal(m_service.Server.Model.Info.Id, TaskConnectionManager.ActiveModelInfo.Id);
             TaskConnectionManager.StartTransaction();
             Assert.Equal(1, m_service.Server.Model.BatchDepth);
