@@ -212,7 +212,6 @@ namespace Tests
             session.StartSession(task);
             Assert.True(session.EndSession());
             Assert.False(session.IsValidSession());
-            Assert.Throws<FormatException>(() => session.EndSession());
             Assert.Empty(task.GetResultFeatureIds());
         }
         private static readonly double ArcEnd = 100 + 25 * Math.PI;

@@ -749,7 +749,8 @@ namespace Cyvovo.Novapoint.NDAPI
 
         /// <summary>
         /// One height query per point: the task's surfaces are opened with the first and closed with
-        /// the last. Returns 0 when every point succeeded, else the first failing code.
+        /// the last, or after the first that fails. Returns 0 when every point succeeded, else the
+        /// first failing code.
         /// </summary>
         public int ComputeElevations(Guid task, Task.HeightMode mode, List<Service.Point> points, out List<KeyValuePair<Service.Point, List<HeightInfo>>> heights)
         {
@@ -761,7 +762,11 @@ namespace Cyvovo.Novapoint.NDAPI
                     : i == points.Count - 1 ? GetHeightCommand.OpenMode.Close : GetHeightCommand.OpenMode.NoAction;
                 List<HeightInfo> pointHeights;
                 int status = ComputeElevation(task, mode, points[i], openMode, out pointHeights);
-                if (status != 1) return status;
+                if (status != 1)
+                {
+                    if (i < points.Count - 1) ComputeElevation(task, mode, points[i], GetHeightCommand.OpenMode.Close, out pointHeights);
+                    return status;
+                }
                 heights.Add(new KeyValuePair<Service.Point, List<HeightInfo>>(points[i], pointHeights));
             }
             return 0;

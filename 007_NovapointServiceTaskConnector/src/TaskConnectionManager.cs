@@ -107,7 +107,7 @@ namespace Novapoint.Service.TaskConnector
 
         internal static TaskType GetTaskTypeWithObjectIdAsResult( int featureId, DCM_NDAPI.TaskCategories category )
         {
-            // The host fills this instance by ref. The Reserved type is only its starting value.
+            // The host fills this instance by ref. The COMPOSED type is only its starting value.
             TaskType task = new TaskType( TaskType.TaskType_Type.COMPOSED );
             int status = DCM_NDAPI.Instance.GetTaskWithObjectIdAsResult( featureId, ref task, category );
 
