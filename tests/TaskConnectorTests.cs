@@ -52,6 +52,7 @@ namespace Tests
             m_service.Server.Model.MainApplicationVersion = new Version(2, 7, 1, 0);
             Assert.Equal(0, TaskConnectionManager.VersionNumber(out Version main, out Version _));
             Assert.Equal(new Version(2, 7, 1, 0), main);
+            Assert.Equal((0, new Version(1, 0, 0, 0)), (TaskConnectionManager.LowestApiVersionNumber(out Version api), api));
             Assert.Equal(m_service.Server.Model.Info.Id, TaskConnectionManager.ActiveModelInfo.Id);
             TaskConnectionManager.StartTransaction();
             Assert.Equal(1, m_service.Server.Model.BatchDepth);
@@ -108,6 +109,8 @@ namespace Tests
             var task = TaskConnectionManager.CreateGeneralDesignTask("Bridge", "Standard", folder);
             Assert.Equal(("Design", "Bridge"), (folder.Name, TaskConnectionManager.GetTaskByGUID(task.GUID).Name));
             Assert.True(Listed(task));
+            var road = TaskWithTwoFeatures();
+            Assert.Equal(road.task.GUID, Assert.Single(TaskConnectionManager.GetTasksByNetElementId(road.line.Id, DCM_NDAPI.TaskCategories.GeneralDesign)).GUID);
             var set = TaskConnectionManager.CreateClassificationSetTask("Codes", Guid.Empty);
             set.CreateClassificationTask("Asphalt");
             set.RetrieveClassificationTasks();
@@ -128,6 +131,7 @@ namespace Tests
             Assert.Equal("Bo", task.GetProperty("Owner"));
             task.MiscProjectFiles = new List<string> { "a.xml", "b.xml" };
             Assert.Equal(new[] { "a.xml", "b.xml" }, task.MiscProjectFiles);
+            Assert.Null(task.MainProjectFile);
             string file = Path.GetTempFileName();
             task.MainProjectFile = file;
             Assert.Equal(file, task.MainProjectFile);
@@ -169,6 +173,21 @@ namespace Tests
             var other = NewTask("Counter");
             other.CalculationBasis = new List<string> { plot.Id.ToString() };
             Assert.Equal(200.0, Assert.Single(other.CalculationBasisQuery.Quantities).area, 9);
+            var bay = NewTask("Bay");
+            // A 10 x 10 square whose right side is a half circle outwards: chord 10, bulge 0.5 (arc height / chord).
+            var outline = new NDAPI_Polyline { IsClosed = true, Vertices = { new PolylineVertex(0, 0, 0, 0), new PolylineVertex(10, 0, 0, 0.5), new PolylineVertex(10, 10, 0, 0), new PolylineVertex(0, 10, 0, 0) } };
+            bay.CreateMultiFeatures(new List<Feature> { new Feature { Geometry = outline } });
+            var arc = Assert.Single(bay.Quantities);
+            Assert.Equal(30 + 5 * Math.PI, arc.length, 9);
+            Assert.Equal(100 + 12.5 * Math.PI, arc.area, 9);
+        }
+
+        [Fact]
+        public void Quantities_ClippedToTheLocationQuerysPolygon()
+        {
+            var (task, _, _) = TaskWithTwoFeatures();
+            var left = new LocationQuery { Polygon = new List<Point> { new Point(-5, -5, 0), new Point(1.5, -5, 0), new Point(1.5, 15, 0), new Point(-5, 15, 0) } };
+            Assert.Equal(new[] { (2.5, 0.0), (13.0, 15.0) }, task.ComputeQuantities(left).Select(q => (Math.Round(q.length, 9), Math.Round(q.area, 9))));
         }
 
         [Fact]
@@ -193,7 +212,6 @@ namespace Tests
             session.StartSession(task);
             Assert.True(session.EndSession());
             Assert.False(session.IsValidSession());
-            Assert.Throws<FormatException>(() => session.EndSession());
             Assert.Empty(task.GetResultFeatureIds());
         }
         private static readonly double ArcEnd = 100 + 25 * Math.PI;

@@ -185,11 +185,14 @@ namespace CommandServer
             r.ErrorCode = task == null ? -5 : 0;
         }
 
+        /// <summary>The tasks whose result features hold the object id, of the tag given (any tag when empty).</summary>
+        private IEnumerable<Node> TasksWithResult(int objectId, string tag) => Features.Where(f => f.Id == objectId && !f.Deleted).Select(f => Task(f.Task))
+            .Where(t => t != null && (string.IsNullOrEmpty(tag) || string.Equals(t.Tag, tag, StringComparison.OrdinalIgnoreCase))).Distinct();
+
         private void On(GetTaskWithObjectIdAsResultCommand c)
         {
             var r = (GetTaskWithObjectIdAsResultCommandResult)c.Result;
-            var task = Features.Where(f => f.Id == c.ObjectId && !f.Deleted).Select(f => Task(f.Task))
-                .FirstOrDefault(t => t != null && (string.IsNullOrEmpty(c.TAG) || string.Equals(t.Tag, c.TAG, StringComparison.OrdinalIgnoreCase)));
+            var task = TasksWithResult(c.ObjectId, c.TAG).FirstOrDefault();
             if (task != null)
             {
                 var found = r.TaskTypeFound;
@@ -201,6 +204,14 @@ namespace CommandServer
                 found.Status = TaskType.ReservationStatus.ADDED;
             }
             r.ErrorCode = task == null ? -5 : 0;
+        }
+
+        /// <summary>Also answers GetTasksByNetElementIdCommand, which sends the same id and layout.</summary>
+        private void On(GetTasksWithObjectIdAsResultCommand c)
+        {
+            var r = (GetTasksWithObjectIdAsResultCommandResult)c.Result;
+            r.TasksFound.AddRange(TasksWithResult(c.ObjectId, c.TAG).Select(t => TypeOf(t, false)));
+            r.ErrorCode = 0;
         }
 
         private void On(DeleteTaskCommand c)
@@ -308,7 +319,7 @@ namespace CommandServer
             string file = null;
             task?.Attachments.TryGetValue(c.AttachmentName ?? "", out file);
             r.AttachmentFile = file ?? "";
-            r.ErrorCode = task == null ? -2 : 0;
+            r.ErrorCode = task == null ? -2 : file == null ? -3 : 0;
         }
 
         private void On(SetTaskAttachmentCommand c)
@@ -564,19 +575,20 @@ namespace CommandServer
             r.ErrorCode = 0;
         }
 
-        /// <summary>Length of curves, area of closed curves and surfaces, per feature; clipping is not done here.</summary>
+        /// <summary>Length of curves, area of closed curves and surfaces, per feature; with DoClipGeometries, of their parts inside the location query's polygon (one of under three points clips nothing).</summary>
         private void On(GetQuantitiesCommand c)
         {
             var r = (GetQuantitiesCommandResult)c.Result;
             int error = 0;
             var features = c.ObjectIds != null && c.ObjectIds.Count > 0 ? c.ObjectIds.Select(FeatureById).ToList() : QueryFeatures(c.TaskGUID, c.QueryName, out error);
-            if (c.DoClipGeometries || features.Contains(null))
-                error = c.DoClipGeometries ? -1 : -6;
+            if (features.Contains(null))
+                error = -6;
+            var clip = c.DoClipGeometries && c.LocationQuery?.Polygon?.Count > 2 ? c.LocationQuery.Polygon : null;
             r.QuantityValues = error != 0 ? new List<QuantityValue>() : features.Select(f => new QuantityValue
             {
                 featureId = f.Encoded,
-                length = Geo.Length(f.Geom),
-                area = Geo.Area(f.Geom),
+                length = Geo.Length(f.Geom, clip),
+                area = Geo.Area(f.Geom, clip),
                 volume = 0
             }).ToList();
             r.ErrorCode = error;
