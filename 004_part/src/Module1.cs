@@ -96,6 +96,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe SelectedElem* aqo(SelectionSetManager* p0);
 
+	[DllImport("ustation.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "dgnTextEditorHost_destroy")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void aqp(Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost* p0);
@@ -297,6 +298,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe TransformInfo* arr(TransformInfo* p0);
 
+	[DllImport("ustation.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "rscFileManager_getDllRsc")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe Bentley.RscFileManager.DllRsc* ars();
@@ -715,6 +717,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void auu(exception* p0);
 
+	[DllImport("VCRUNTIME140.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _getFiberPtrId();
@@ -724,6 +727,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int p0);
 
+	[DllImport("VCRUNTIME140.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
