@@ -64,11 +64,6 @@ internal sealed partial class ApplyStyleArgs : IDisposable
         }
 
     /// <summary>
-    /// Create ApplyStyleArgs used to create a constructor.
-    /// </summary>
-    /// <param name="style">The style.</param>
-    /// <param name="mask">The mask.</param>
-    /// <summary>
     /// The args own the style and mask they are given and release them when disposed.
     /// </summary>
     private unsafe ApplyStyleArgs (ApplyStyleMode mode, DgnTextStyle* style, TextStylePropertyMask* mask)
@@ -92,6 +87,12 @@ internal sealed partial class ApplyStyleArgs : IDisposable
         m_style = null;
         m_mask  = null;
         }
+
+    /// <summary>
+    /// Create ApplyStyleArgs used to create a constructor.
+    /// </summary>
+    /// <param name="style">The style.</param>
+    /// <param name="mask">The mask.</param>
     public static unsafe ApplyStyleArgs CreateToApplyMaskedProperties (DgnTextStyle* style, TextStylePropertyMask* mask)
         {
         // Both pointers are stored as given, and neither is checked for null here.

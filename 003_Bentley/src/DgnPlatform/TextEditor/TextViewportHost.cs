@@ -160,10 +160,6 @@ namespace Bentley.DgnPlatform.TextEditor
         }
 
         /// <summary>
-        /// Updates the caret first and then moves the IME window to it, so composition text appears
-        /// where typing happens.
-        /// </summary>
-        /// <summary>
         /// Moves the input method's composition window to the caret.
         /// </summary>
         private unsafe void UpdateImeWindowPosition(Caret* caret)
@@ -174,6 +170,10 @@ namespace Bentley.DgnPlatform.TextEditor
             }
         }
 
+        /// <summary>
+        /// Updates the caret first and then moves the IME window to it, so composition text appears
+        /// where typing happens.
+        /// </summary>
         public unsafe void SetInsertCaret(Caret* caret)
         {
             Module1.ebb(m_viewport, caret);
