@@ -240,13 +240,13 @@ internal partial class Module1
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void previewViewport_delete(QvViewport* viewport);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe int previewViewport_setUpViewInfo(QvViewport* viewport, DgnModel* rootModel, int rotation, [MarshalAs(UnmanagedType.U1)] bool includeTransients);
+	internal static extern unsafe int previewViewport_setUpViewInfo(QvViewport* viewport, DgnModel* rootModel, ElementAgenda* agenda, int rotation, [MarshalAs(UnmanagedType.U1)] bool includeTransients);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void previewViewport_draw(QvViewport* viewport, DgnModel* rootModel, DrawPurpose purpose);
+	internal static extern unsafe void previewViewport_draw(QvViewport* viewport, DgnModel* rootModel, ElementAgenda* agenda, DrawPurpose purpose);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int previewViewport_setRenderMode(QvViewport* viewport, RenderMode renderMode);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe int previewViewport_zoom(QvViewport* viewport, double zoomFactor);
+	internal static extern unsafe int previewViewport_zoom(QvViewport* viewport, double zoomFactor, _dPoint3d* center);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int previewViewport_pan(QvViewport* viewport, double deltaX, double deltaY);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]

@@ -224,7 +224,7 @@ namespace Bentley.DgnPlatform
 			{
 				return (int)BentleyStatus.ERROR;
 			}
-			int status = Module1.previewViewport_setUpViewInfo(viewPort, m_rootModel, (int)m_options.RotationMode, m_options.IncludeTransients);
+			int status = Module1.previewViewport_setUpViewInfo(viewPort, m_rootModel, GetNativeAgenda(), (int)m_options.RotationMode, m_options.IncludeTransients);
 			if (0 == status)
 			{
 				raise_OnFitViewEPHost(new FitViewEventArgs(null, null));
@@ -241,8 +241,16 @@ namespace Bentley.DgnPlatform
 			{
 				return;
 			}
-			Module1.previewViewport_draw(viewPort, m_rootModel, purpose);
+			Module1.previewViewport_draw(viewPort, m_rootModel, GetNativeAgenda(), purpose);
 			raise_DrawVPHostDecoration(null);
+		}
+
+		/// <summary>
+		/// The host's native agenda behind the elements to show; null shows the whole model.
+		/// </summary>
+		private unsafe ElementAgenda* GetNativeAgenda()
+		{
+			return null == m_agenda ? null : (ElementAgenda*)m_agenda.GetElementAgendaP();
 		}
 
 		public unsafe int ApplyRenderMode(RenderMode renderMode)
@@ -261,10 +269,21 @@ namespace Bentley.DgnPlatform
 			return status;
 		}
 
+		/// <summary>
+		/// Zooms about the center, a boxed DPoint3d (the view center when null).
+		/// </summary>
 		public unsafe void ZoomView(double zoomFactor, System.ValueType center)
 		{
 			QvViewport* viewPort = GetViewPort();
-			if (null != viewPort && 0 == Module1.previewViewport_zoom(viewPort, zoomFactor))
+			_dPoint3d zoomCenter = default(_dPoint3d);
+			if (null != center)
+			{
+				var point = (Bentley.GeometryNET.DPoint3d)center;
+				zoomCenter.x = point.X;
+				zoomCenter.y = point.Y;
+				zoomCenter.z = point.Z;
+			}
+			if (null != viewPort && 0 == Module1.previewViewport_zoom(viewPort, zoomFactor, null == center ? null : &zoomCenter))
 			{
 				DrawContentInViewPort(viewPort, DrawPurpose.Update);
 			}

@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's managed API (Bentley.DgnPlatformNET) as the text-editor/view UI (003) uses it:
-// models wrapping a native model pointer, element agendas, colours and the managed viewport.
+// models wrapping a native model pointer, element agendas (wrapping a native one), colours and the managed viewport.
 using System;
 using System.Collections.Generic;
 
@@ -33,10 +33,25 @@ namespace Bentley.DgnPlatformNET
     {
     }
 
-    /// <summary>An ordered set of elements to act on.</summary>
+    /// <summary>An ordered set of elements to act on, wrapping the host's native agenda when the host made it.</summary>
     public class ElementAgenda
     {
         private readonly List<Elements.Element> m_elements = new List<Elements.Element> ();
+        private readonly IntPtr m_nativeAgenda;
+
+        public ElementAgenda ()
+        {
+        }
+
+        public ElementAgenda (IntPtr nativeAgenda)
+        {
+            m_nativeAgenda = nativeAgenda;
+        }
+
+        public IntPtr GetElementAgendaP ()
+        {
+            return m_nativeAgenda;
+        }
 
         public void Insert (Elements.Element element)
         {
