@@ -153,15 +153,15 @@ namespace Bentley.UI.Controls.Wpf
         }
     }
 
-    /// <summary>A grid that places children by row and column as they are added.</summary>
+    /// <summary>A grid that places children by column and row as they are added.</summary>
     public class BGrid : Grid
     {
-        public void AddChild (UIElement child, int row, int column)
+        public void AddChild (UIElement child, int column, int row)
         {
-            AddChild (child, row, column, 1, 1);
+            AddChild (child, column, row, 1, 1);
         }
 
-        public void AddChild (UIElement child, int row, int column, int rowSpan, int columnSpan)
+        public void AddChild (UIElement child, int column, int row, int columnSpan, int rowSpan)
         {
             SetRow (child, row);
             SetColumn (child, column);
