@@ -53,6 +53,55 @@ using Bentley.UI.Mvvm;
 
         unsafe IFullDgnTextEditorHost* m_editorHost;
 
+        /// <summary>
+        /// Lists the host's field types (the first one selected) and, for a placeholder link, the
+        /// link types, above OK and Cancel.
+        /// </summary>
+        internal unsafe FieldTypeSelector (IFullDgnTextEditorHost* editorHost)
+            {
+            m_editorHost = editorHost;
+            m_result = IFieldEditor.Result.Cancel;
+
+            Resources.MergedDictionaries.Add (DgnTextEditorResourceDictionary.GetSharedInstance ());
+            Background = SystemColors.ControlBrush;
+            ResizeMode = ResizeMode.NoResize;
+            SizeToContent = SizeToContent.WidthAndHeight;
+            Title = DgnDisplayUIStrings.WindowTitle_FieldTypeSelector;
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+
+            var fieldTypeSelector = new ComboBox ();
+            char* fieldTypeName;
+            for (int index = 0; null != (fieldTypeName = Module1.fullTextEditorHost_getFieldTypeName (m_editorHost, index)); ++index)
+                fieldTypeSelector.Items.Add (new string (fieldTypeName));
+            fieldTypeSelector.SelectionChanged += (sender, args) => FieldType = new Tuple<int, string> (fieldTypeSelector.SelectedIndex, fieldTypeSelector.SelectedItem as string);
+            fieldTypeSelector.SelectionChanged += OnFieldTypeSelectionChanged;
+
+            m_linkTypeLabel = new System.Windows.Controls.TextBlock { Text = DgnDisplayUIStrings.ItemLabel_LinkType, Visibility = Visibility.Collapsed };
+            m_linkTypeSelector = new ComboBox { ItemsSource = Enum.GetValues (typeof (LinkType)), SelectedItem = PlaceholderLinkType, Visibility = Visibility.Collapsed };
+            m_linkTypeSelector.SelectionChanged += (sender, args) => PlaceholderLinkType = (LinkType) m_linkTypeSelector.SelectedItem;
+            fieldTypeSelector.SelectedIndex = 0;
+
+            var okButton = new Button { Content = DgnDisplayUIStrings.ItemLabel_OK, IsDefault = true };
+            okButton.Click += OnOkClick;
+            var buttonPanel = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+            buttonPanel.Children.Add (okButton);
+            buttonPanel.Children.Add (new Button { Content = DgnDisplayUIStrings.ItemLabel_Cancel, IsCancel = true });
+
+            var grid = new BGrid ();
+            grid.AddColumnDefinition (GridLength.Auto);
+            grid.AddColumnDefinition (new GridLength (1, GridUnitType.Star));
+            grid.AddRowDefinition (GridLength.Auto);
+            grid.AddRowDefinition (GridLength.Auto);
+            grid.AddRowDefinition (GridLength.Auto);
+            grid.AddChild (new System.Windows.Controls.TextBlock { Text = DgnDisplayUIStrings.ItemLabel_FieldType }, 0, 0);
+            grid.AddChild (fieldTypeSelector, 1, 0);
+            grid.AddChild (m_linkTypeLabel, 0, 1);
+            grid.AddChild (m_linkTypeSelector, 1, 1);
+            grid.AddChild (buttonPanel, 0, 2, 2, 1);
+            WpfUtilities.ApplyUniformCellMargin (grid, DgnTextEditorResourceDictionary.GetDefaultGridCellMargin ());
+            Content = grid;
+            }
+
         private void OnOkClick (object sender, RoutedEventArgs args)
             {
             DialogResult = true;

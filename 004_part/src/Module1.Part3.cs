@@ -206,6 +206,21 @@ internal partial class Module1
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ebf(IDgnTextEditorViewport* viewport, double value);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe IDgnTextEditorViewport* textViewport_new(IDgnTextEditorHost* host, TextBlock* textBlock);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void textViewport_delete(IDgnTextEditorViewport* viewport);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void textViewport_setWindow(IDgnTextEditorViewport* viewport, HWND__* window);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void textViewport_setTextBlock(IDgnTextEditorViewport* viewport, TextBlock* textBlock);
+	/// <summary>The viewport's scale; zero until it has a window.</summary>
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe double textViewport_getUorsPerPixel(IDgnTextEditorViewport* viewport);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe double textViewport_getPadding(IDgnTextEditorViewport* viewport);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe double textViewport_getScrollMaximum(IDgnTextEditorViewport* viewport, [MarshalAs(UnmanagedType.U1)] bool vertical);
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe DgnModel* dgnTextEditorHost_getDgnModel(IDgnTextEditorHost* host);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void edfEditorHost_onDoneEditing(IEdfEditorHost* host);
@@ -217,6 +232,9 @@ internal partial class Module1
 	internal static extern unsafe BentleyStatus fullTextEditorHost_initSpellCheckEngine(IFullDgnTextEditorHost* host, DgnSpellChecker* spellEngine);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe uint fullTextEditorHost_getUIIconSize(IFullDgnTextEditorHost* host);
+	/// <summary>The name of the host's field type of that index; null past the last.</summary>
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe char* fullTextEditorHost_getFieldTypeName(IFullDgnTextEditorHost* host, int index);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.BStr)]
 	internal static extern unsafe string dgnModel_formatDistance(DgnModel* model, double distance);

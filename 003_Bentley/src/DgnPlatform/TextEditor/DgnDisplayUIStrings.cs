@@ -39,6 +39,7 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static string ItemLabel_FavoriteSymbolCodePoint { get { return ResourceManager.GetString ("ItemLabel_FavoriteSymbolCodePoint", Culture); } }
         internal static string ItemLabel_FavoriteSymbolDescription { get { return ResourceManager.GetString ("ItemLabel_FavoriteSymbolDescription", Culture); } }
         internal static string ItemLabel_FavoriteSymbolFont { get { return ResourceManager.GetString ("ItemLabel_FavoriteSymbolFont", Culture); } }
+        internal static string ItemLabel_FieldType { get { return ResourceManager.GetString ("ItemLabel_FieldType", Culture); } }
         internal static string ItemLabel_FirstLineIndent { get { return ResourceManager.GetString ("ItemLabel_FirstLineIndent", Culture); } }
         internal static string ItemLabel_FractionAlignment { get { return ResourceManager.GetString ("ItemLabel_FractionAlignment", Culture); } }
         internal static string ItemLabel_FractionAlignment_Bottom { get { return ResourceManager.GetString ("ItemLabel_FractionAlignment_Bottom", Culture); } }
@@ -53,6 +54,7 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static string ItemLabel_HangingIndent { get { return ResourceManager.GetString ("ItemLabel_HangingIndent", Culture); } }
         internal static string ItemLabel_Indentation { get { return ResourceManager.GetString ("ItemLabel_Indentation", Culture); } }
         internal static string ItemLabel_IndentationSettings { get { return ResourceManager.GetString ("ItemLabel_IndentationSettings", Culture); } }
+        internal static string ItemLabel_LinkType { get { return ResourceManager.GetString ("ItemLabel_LinkType", Culture); } }
         internal static string ItemLabel_OK { get { return ResourceManager.GetString ("ItemLabel_OK", Culture); } }
         internal static string ItemLabel_Remove { get { return ResourceManager.GetString ("ItemLabel_Remove", Culture); } }
         internal static string ItemLabel_RemoveAll { get { return ResourceManager.GetString ("ItemLabel_RemoveAll", Culture); } }
@@ -66,6 +68,14 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static string ItemLabel_SymbolNoUnicodeData { get { return ResourceManager.GetString ("ItemLabel_SymbolNoUnicodeData", Culture); } }
         internal static string ItemLabel_SymbolUnicodeDescriptionFormat { get { return ResourceManager.GetString ("ItemLabel_SymbolUnicodeDescriptionFormat", Culture); } }
         internal static string ItemLabel_SymbolUnicodeNoDescriptionFormat { get { return ResourceManager.GetString ("ItemLabel_SymbolUnicodeNoDescriptionFormat", Culture); } }
+        internal static string ItemLabel_ToolBar_Color { get { return ResourceManager.GetString ("ItemLabel_ToolBar_Color", Culture); } }
+        internal static string ItemLabel_ToolBar_FavoriteSymbols { get { return ResourceManager.GetString ("ItemLabel_ToolBar_FavoriteSymbols", Culture); } }
+        internal static string ItemLabel_ToolBar_Field { get { return ResourceManager.GetString ("ItemLabel_ToolBar_Field", Culture); } }
+        internal static string ItemLabel_ToolBar_Font { get { return ResourceManager.GetString ("ItemLabel_ToolBar_Font", Culture); } }
+        internal static string ItemLabel_ToolBar_InsertSymbol { get { return ResourceManager.GetString ("ItemLabel_ToolBar_InsertSymbol", Culture); } }
+        internal static string ItemLabel_ToolBar_StackedFraction { get { return ResourceManager.GetString ("ItemLabel_ToolBar_StackedFraction", Culture); } }
+        internal static string ItemLabel_ToolBar_TextSnippets { get { return ResourceManager.GetString ("ItemLabel_ToolBar_TextSnippets", Culture); } }
+        internal static string ItemLabel_ToolBar_TextStyle { get { return ResourceManager.GetString ("ItemLabel_ToolBar_TextStyle", Culture); } }
         internal static string SpellEngineError_OldDictionaryBlocking { get { return ResourceManager.GetString ("SpellEngineError_OldDictionaryBlocking", Culture); } }
         internal static string SpellEngineError_OldDictionaryBlockingBrief { get { return ResourceManager.GetString ("SpellEngineError_OldDictionaryBlockingBrief", Culture); } }
         internal static string SpellEngineMessage_OldDictionaryArchived { get { return ResourceManager.GetString ("SpellEngineMessage_OldDictionaryArchived", Culture); } }
@@ -80,6 +90,7 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static string ToolTip_Ruler_HangingIndent { get { return ResourceManager.GetString ("ToolTip_Ruler_HangingIndent", Culture); } }
         internal static string ToolTip_Ruler_TabStop { get { return ResourceManager.GetString ("ToolTip_Ruler_TabStop", Culture); } }
         internal static string ToolTip_Ruler_WordWrap { get { return ResourceManager.GetString ("ToolTip_Ruler_WordWrap", Culture); } }
+        internal static string WindowTitle_FieldTypeSelector { get { return ResourceManager.GetString ("WindowTitle_FieldTypeSelector", Culture); } }
         internal static string WindowTitle_IndentationEditor { get { return ResourceManager.GetString ("WindowTitle_IndentationEditor", Culture); } }
         internal static string WindowTitle_ModalEdfEditor_Edit { get { return ResourceManager.GetString ("WindowTitle_ModalEdfEditor_Edit", Culture); } }
         internal static string WindowTitle_ModalEdfEditor_Insert { get { return ResourceManager.GetString ("WindowTitle_ModalEdfEditor_Insert", Culture); } }

@@ -26,6 +26,8 @@ namespace Bentley.DgnPlatform.TextEditor
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe IntPtr glyphViewport_renderGlyph (IntPtr glyphRenderer, DgnFont* font, UInt32 glyphCode, int size);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe GlyphViewport* glyphViewport_new (HWND__* window);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void glyphViewport_delete (GlyphViewport* glyphRenderer);
     }
 }

@@ -24,6 +24,14 @@ namespace Bentley.DgnPlatform.TextEditor
             return obj is DgnFontHolder other && other.m_font == m_font;
         }
 
+        /// <summary>
+        /// The font's name, which lists and labels show for the holder.
+        /// </summary>
+        public override unsafe string ToString ()
+        {
+            return new string (GetFont ()->GetNameCP ().m_pData);
+        }
+
         public override int GetHashCode ()
         {
             return m_font.GetHashCode ();

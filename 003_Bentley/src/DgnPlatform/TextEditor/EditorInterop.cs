@@ -4,8 +4,8 @@ using System.Security;
 namespace Bentley.DgnPlatform.TextEditor
 {
     /// <summary>
-    /// The editor's calls into its native half: carets, text styles, and the indentation and
-    /// word-wrap values of a text block.
+    /// The editor's calls into its native half: carets, editing, text styles and fonts, and the
+    /// indentation and word-wrap values of a text block.
     /// </summary>
     internal static class EditorInterop
     {
@@ -23,6 +23,11 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static extern unsafe Caret* cloneCaret (Caret* caret);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void freeCaret (Caret* caret);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe CaretPtr* newCaret ();
+        /// <summary>Moves the caret to the position written in text (as the native editor records a caret).</summary>
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe BentleyStatus setCaretFromString (TextBlock* textBlock, Caret* caret, string text);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void deleteTextStyle (DgnTextStyle* style);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
@@ -52,6 +57,31 @@ namespace Bentley.DgnPlatform.TextEditor
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
         [return: MarshalAs (UnmanagedType.BStr)]
         internal static extern unsafe string findNextWord (TextBlock* textBlock, Caret* after, Caret* end, Caret** wordStart, Caret** wordEnd);
+
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void cutSelection (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void copySelection (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void paste (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, [MarshalAs (UnmanagedType.U1)] bool unformatted);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void insertSymbol (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, DgnFont* font, string symbol);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void insertEdf (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string value, byte length, EdfJustification justification);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void insertField (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, int fieldType, int linkType);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void applyTextStyle (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string styleName);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void applyFont (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, DgnFont* font);
+        /// <summary>The width text wraps at, in document units; zero for no wrapping.</summary>
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe void setDocumentWidth (TextBlock* textBlock, double width);
+        /// <summary>The name of the model's text style of that index; null past the last.</summary>
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe char* getTextStyleName (DgnModel* model, int index);
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        internal static extern unsafe DgnFont* findFont (DgnModel* model, DgnFontType fontType, string fontName);
 
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe Caret* selectField (TextBlock* textBlock, int fieldIndex, Caret* start, Caret* end);

@@ -76,6 +76,98 @@ namespace Bentley.DgnPlatform.TextEditor
 			return true;
 			}
 
+		/// <summary>
+		/// Reads one KEYWORD value pair off the front of str; false when a token is missing or the
+		/// keyword (matched without regard to case) is another one.
+		/// </summary>
+		private static bool GetKeywordValue (ref string str, string keyword, ref string value)
+			{
+			string argToken = null;
+			return BentleyStatus.SUCCESS == GetNextToken (ref str, ref argToken)
+				&& BentleyStatus.SUCCESS == GetNextToken (ref str, ref value)
+				&& argToken.Equals (keyword, StringComparison.InvariantCultureIgnoreCase);
+			}
+
+		/// <summary>
+		/// Reads the indents and tab stops in the layout IndentationDataToString writes, in text
+		/// heights: FIRST_LINE_INDENT, HANGING_INDENT, TAB_STOP_COUNT and, when it is above zero,
+		/// TAB_STOPS with that many values.
+		/// </summary>
+		public static BentleyStatus StringToIndentation (string str, out double firstLineIndent, out double hangingIndent, out double[] tabStops)
+			{
+			string value = null;
+			int tabStopCount = 0;
+			firstLineIndent = hangingIndent = 0.0;
+			tabStops = null;
+			if (!GetKeywordValue (ref str, "FIRST_LINE_INDENT", ref value) || !Double.TryParse (value, out firstLineIndent)
+				|| !GetKeywordValue (ref str, "HANGING_INDENT", ref value) || !Double.TryParse (value, out hangingIndent)
+				|| !GetKeywordValue (ref str, "TAB_STOP_COUNT", ref value) || !Int32.TryParse (value, out tabStopCount) || tabStopCount < 0)
+				return BentleyStatus.ERROR;
+			if (0 < tabStopCount && (BentleyStatus.SUCCESS != GetNextToken (ref str, ref value) || !value.Equals ("TAB_STOPS", StringComparison.InvariantCultureIgnoreCase)))
+				return BentleyStatus.ERROR;
+			tabStops = new double[tabStopCount];
+			for (int tabIndex = 0; tabIndex < tabStopCount; ++tabIndex)
+				if (BentleyStatus.SUCCESS != GetNextToken (ref str, ref value) || !Double.TryParse (value, out tabStops[tabIndex]))
+					return BentleyStatus.ERROR;
+			return BentleyStatus.SUCCESS;
+			}
+
+		/// <summary>
+		/// Reads a symbol in the layout SymbolToString writes: FONT_TYPE (RSC, TT or SHX),
+		/// FONT_NAME and SYMBOL.
+		/// </summary>
+		public static BentleyStatus StringToSymbol (string str, out DgnFontType fontType, out string fontName, out string symbol)
+			{
+			string value = null;
+			fontType = DgnFontType.None;
+			fontName = symbol = null;
+			if (!GetKeywordValue (ref str, "FONT_TYPE", ref value))
+				return BentleyStatus.ERROR;
+			if (value.Equals ("RSC", StringComparison.InvariantCultureIgnoreCase))
+				fontType = DgnFontType.RSC;
+			else if (value.Equals ("TT", StringComparison.InvariantCultureIgnoreCase))
+				fontType = DgnFontType.TTF;
+			else if (value.Equals ("SHX", StringComparison.InvariantCultureIgnoreCase))
+				fontType = DgnFontType.SHX;
+			else
+				return BentleyStatus.ERROR;
+			return GetKeywordValue (ref str, "FONT_NAME", ref fontName) && GetKeywordValue (ref str, "SYMBOL", ref symbol) ? BentleyStatus.SUCCESS : BentleyStatus.ERROR;
+			}
+
+		/// <summary>
+		/// Reads an enter-data field in the layout EdfToString writes: VALUE, LENGTH (0 to 255) and
+		/// JUSTIFICATION (LEFT, RIGHT or CENTER).
+		/// </summary>
+		public static BentleyStatus StringToEdf (string str, out string edfValue, out byte edfLength, out EdfJustification edfJustification)
+			{
+			string value = null;
+			edfValue = null;
+			edfLength = 0;
+			edfJustification = EdfJustification.Left;
+			if (!GetKeywordValue (ref str, "VALUE", ref edfValue) || !GetKeywordValue (ref str, "LENGTH", ref value) || !Byte.TryParse (value, out edfLength)
+				|| !GetKeywordValue (ref str, "JUSTIFICATION", ref value))
+				return BentleyStatus.ERROR;
+			if (value.Equals ("RIGHT", StringComparison.InvariantCultureIgnoreCase))
+				edfJustification = EdfJustification.Right;
+			else if (value.Equals ("CENTER", StringComparison.InvariantCultureIgnoreCase))
+				edfJustification = EdfJustification.Center;
+			else if (!value.Equals ("LEFT", StringComparison.InvariantCultureIgnoreCase))
+				return BentleyStatus.ERROR;
+			return BentleyStatus.SUCCESS;
+			}
+
+		/// <summary>
+		/// Reads a field as FIELD_TYPE (the index of the host's field type) and LINK_TYPE (the
+		/// placeholder link type's number), the two values FieldTypeSelector chooses.
+		/// </summary>
+		public static BentleyStatus StringToField (string str, out int fieldType, out int linkType)
+			{
+			string value = null;
+			fieldType = linkType = 0;
+			return GetKeywordValue (ref str, "FIELD_TYPE", ref value) && Int32.TryParse (value, out fieldType)
+				&& GetKeywordValue (ref str, "LINK_TYPE", ref value) && Int32.TryParse (value, out linkType) ? BentleyStatus.SUCCESS : BentleyStatus.ERROR;
+			}
+
 		private static RoutedCommand FindCommand (string name)
 			{
 			RoutedCommand[] commands = { KeyDownCommand, TextInputCommand, SetInsertCaretCommand, SetAnchorCaretCommand, ChangeStyleCommand,

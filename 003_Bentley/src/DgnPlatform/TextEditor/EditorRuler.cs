@@ -497,6 +497,18 @@ namespace Bentley.DgnPlatform.TextEditor
         #endregion
 
         //+===============+===============+===============+===============+===============+======
+        //! Creates the ruler's own insert caret (SetInsertCaret copies the editor's caret into it),
+        //! the strip's fill and stroke, and the context menu that OnContextMenuOpening fills.
+        public unsafe EditorRuler()
+            {
+            m_insertCaret = EditorInterop.newCaret();
+            m_mouseDownChildIndex = -1;
+            m_rulerFillBrush = SystemColors.WindowBrush;
+            m_rulerStrokePen = new Pen(SystemColors.ControlDarkBrush, 1.0);
+            ContextMenu = new ContextMenu();
+            }
+
+        //+===============+===============+===============+===============+===============+======
         //! Gets the command that toggles word wrapping.
         public static EditorRoutedCommand ToggleWordWrappingCommand
             {

@@ -54,6 +54,35 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         private bool m_suppressListHotTracking;
 
+        /// <summary>
+        /// Builds the list of AllSymbols, each symbol drawn in its font by a glyph renderer made
+        /// for the window, with its description as tooltip.
+        /// </summary>
+        /// <param name="windowHandle">A HWND that can be used with the glyph renderer.</param>
+        public unsafe FavoriteSymbolPickerPopupContent(HWND__* windowHandle)
+        {
+            m_glyphRenderer = DgnFontManager.glyphViewport_new(windowHandle);
+            Resources.MergedDictionaries.Add(DgnTextEditorResourceDictionary.GetSharedInstance());
+
+            FrameworkElementFactory glyph = new FrameworkElementFactory(typeof(GlyphImageControl));
+            glyph.SetBinding(GlyphImageControl.GlyphCodeProperty, new System.Windows.Data.Binding("Symbol") { Converter = new FavoriteSymbolCodePointUInt32Converter() });
+            glyph.SetBinding(GlyphImageControl.GlyphFontProperty, new System.Windows.Data.Binding("Font"));
+            glyph.SetValue(GlyphImageControl.GlyphRendererProperty, (IntPtr)m_glyphRenderer);
+            glyph.SetBinding(ToolTipProperty, new System.Windows.Data.Binding("Description"));
+
+            ListBox symbolsList = new ListBox();
+            symbolsList.ItemTemplate = new DataTemplate(typeof(FavoriteSymbol)) { VisualTree = glyph };
+            symbolsList.ItemContainerStyle = (Style)FindResource("GlyphGridItemContainerStyle");
+            symbolsList.ItemsPanel = (ItemsPanelTemplate)FindResource("GlyphGridItemsPanelTemplate");
+            symbolsList.SetBinding(ItemsControl.ItemsSourceProperty, WpfBindingFactory.CreateToPropertyOfObject("AllSymbols", this));
+            symbolsList.ContextMenu = new ContextMenu();
+            symbolsList.MouseMove += OnSymbolsPickerMouseMove;
+            symbolsList.PreviewMouseUp += OnSymbolsPickerMouseUp;
+            symbolsList.ContextMenuOpening += OnSymbolPickerContextMenuOpening;
+            symbolsList.ContextMenuClosing += OnSymbolPickerContextMenuClosing;
+            Children.Add(symbolsList);
+        }
+
         #region Properties
         /// <summary>
         /// Gets or sets the symbols.

@@ -148,6 +148,14 @@ namespace Bentley.DgnPlatform.TextEditor
     public enum FullTextEditorUIEntryPoint
     {
         None = 0,
+        TextStyle,
+        Font,
+        Color,
+        TextSnippets,
+        FavoriteSymbols,
+        InsertSymbol,
+        StackedFraction,
+        Field,
     }
 
     /// <summary>

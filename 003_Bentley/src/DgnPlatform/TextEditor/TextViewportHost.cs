@@ -84,6 +84,50 @@ namespace Bentley.DgnPlatform.TextEditor
         }
 
         /// <summary>
+        /// The host takes over the native viewport made for the editor host and text block: it
+        /// gives the viewport its window and deletes it when disposed.
+        /// </summary>
+        public unsafe TextViewportHost(IDgnTextEditorHost* host, TextBlock* textBlock, IDgnTextEditorViewport* viewport)
+        {
+            m_editorHost = host;
+            m_textBlock = textBlock;
+            m_viewport = viewport;
+        }
+
+        protected override unsafe HandleRef BuildWindowCore(HandleRef hwndParent)
+        {
+            HandleRef window = base.BuildWindowCore(hwndParent);
+            Module1.textViewport_setWindow(m_viewport, m_hostWindowHwnd);
+            return window;
+        }
+
+        protected override unsafe void DestroyWindowCore(HandleRef hwnd)
+        {
+            Module1.textViewport_setWindow(m_viewport, null);
+            base.DestroyWindowCore(hwnd);
+        }
+
+        /// <summary>
+        /// The window goes first (DestroyWindowCore takes it from the viewport), then the viewport.
+        /// </summary>
+        protected override unsafe void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            if (null != m_viewport)
+            {
+                Module1.textViewport_delete(m_viewport);
+                m_viewport = null;
+            }
+        }
+
+        public unsafe void SetTextBlock(TextBlock* textBlock)
+        {
+            m_textBlock = textBlock;
+            Module1.textViewport_setTextBlock(m_viewport, textBlock);
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
         /// Returns the raw native viewport pointer. Callers must not use it after the host goes
         /// away.
         /// </summary>
