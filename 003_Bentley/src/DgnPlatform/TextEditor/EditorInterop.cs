@@ -72,8 +72,6 @@ namespace Bentley.DgnPlatform.TextEditor
         internal static extern unsafe void insertField (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, int fieldType, int linkType);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void applyTextStyle (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string styleName);
-        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-        internal static extern unsafe void applyFont (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, DgnFont* font);
         /// <summary>The width text wraps at, in document units; zero for no wrapping.</summary>
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void setDocumentWidth (TextBlock* textBlock, double width);

@@ -48,7 +48,6 @@ namespace Bentley.DgnPlatform.TextEditor
             m_textStyleList.SelectionChanged += OnTextStyleSelected;
             AddToolBarItem (m_textStyleList, FullTextEditorUIEntryPoint.TextStyle, DgnDisplayUIStrings.ItemLabel_ToolBar_TextStyle);
             m_fontList.ItemsSource = m_availableFonts;
-            m_fontList.SelectionChanged += OnFontSelected;
             AddToolBarItem (m_fontList, FullTextEditorUIEntryPoint.Font, DgnDisplayUIStrings.ItemLabel_ToolBar_Font);
 
             // The colour picker stays open until it is toggled again, by its button or the host.
@@ -141,15 +140,6 @@ namespace Bentley.DgnPlatform.TextEditor
             string styleName = m_textStyleList.SelectedItem as string;
             if (null != styleName)
                 ApplyTextStyle (styleName);
-        }
-
-        private unsafe void OnFontSelected (object sender, SelectionChangedEventArgs args)
-        {
-            DgnFontHolder font = m_fontList.SelectedItem as DgnFontHolder;
-            if (null == font)
-                return;
-            EditorInterop.applyFont (m_textBlock, m_insertCaret, m_selectionAnchorCaret, font.GetFont ());
-            OnTextBlockContentChanged ();
         }
 
         private void OnTextSnippetSelected (object sender, TextSnippetArgs args)
