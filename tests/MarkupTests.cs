@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bentley.ECObjects;
@@ -288,13 +287,12 @@ namespace Tests
         public void FilterComboListsFiltersAndReportsChanges()
         {
             Host host = new Host();
-            Type type = typeof(MarkupManagerCoreControl).Assembly.GetType("Bentley.Markup.FilterMarkupsComboBoxControl");
-            ToolStripComboBox combo = (ToolStripComboBox)Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { host }, null);
+            FilterMarkupsComboBoxControl combo = FilterMarkupsComboBoxControl.Create(host);
             Assert.Equal(3, combo.Items.Count);
             Assert.Equal(new[] { "Filter" }, host.Calls);
             combo.SelectedIndex = 2;
             Assert.True(host.Calls.Count > 1);
-            Assert.Equal("LABEL_FilterAllMarkups", type.GetMethod("GetSelectedMarkupFilter").Invoke(combo, null));
+            Assert.Equal("LABEL_FilterAllMarkups", combo.GetSelectedMarkupFilter());
         }
 
         [Fact]

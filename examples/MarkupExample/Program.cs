@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
@@ -50,9 +49,7 @@ namespace MarkupExample
             markupControl.AddButtonToToolStrip(new CommitMarkupsButton(m_controller), false, false);
             markupControl.AddItemToContextMenu(new MarkupDeleteMenuItem(m_controller));
 
-            // The filter combo has only a private constructor; the host creates it by reflection.
-            Type filterType = typeof(MarkupManagerCoreControl).Assembly.GetType("Bentley.Markup.FilterMarkupsComboBoxControl");
-            ToolStripComboBox filter = (ToolStripComboBox)Activator.CreateInstance(filterType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { m_controller }, null);
+            FilterMarkupsComboBoxControl filter = FilterMarkupsComboBoxControl.Create(m_controller);
             filter.Size = new Size(140, 23);
             m_controller.FilterComboBox = filter;
             m_controller.OnSelectedFilterChanged();

@@ -16,7 +16,7 @@ namespace Bentley.Markup
     /// Filter picker. The "active" entry exists only when editing is allowed, so index 0 means
     /// active markups in that case and related markups otherwise. The list holds 2 or 3 items.
     /// </summary>
-    internal class FilterMarkupsComboBoxControl : IconToolStripComboBox
+    public class FilterMarkupsComboBoxControl : IconToolStripComboBox
     {
 #region PrivateData
         private IFilterMarkupsController    m_controller;
@@ -59,6 +59,15 @@ namespace Bentley.Markup
             m_currentMarkupFilter = GetSelectedMarkupFilter();
 
             this.SelectedIndexChanged += new System.EventHandler(filterComboBox_SelectedIndexChanged);
+        }
+
+        /// <summary>
+        /// Creates the filter picker for the controller; the host adds it to the tool strip.
+        /// </summary>
+        /// <param name="controller">The FilterMarkupsController instance.</param>
+        public static FilterMarkupsComboBoxControl Create (IFilterMarkupsController controller)
+        {
+            return new FilterMarkupsComboBoxControl (controller);
         }
 #endregion // Constructor
 
