@@ -21,12 +21,13 @@ namespace Tests
 
         /// <summary>Host controller over in-memory markups; records the calls it gets.</summary>
         class Host : IMarkupManagerController, ICreateMarkupController, IFilterMarkupsController,
-            IMarkupCommentFormController, ICustomColumnsController, IMarkupConfiguration
+            IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController, IMarkupConfiguration
         {
             public List<string> Calls = new List<string>();
             public List<IECInstance> Markups = new List<IECInstance>();
             public ECInstanceList Comments = new ECInstanceList();
             public CustomColumnsControl ColumnsControl;
+            public MarkupEditControl EditControl;
             public bool Active;
             IECClass m_class = new ECClass("M");
             IECClass m_commentClass = new ECClass("C");
@@ -109,13 +110,14 @@ namespace Tests
             public void SwitchToReviewMode() { Calls.Add("Review"); }
             public void SwitchToReviewMode(string f, string n) { }
             public void NotifyMarkupSelectionChanged(IList<string> f, IList<string> n) { MarkupSelectionChangedEvent(this, f, n); }
-            public void UpdateData(string f, string n, IECInstance i) { }
+            public void UpdateData(string f, string n, IECInstance i) { Calls.Add("Update " + n); }
             public void ShowErrorMessage(string m, string d, bool modal) { }
             public void ShowInfoMessage(string m, string d, bool modal) { }
             public bool IsMarkupCreationAllowed() { return true; }
             public void CreateMarkup() { Calls.Add("Create"); }
             public void OnSelectedFilterChanged() { Calls.Add("Filter"); }
             public void ShowCommentForm(NewCommentControl c, string f, string n) { AddMarkupCommentEvent(c, "Looks fine", f, n); }
+            public void ShowMarkupEditForm(MarkupEditControl c) { EditControl = c; }
             public void ShowCustomColumnsForm(CustomColumnsControl c) { ColumnsControl = c; }
             public void RaiseColumnsOK() { CustomColumnsFormOKButtonClickedEvent(this, EventArgs.Empty); }
             public string[] GetValuesForProperty(string p) { return null; }
@@ -208,6 +210,27 @@ namespace Tests
                 list.EndEditing(true);
                 Assert.Equal(new[] { "Rename Beta>Delta" }, host.Calls);
                 Assert.Contains("Delta", Names(list));
+            });
+        }
+
+        [Fact]
+        public void PropertiesMenuItemShowsMarkupPropertiesAndHandsEditsBack()
+        {
+            Host host = new Host();
+            WithControl(host, (control, list) =>
+            {
+                Select(host, list, "Beta");
+                ToolStripMenuItem probe = new ToolStripMenuItem("probe");
+                control.AddItemToContextMenu(probe);
+                probe.Owner.Items.Cast<ToolStripItem>().First(i => i.Text == "Properties").PerformClick();
+                DataGridView grid = All<DataGridView>(host.EditControl).First();
+                Func<string, DataGridViewCell> value = name => grid.Rows.Cast<DataGridViewRow>().First(r => name == (string)r.Cells[0].Value).Cells[1];
+                Assert.Equal("Beta text", value("Description").Value);
+                Assert.True(value("Creator").ReadOnly);
+                Assert.False(value("Status").ReadOnly);
+                value("Status").Value = "Closed";
+                Assert.Equal("Closed", host.Markups[0]["Status"].NativeValue);
+                Assert.Equal(new[] { "Update Beta" }, host.Calls);
             });
         }
 

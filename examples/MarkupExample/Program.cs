@@ -92,7 +92,7 @@ namespace MarkupExample
 
     /// <summary>The host's part: markups of two markup files, kept as EC instances in memory.</summary>
     class ExampleController : IMarkupManagerController, ICreateMarkupController, ICommitMarkupsController,
-        IFilterMarkupsController, IMarkupCommentFormController, ICustomColumnsController, IMarkupConfiguration
+        IFilterMarkupsController, IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController, IMarkupConfiguration
     {
         const string ActiveFile = @"reviews\bridge-markups.dgn";
         const string OtherFile = @"reviews\road-markups.dgn";
@@ -394,7 +394,7 @@ namespace MarkupExample
         }
         #endregion
 
-        #region IMarkupCommentFormController, ICustomColumnsController
+        #region IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController
         public event AddMarkupCommentEventHandler AddMarkupCommentEvent;
         public event EventHandler CustomColumnsFormOKButtonClickedEvent;
         public event EventHandler CustomColumnsFormCancelButtonClickedEvent;
@@ -404,6 +404,16 @@ namespace MarkupExample
             commentControl.CommentTextChangedEvent += delegate { };
             if (DialogResult.OK == ShowDialog("New comment", commentControl) && null != AddMarkupCommentEvent)
                 AddMarkupCommentEvent(this, commentControl.CommentText, fileName, markupName);
+        }
+
+        public void ShowMarkupEditForm(MarkupEditControl editControl)
+        {
+            using (Form form = new Form { Text = editControl.MarkupName, ClientSize = editControl.Size, StartPosition = FormStartPosition.CenterParent })
+            {
+                editControl.Dock = DockStyle.Fill;
+                form.Controls.Add(editControl);
+                form.ShowDialog();
+            }
         }
 
         public void ShowCustomColumnsForm(CustomColumnsControl customColumnsControl)
