@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using Cyvovo.Core;
 using Xunit;
@@ -53,5 +55,31 @@ public class UpdateNoticeTests
             ((Button)Find(form, "close_Button")).PerformClick();
             Assert.False(form.Visible);
         }
+    }
+
+    [Fact]
+    public void NoticeClosedWithDoNotRemindIsNotShownAgainForThatVersion()
+    {
+        // The choice is saved in the user settings, so each run takes a version of its own.
+        ApplicationUpdateController.LatestDescription = "7.3." + Guid.NewGuid();
+        int shown = 0;
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+            foreach (UpdatesForm form in Application.OpenForms.OfType<UpdatesForm>().ToList())
+            {
+                shown++;
+                ((CheckBox)Find(form, "doNotRemind_CheckBox")).Checked = true;
+                ((Button)Find(form, "close_Button")).PerformClick();
+            }
+        };
+        timer.Start();
+        ApplicationUpdateController.ShowUpdateNotice();
+        ApplicationUpdateController.ShowUpdateNotice();
+        Assert.Equal(1, shown);
+        ApplicationUpdateController.LatestDescription += ".1";
+        ApplicationUpdateController.ShowUpdateNotice();
+        timer.Stop();
+        Assert.Equal(2, shown);
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using Cyvovo.Core;
 
 namespace UpdatesExample
@@ -13,7 +12,7 @@ namespace UpdatesExample
             ApplicationUpdateController.IsAllowedToInstall = true;
             ApplicationUpdateController.LatestDescription = "2.1";
             ApplicationUpdateController.CurrentDescription = "2.0";
-            Application.Run(new UpdatesForm());
+            ApplicationUpdateController.ShowUpdateNotice();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using UpdateService;
 
 namespace Cyvovo.Core
 {
@@ -32,6 +33,23 @@ namespace Cyvovo.Core
         /// Address of the latest version's download page; null when there is none.
         /// </summary>
         public static string DownloadAddress { get; set; }
+
+        /// <summary>
+        /// Shows the update notice, unless the user asked not to be reminded of the latest version.
+        /// Closed with that box ticked, the notice keeps the latest version in the user settings.
+        /// </summary>
+        public static void ShowUpdateNotice()
+        {
+            UpdateServiceSettings settings = UpdateServiceSettings.Default;
+            if (LatestDescription == settings.DoNotRemindForVersion) return;
+            using (UpdatesForm form = new UpdatesForm())
+            {
+                form.ShowDialog();
+                if (!form.DoNotShowAgain) return;
+                settings.DoNotRemindForVersion = LatestDescription;
+                settings.Save();
+            }
+        }
 
         public static void ShowReleaseNotes()
         {
