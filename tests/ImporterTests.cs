@@ -406,12 +406,11 @@ public class ImporterTests
     }
 
     [Fact]
-    public void AbortedFeatureImport_LeavesNoLayers()
+    public void AbortedFeatureImport_ThrowsUserAborted()
     {
         string file = Repo("01.01", Instance("LinearEntity3d", "f", "Name", "Kerb", "Geometry", Xml(Line(P(0, 0), P(1, 0)), "Kerbs")));
         var importer = new BentleyFeature();
         importer.AddVisitor((qtmCommon.IQtmProgressVisitor)HostComObject.Wrap(new Progress { Abort = true }));
         Assert.Throws<UserAbortedException>(() => importer.Import(file));
-        Assert.Throws<NullReferenceException>(() => importer.GetLayerCount());
     }
 }

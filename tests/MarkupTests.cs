@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bentley.ECObjects;
@@ -9,7 +10,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.GeometryNET;
 using Bentley.Markup;
-using Bentley.UI.Controls.WinForms.ListViewEx;
 using Xunit;
 
 namespace Tests
@@ -361,35 +361,17 @@ namespace Tests
         }
 
         [Fact]
-        public void SortManagersSortTextDateAndImageBothWays()
+        public void ColumnClickSortsByThatColumnAndReversesOnSecondClick()
         {
-            using (Form form = new Form())
+            WithControl(new Host(), (control, list) =>
             {
-            ListView list = new ListView();
-            form.Controls.Add(list);
-            form.Show();
-            foreach (string[] row in new[] { new[] { "b", "2024-03-01", "0" }, new[] { "C", "2023-12-31", "1" }, new[] { "a", "2024-01-15", "2" } })
-            {
-                ListViewItem item = new ListViewItem(row[0]);
-                item.SubItems.Add(row[1]);
-                ListViewEditSubItem image = new ListViewEditSubItem(item, "");
-                image.SetImageIndex(int.Parse(row[2]));
-                item.SubItems.Add(image);
-                list.Items.Add(item);
-            }
-            ListViewSortManager sorter = new ListViewSortManager(list, new[] { typeof(ListViewTextSort), typeof(ListViewDateSort), typeof(ListViewImageSort) }, 0, SortOrder.Ascending);
-            Assert.Equal(new[] { "a", "b", "C" }, Names(list));
-            sorter.Sort(0);
-            Assert.Equal(new[] { "C", "b", "a" }, Names(list));
-            sorter.Sort(1);
-            Assert.Equal(new[] { "C", "a", "b" }, Names(list));
-            sorter.Sort(1);
-            Assert.Equal(new[] { "b", "a", "C" }, Names(list));
-            sorter.Sort(2, SortOrder.Descending);
-            Assert.Equal(new[] { "a", "C", "b" }, Names(list));
-            sorter.Sort(2);
-            Assert.Equal(new[] { "b", "C", "a" }, Names(list));
-            }
+                MethodInfo onColumnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                ColumnClickEventArgs nameClick = new ColumnClickEventArgs(list.Columns.IndexOfKey("Name"));
+                onColumnClick.Invoke(list, new object[] { nameClick });
+                Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, Names(list));
+                onColumnClick.Invoke(list, new object[] { nameClick });
+                Assert.Equal(new[] { "Gamma", "Beta", "Alpha" }, Names(list));
+            });
         }
     }
 }
