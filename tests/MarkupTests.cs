@@ -10,7 +10,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.GeometryNET;
 using Bentley.Markup;
-using Bentley.UI.Controls.WinForms.ListViewEx;
 using Xunit;
 
 namespace Tests
@@ -22,12 +21,13 @@ namespace Tests
 
         /// <summary>Host controller over in-memory markups; records the calls it gets.</summary>
         class Host : IMarkupManagerController, ICreateMarkupController, IFilterMarkupsController,
-            IMarkupCommentFormController, ICustomColumnsController, IMarkupConfiguration
+            IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController, IMarkupConfiguration
         {
             public List<string> Calls = new List<string>();
             public List<IECInstance> Markups = new List<IECInstance>();
             public ECInstanceList Comments = new ECInstanceList();
             public CustomColumnsControl ColumnsControl;
+            public MarkupEditControl EditControl;
             public bool Active;
             IECClass m_class = new ECClass("M");
             IECClass m_commentClass = new ECClass("C");
@@ -110,13 +110,14 @@ namespace Tests
             public void SwitchToReviewMode() { Calls.Add("Review"); }
             public void SwitchToReviewMode(string f, string n) { }
             public void NotifyMarkupSelectionChanged(IList<string> f, IList<string> n) { MarkupSelectionChangedEvent(this, f, n); }
-            public void UpdateData(string f, string n, IECInstance i) { }
+            public void UpdateData(string f, string n, IECInstance i) { Calls.Add("Update " + n); }
             public void ShowErrorMessage(string m, string d, bool modal) { }
             public void ShowInfoMessage(string m, string d, bool modal) { }
             public bool IsMarkupCreationAllowed() { return true; }
             public void CreateMarkup() { Calls.Add("Create"); }
             public void OnSelectedFilterChanged() { Calls.Add("Filter"); }
             public void ShowCommentForm(NewCommentControl c, string f, string n) { AddMarkupCommentEvent(c, "Looks fine", f, n); }
+            public void ShowMarkupEditForm(MarkupEditControl c) { EditControl = c; }
             public void ShowCustomColumnsForm(CustomColumnsControl c) { ColumnsControl = c; }
             public void RaiseColumnsOK() { CustomColumnsFormOKButtonClickedEvent(this, EventArgs.Empty); }
             public string[] GetValuesForProperty(string p) { return null; }
@@ -213,6 +214,27 @@ namespace Tests
         }
 
         [Fact]
+        public void PropertiesMenuItemShowsMarkupPropertiesAndHandsEditsBack()
+        {
+            Host host = new Host();
+            WithControl(host, (control, list) =>
+            {
+                Select(host, list, "Beta");
+                ToolStripMenuItem probe = new ToolStripMenuItem("probe");
+                control.AddItemToContextMenu(probe);
+                probe.Owner.Items.Cast<ToolStripItem>().First(i => i.Text == "Properties").PerformClick();
+                DataGridView grid = All<DataGridView>(host.EditControl).First();
+                Func<string, DataGridViewCell> value = name => grid.Rows.Cast<DataGridViewRow>().First(r => name == (string)r.Cells[0].Value).Cells[1];
+                Assert.Equal("Beta text", value("Description").Value);
+                Assert.True(value("Creator").ReadOnly);
+                Assert.False(value("Status").ReadOnly);
+                value("Status").Value = "Closed";
+                Assert.Equal("Closed", host.Markups[0]["Status"].NativeValue);
+                Assert.Equal(new[] { "Update Beta" }, host.Calls);
+            });
+        }
+
+        [Fact]
         public void DeleteRemovesSelectedMarkupsAndNothingWithoutSelection()
         {
             Host host = new Host();
@@ -288,13 +310,12 @@ namespace Tests
         public void FilterComboListsFiltersAndReportsChanges()
         {
             Host host = new Host();
-            Type type = typeof(MarkupManagerCoreControl).Assembly.GetType("Bentley.Markup.FilterMarkupsComboBoxControl");
-            ToolStripComboBox combo = (ToolStripComboBox)Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { host }, null);
+            FilterMarkupsComboBoxControl combo = FilterMarkupsComboBoxControl.Create(host);
             Assert.Equal(3, combo.Items.Count);
             Assert.Equal(new[] { "Filter" }, host.Calls);
             combo.SelectedIndex = 2;
             Assert.True(host.Calls.Count > 1);
-            Assert.Equal("LABEL_FilterAllMarkups", type.GetMethod("GetSelectedMarkupFilter").Invoke(combo, null));
+            Assert.Equal("LABEL_FilterAllMarkups", combo.GetSelectedMarkupFilter());
         }
 
         [Fact]
@@ -340,35 +361,17 @@ namespace Tests
         }
 
         [Fact]
-        public void SortManagersSortTextDateAndImageBothWays()
+        public void ColumnClickSortsByThatColumnAndReversesOnSecondClick()
         {
-            using (Form form = new Form())
+            WithControl(new Host(), (control, list) =>
             {
-            ListView list = new ListView();
-            form.Controls.Add(list);
-            form.Show();
-            foreach (string[] row in new[] { new[] { "b", "2024-03-01", "0" }, new[] { "C", "2023-12-31", "1" }, new[] { "a", "2024-01-15", "2" } })
-            {
-                ListViewItem item = new ListViewItem(row[0]);
-                item.SubItems.Add(row[1]);
-                ListViewEditSubItem image = new ListViewEditSubItem(item, "");
-                image.SetImageIndex(int.Parse(row[2]));
-                item.SubItems.Add(image);
-                list.Items.Add(item);
-            }
-            ListViewSortManager sorter = new ListViewSortManager(list, new[] { typeof(ListViewTextSort), typeof(ListViewDateSort), typeof(ListViewImageSort) }, 0, SortOrder.Ascending);
-            Assert.Equal(new[] { "a", "b", "C" }, Names(list));
-            sorter.Sort(0);
-            Assert.Equal(new[] { "C", "b", "a" }, Names(list));
-            sorter.Sort(1);
-            Assert.Equal(new[] { "C", "a", "b" }, Names(list));
-            sorter.Sort(1);
-            Assert.Equal(new[] { "b", "a", "C" }, Names(list));
-            sorter.Sort(2, SortOrder.Descending);
-            Assert.Equal(new[] { "a", "C", "b" }, Names(list));
-            sorter.Sort(2);
-            Assert.Equal(new[] { "b", "C", "a" }, Names(list));
-            }
+                MethodInfo onColumnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                ColumnClickEventArgs nameClick = new ColumnClickEventArgs(list.Columns.IndexOfKey("Name"));
+                onColumnClick.Invoke(list, new object[] { nameClick });
+                Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, Names(list));
+                onColumnClick.Invoke(list, new object[] { nameClick });
+                Assert.Equal(new[] { "Gamma", "Beta", "Alpha" }, Names(list));
+            });
         }
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
@@ -50,9 +49,7 @@ namespace MarkupExample
             markupControl.AddButtonToToolStrip(new CommitMarkupsButton(m_controller), false, false);
             markupControl.AddItemToContextMenu(new MarkupDeleteMenuItem(m_controller));
 
-            // The filter combo has only a private constructor; the host creates it by reflection.
-            Type filterType = typeof(MarkupManagerCoreControl).Assembly.GetType("Bentley.Markup.FilterMarkupsComboBoxControl");
-            ToolStripComboBox filter = (ToolStripComboBox)Activator.CreateInstance(filterType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { m_controller }, null);
+            FilterMarkupsComboBoxControl filter = FilterMarkupsComboBoxControl.Create(m_controller);
             filter.Size = new Size(140, 23);
             m_controller.FilterComboBox = filter;
             m_controller.OnSelectedFilterChanged();
@@ -95,7 +92,7 @@ namespace MarkupExample
 
     /// <summary>The host's part: markups of two markup files, kept as EC instances in memory.</summary>
     class ExampleController : IMarkupManagerController, ICreateMarkupController, ICommitMarkupsController,
-        IFilterMarkupsController, IMarkupCommentFormController, ICustomColumnsController, IMarkupConfiguration
+        IFilterMarkupsController, IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController, IMarkupConfiguration
     {
         const string ActiveFile = @"reviews\bridge-markups.dgn";
         const string OtherFile = @"reviews\road-markups.dgn";
@@ -397,7 +394,7 @@ namespace MarkupExample
         }
         #endregion
 
-        #region IMarkupCommentFormController, ICustomColumnsController
+        #region IMarkupCommentFormController, IMarkupEditFormController, ICustomColumnsController
         public event AddMarkupCommentEventHandler AddMarkupCommentEvent;
         public event EventHandler CustomColumnsFormOKButtonClickedEvent;
         public event EventHandler CustomColumnsFormCancelButtonClickedEvent;
@@ -407,6 +404,16 @@ namespace MarkupExample
             commentControl.CommentTextChangedEvent += delegate { };
             if (DialogResult.OK == ShowDialog("New comment", commentControl) && null != AddMarkupCommentEvent)
                 AddMarkupCommentEvent(this, commentControl.CommentText, fileName, markupName);
+        }
+
+        public void ShowMarkupEditForm(MarkupEditControl editControl)
+        {
+            using (Form form = new Form { Text = editControl.MarkupName, ClientSize = editControl.Size, StartPosition = FormStartPosition.CenterParent })
+            {
+                editControl.Dock = DockStyle.Fill;
+                form.Controls.Add(editControl);
+                form.ShowDialog();
+            }
         }
 
         public void ShowCustomColumnsForm(CustomColumnsControl customColumnsControl)
