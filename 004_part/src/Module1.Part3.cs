@@ -222,6 +222,9 @@ internal partial class Module1
 	internal static extern unsafe double textViewport_getScrollMaximum(IDgnTextEditorViewport* viewport, [MarshalAs(UnmanagedType.U1)] bool vertical);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe DgnModel* dgnTextEditorHost_getDgnModel(IDgnTextEditorHost* host);
+	/// <summary>Hands the host one recorded editor command, as the editor's PlaybackAction reads it back.</summary>
+	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+	internal static extern unsafe void dgnTextEditorHost_recordCommand(IDgnTextEditorHost* host, string command);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void edfEditorHost_onDoneEditing(IEdfEditorHost* host);
 	[DllImport(HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
@@ -283,6 +286,16 @@ internal partial class Module1
 	internal static extern unsafe HWND__* SetFocus(HWND__* window);
 	[DllImport("user32.dll")]
 	internal static extern short GetKeyState(int virtualKey);
+	[DllImport("user32.dll")]
+	internal static extern unsafe HICON__* SetCursor(HICON__* cursor);
+	[DllImport("user32.dll")]
+	internal static extern uint GetDoubleClickTime();
+	[DllImport("user32.dll")]
+	internal static extern int GetSystemMetrics(int index);
+	[DllImport("user32.dll")]
+	internal static extern unsafe int ScreenToClient(HWND__* window, _POINTL* point);
+	[DllImport("user32.dll")]
+	internal static extern unsafe int ValidateRect(HWND__* window, void* rect);
 	[DllImport("user32.dll", CharSet = CharSet.Unicode)]
 	internal static extern unsafe HWND__* CreateWindowExW(uint exStyle, string className, string windowName, uint style, int x, int y, int width, int height, HWND__* parent, void* menu, void* instance, void* param);
 	[DllImport("user32.dll")]

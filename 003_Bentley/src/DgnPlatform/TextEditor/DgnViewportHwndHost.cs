@@ -8,6 +8,7 @@ namespace Bentley.DgnPlatform.TextEditor
     using System.Threading;
     using System.Windows;
     using System.Windows.Automation.Peers;
+    using System.Windows.Input;
     using System.Windows.Interop;
 
     /// <summary>
@@ -622,8 +623,9 @@ namespace Bentley.DgnPlatform.TextEditor
         protected override unsafe System.Runtime.InteropServices.HandleRef BuildWindowCore(System.Runtime.InteropServices.HandleRef hwndParent)
         {
             Rect size = GetDefaultWindowSize();
-            // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN
-            m_hostWindowHwnd = Module1.CreateWindowExW(0u, "Static", string.Empty, 0x52000000u, 0, 0, (int)size.Width, (int)size.Height, (HWND__*)hwndParent.Handle, null, null, null);
+            // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN | SS_NOTIFY: without SS_NOTIFY a static window
+            // is transparent to the mouse, and its mouse messages go to the parent window.
+            m_hostWindowHwnd = Module1.CreateWindowExW(0u, "Static", string.Empty, 0x52000100u, 0, 0, (int)size.Width, (int)size.Height, (HWND__*)hwndParent.Handle, null, null, null);
             m_hostWindowDC = Module1.GetDC(m_hostWindowHwnd);
             return new System.Runtime.InteropServices.HandleRef(this, (IntPtr)m_hostWindowHwnd);
         }
@@ -637,6 +639,107 @@ namespace Bentley.DgnPlatform.TextEditor
             Module1.DestroyWindow((HWND__*)hwnd.Handle);
             m_hostWindowDC = null;
             m_hostWindowHwnd = null;
+        }
+
+        /// <summary>
+        /// The hosted window's messages: a paint draws the content, a size change and the mouse
+        /// input are raised as the events above, and over the client area the cursor is the one
+        /// GetCursor gives. A message whose args come back handled is handled here, and args that
+        /// ask for it get a redraw.
+        /// </summary>
+        protected override unsafe IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            long lParamBits = lParam.ToInt64();
+            int x = (short)(lParamBits & 0xFFFF);
+            int y = (short)((lParamBits >> 16) & 0xFFFF);
+            var tick = (uint)Environment.TickCount;
+            ViewportHostMouseEventArgs mouseArgs = null;
+            switch (msg)
+            {
+                case 0x000F: // WM_PAINT
+                    Module1.ValidateRect(m_hostWindowHwnd, null);
+                    DrawContent();
+                    handled = true;
+                    break;
+                case 0x0005: // WM_SIZE
+                    raise_AfterSizeChanged(this, EventArgs.Empty);
+                    break;
+                case 0x0020: // WM_SETCURSOR, over the client area (HTCLIENT)
+                    if (1 == (lParamBits & 0xFFFF))
+                    {
+                        Module1.SetCursor(GetCursor());
+                        handled = true;
+                        return (IntPtr)1;
+                    }
+                    break;
+                case 0x0200: // WM_MOUSEMOVE; the button held (MK_LBUTTON, MK_MBUTTON, MK_RBUTTON) goes with it
+                    long keys = wParam.ToInt64();
+                    ViewportHostMouseButton held = (0 != (keys & 0x1)) ? ViewportHostMouseButton.Left : (0 != (keys & 0x10)) ? ViewportHostMouseButton.Middle : (0 != (keys & 0x2)) ? ViewportHostMouseButton.Right : ViewportHostMouseButton.None;
+                    mouseArgs = new ViewportHostMouseEventArgs(held, ViewportHostMouseButton.None == held ? MouseButtonState.Released : MouseButtonState.Pressed, 0, tick, x, y);
+                    raise_ViewportMouseMove(this, mouseArgs);
+                    break;
+                case 0x0201: // WM_LBUTTONDOWN
+                case 0x0204: // WM_RBUTTONDOWN
+                case 0x0207: // WM_MBUTTONDOWN
+                    ViewportHostMouseButton button = (0x0201 == msg) ? ViewportHostMouseButton.Left : (0x0204 == msg) ? ViewportHostMouseButton.Right : ViewportHostMouseButton.Middle;
+                    // A press of the same button within the system's double-click time and
+                    // rectangle (SM_CXDOUBLECLK, SM_CYDOUBLECLK) about a single click is a double click.
+                    bool isDoubleClick = null != m_lastClickEvent && button == m_lastClickEvent.GetButton() && 1 == m_lastClickEvent.GetClickCount()
+                        && tick - m_lastClickEvent.GetClickTick() <= Module1.GetDoubleClickTime()
+                        && 2 * Math.Abs(x - m_lastClickEvent.GetXCoordinate()) <= Module1.GetSystemMetrics(36)
+                        && 2 * Math.Abs(y - m_lastClickEvent.GetYCoordinate()) <= Module1.GetSystemMetrics(37);
+                    mouseArgs = m_lastClickEvent = new ViewportHostMouseEventArgs(button, MouseButtonState.Pressed, (byte)(isDoubleClick ? 2 : 1), tick, x, y);
+                    if (isDoubleClick)
+                    {
+                        raise_ViewportMouseDoubleClick(this, mouseArgs);
+                    }
+                    raise_ViewportMouseClick(this, mouseArgs);
+                    if (ViewportHostMouseButton.Left == button)
+                    {
+                        raise_ViewportMouseLeftButtonClick(this, mouseArgs);
+                    }
+                    else if (ViewportHostMouseButton.Right == button)
+                    {
+                        raise_ViewportMouseRightButtonClick(this, mouseArgs);
+                    }
+                    else
+                    {
+                        raise_ViewportMouseMiddleButtonPress(this, mouseArgs);
+                    }
+                    break;
+                case 0x0208: // WM_MBUTTONUP: the middle button's handlers follow its state both ways
+                    mouseArgs = new ViewportHostMouseEventArgs(ViewportHostMouseButton.Middle, MouseButtonState.Released, 1, tick, x, y);
+                    raise_ViewportMouseMiddleButtonPress(this, mouseArgs);
+                    break;
+                case 0x020A: // WM_MOUSEWHEEL
+                case 0x020E: // WM_MOUSEHWHEEL
+                    _POINTL point = GetClientPoint(lParam);
+                    var wheelArgs = new ViewportHostMouseWheelEventArgs((short)((wParam.ToInt64() >> 16) & 0xFFFF), (0x020A == msg) ? System.Windows.Controls.Orientation.Vertical : System.Windows.Controls.Orientation.Horizontal, point.x, point.y);
+                    raise_ViewportMouseWheel(this, wheelArgs);
+                    handled = wheelArgs.GetWasHandled();
+                    break;
+            }
+            if (null != mouseArgs)
+            {
+                if (mouseArgs.GetShouldReDraw())
+                {
+                    ReDraw();
+                }
+                handled = mouseArgs.GetWasHandled();
+            }
+            return handled ? IntPtr.Zero : base.WndProc(hwnd, msg, wParam, lParam, ref handled);
+        }
+
+        /// <summary>
+        /// The point that a message's lParam gives in screen coordinates, in the window's client
+        /// coordinates.
+        /// </summary>
+        private protected unsafe _POINTL GetClientPoint(IntPtr lParam)
+        {
+            long lParamBits = lParam.ToInt64();
+            var point = new _POINTL { x = (short)(lParamBits & 0xFFFF), y = (short)((lParamBits >> 16) & 0xFFFF) };
+            Module1.ScreenToClient(m_hostWindowHwnd, &point);
+            return point;
         }
     }
 }

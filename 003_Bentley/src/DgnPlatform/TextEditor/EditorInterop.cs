@@ -28,6 +28,18 @@ namespace Bentley.DgnPlatform.TextEditor
         /// <summary>Moves the caret to the position written in text (as the native editor records a caret).</summary>
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe BentleyStatus setCaretFromString (TextBlock* textBlock, Caret* caret, string text);
+        /// <summary>The caret's position written as text, as setCaretFromString reads it.</summary>
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs (UnmanagedType.BStr)]
+        internal static extern unsafe string getCaretString (TextBlock* textBlock, Caret* caret);
+        /// <summary>
+        /// Moves the caret (when not null) to the text position under the viewport point, in pixels
+        /// from the viewport's top left; true when that position lies in the selection between the
+        /// insert and anchor carets.
+        /// </summary>
+        [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs (UnmanagedType.U1)]
+        internal static extern unsafe bool setCaretFromPoint (IDgnTextEditorViewport* viewport, int x, int y, Caret* caret, Caret* insertCaret, Caret* selectionAnchorCaret);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void deleteTextStyle (DgnTextStyle* style);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
@@ -46,8 +58,10 @@ namespace Bentley.DgnPlatform.TextEditor
 
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void insertText (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, string text);
+        /// <summary>True when the native editor acted on the key.</summary>
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-        internal static extern unsafe void processKey (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, int virtualKey, [MarshalAs (UnmanagedType.U1)] bool control, [MarshalAs (UnmanagedType.U1)] bool shift, [MarshalAs (UnmanagedType.U1)] bool alt);
+        [return: MarshalAs (UnmanagedType.U1)]
+        internal static extern unsafe bool processKey (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, int virtualKey, [MarshalAs (UnmanagedType.U1)] bool control, [MarshalAs (UnmanagedType.U1)] bool shift, [MarshalAs (UnmanagedType.U1)] bool alt);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void changeCase (TextBlock* textBlock, Caret* insertCaret, Caret* selectionAnchorCaret, ChangeCaseOperation operation);
         [DllImport (HostDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode), SuppressUnmanagedCodeSecurity]

@@ -77,6 +77,14 @@ namespace Bentley.DgnPlatform.TextEditor
 			}
 
 		/// <summary>
+		/// Reads typed text in the layout TextToString writes: one quoted value.
+		/// </summary>
+		public static BentleyStatus StringToText (string str, ref string text)
+			{
+			return GetNextToken (ref str, ref text);
+			}
+
+		/// <summary>
 		/// Reads one KEYWORD value pair off the front of str; false when a token is missing or the
 		/// keyword (matched without regard to case) is another one.
 		/// </summary>

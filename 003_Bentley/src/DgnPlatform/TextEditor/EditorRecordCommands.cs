@@ -57,6 +57,15 @@ namespace Bentley.DgnPlatform.TextEditor
 			}
 
 		/// <summary>
+		/// Writes typed text as one quoted value, with \" for a quote inside it, so the playback
+		/// reads it back whole, blanks at its ends included.
+		/// </summary>
+		public static string TextToString (string text)
+			{
+			return "\"" + text.Replace ("\"", "\\\"") + "\"";
+			}
+
+		/// <summary>
 		/// Indents and tab stops are written divided by the text height, so a recording replays in
 		/// proportion on text of another size; a first-line indent of 5.0 with height 2.5 is
 		/// written as 2. The caller must pass a nonzero text height, or the values become infinity

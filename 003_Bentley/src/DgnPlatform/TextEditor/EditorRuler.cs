@@ -439,8 +439,7 @@ namespace Bentley.DgnPlatform.TextEditor
             Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
             ulong index = EditorInterop.insertTabStop(m_textBlock, caret, docPos);
             m_hasDragDroppedTabStop = true;
-            RaiseEvent(new RoutedEventArgs(IndentationChangedEvent, this));
-            InvalidateArrange();
+            AnnounceIndentationChanged();
             return index;
             }
 
@@ -452,16 +451,11 @@ namespace Bentley.DgnPlatform.TextEditor
             if (null == indentation)
                 return;
 
-            var tabStops = new System.Collections.Generic.List<double>();
-            IndentationDeque* deque = EditorInterop.getTabStopsList(indentation);
-            for (ulong tabIndex = 0; tabIndex < EditorInterop.getTabStopCount(deque); ++tabIndex)
-                tabStops.Add(*EditorInterop.getTabStop(deque, tabIndex));
-
             IndentationEditorDialog dialog = new IndentationEditorDialog();
             dialog.Owner = Window.GetWindow(this);
             dialog.FirstLineIndent = EditorInterop.getFirstLineIndent(indentation);
             dialog.HangingIndent = EditorInterop.getHangingIndent(indentation);
-            dialog.CustomTabStops = tabStops;
+            dialog.CustomTabStops = new System.Collections.Generic.List<double>(GetTabStops(indentation));
             if (true != dialog.ShowDialog())
                 return;
 
@@ -470,8 +464,52 @@ namespace Bentley.DgnPlatform.TextEditor
             Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
             fixed (double* newTabStopsP = newTabStops)
                 EditorInterop.setIndentation(m_textBlock, caret, dialog.FirstLineIndent, dialog.HangingIndent, newTabStopsP, (ulong)newTabStops.Length);
+            AnnounceIndentationChanged();
+            RecordChange(false);
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! The tab stops of the indentation, in document units.
+        unsafe double[] GetTabStops(IndentationData* indentation)
+            {
+            IndentationDeque* deque = EditorInterop.getTabStopsList(indentation);
+            double[] tabStops = new double[EditorInterop.getTabStopCount(deque)];
+            for (ulong tabIndex = 0; tabIndex < (ulong)tabStops.Length; ++tabIndex)
+                tabStops[tabIndex] = *EditorInterop.getTabStop(deque, tabIndex);
+            return tabStops;
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Tells the editor the indentation or word wrap width changed, and lays the shapes out again.
+        void AnnounceIndentationChanged()
+            {
             RaiseEvent(new RoutedEventArgs(IndentationChangedEvent, this));
             InvalidateArrange();
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Records the word wrap width, or the indentation at the insert caret, in text heights as the
+        //! editor's playback reads them back.
+        unsafe void RecordChange(bool wordWrap)
+            {
+            Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
+            double textHeight = EditorInterop.getFontHeight(m_textBlock, caret);
+            if (wordWrap)
+                EditorRecordCommands.SetWordWrapCommand.Execute((EditorInterop.getDocumentWidth(m_textBlock) / textHeight).ToString(), this);
+            else
+                EditorRecordCommands.SetIndentationCommand.Execute(EditorRecordCommands.IndentationDataToString(EditorInterop.getIndentation(m_textBlock, caret), textHeight), this);
+            GC.KeepAlive(this);
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Turns word wrapping off (width 0), or on at the document position where the context menu
+        //! was opened.
+        unsafe void OnToggleWordWrapping(object sender, ExecutedRoutedEventArgs args)
+            {
+            double width = (EditorInterop.getDocumentWidth(m_textBlock) > 0.0) ? 0.0 : GetDocumentPosition(m_contextMenuOpenLocation);
+            EditorInterop.setDocumentWidth(m_textBlock, width);
+            AnnounceIndentationChanged();
+            RecordChange(true);
             }
 
         //+===============+===============+===============+===============+===============+======
@@ -498,7 +536,8 @@ namespace Bentley.DgnPlatform.TextEditor
 
         //+===============+===============+===============+===============+===============+======
         //! Creates the ruler's own insert caret (SetInsertCaret copies the editor's caret into it),
-        //! the strip's fill and stroke, and the context menu that OnContextMenuOpening fills.
+        //! the strip's fill and stroke, and the context menu that OnContextMenuOpening fills, whose
+        //! word wrap toggle is bound here.
         public unsafe EditorRuler()
             {
             m_insertCaret = EditorInterop.newCaret();
@@ -506,6 +545,7 @@ namespace Bentley.DgnPlatform.TextEditor
             m_rulerFillBrush = SystemColors.WindowBrush;
             m_rulerStrokePen = new Pen(SystemColors.ControlDarkBrush, 1.0);
             ContextMenu = new ContextMenu();
+            CommandBindings.Add(new CommandBinding(ToggleWordWrappingCommand, OnToggleWordWrapping));
             }
 
         //+===============+===============+===============+===============+===============+======
@@ -722,6 +762,52 @@ namespace Bentley.DgnPlatform.TextEditor
             }
 
         //+===============+===============+===============+===============+===============+======
+        //! The document position at a point of the ruler, snapped to whole ems unless an Alt key is
+        //! held.
+        double GetDocumentPosition(Point hitLocationCtl)
+            {
+            double docPos = 0.0;
+            switch (InputDirection)
+                {
+                case (int)ReadingOrder.LeftToRight:
+                case (int)ReadingOrder.RightToLeft:
+                    {
+                    double dispPos = hitLocationCtl.X - m_layoutData.m_rulerPositionPx.Left;
+                    // Converts the pixel offset from the ruler's leading edge into
+                    // document units and adds the scroll position, which is already in
+                    // document units. With 2 uors per pixel, a click 30 px right of the
+                    // ruler's left edge at scroll 100 gives 160.
+                    double docDelta = m_uorsPerPixel * dispPos;
+                    docPos = HScrollValue + docDelta;
+                    }
+                    break;
+                case (int)ReadingOrder.Vertical:
+                    {
+                    double dispPos = hitLocationCtl.Y - m_layoutData.m_rulerPositionPx.Top;
+                    double docDelta = m_uorsPerPixel * dispPos;
+                    docPos = VScrollValue + docDelta;
+                    }
+                    break;
+                default:
+                    Debug.Assert(false, "Unknown ReadingOrder.");
+                    break;
+                }
+            // Holding either Alt key skips snapping and places the tab stop exactly at the
+            // clicked position.
+            if (!(Keyboard.IsKeyDown(System.Windows.Input.Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt)))
+                {
+                // Normally snap to the closest discrete character advance, otherwise
+                // put it wherever.
+                double emPx = m_layoutData.m_fontHeightPx * m_uorsPerPixel;
+                // Rounds to the nearest whole em in document units. For example, with a
+                // font height of 12 px and 2 uors per pixel, one em is 24 uors, so a click
+                // at 50 uors snaps to 48 and one at 61 snaps to 72.
+                docPos = Math.Round(docPos / emPx) * emPx;
+                }
+            return docPos;
+            }
+
+        //+===============+===============+===============+===============+===============+======
         //! A left click on a ruler shape starts dragging it. A left click anywhere else inserts a
         //! new tab stop at that position and starts dragging the new tab stop.
         protected override unsafe void OnMouseDown(MouseButtonEventArgs args)
@@ -737,45 +823,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 if (m_mouseDownChildIndex < 0)
                     {
                     // Find the document coordinate at the hit location.
-                    Point hitLocationCtl = args.MouseDevice.GetPosition(this);
-                    double docPos = 0.0;
-                    switch (InputDirection)
-                        {
-                        case (int)ReadingOrder.LeftToRight:
-                        case (int)ReadingOrder.RightToLeft:
-                            {
-                            double dispPos = hitLocationCtl.X - m_layoutData.m_rulerPositionPx.Left;
-                            // Converts the pixel offset from the ruler's leading edge into
-                            // document units and adds the scroll position, which is already in
-                            // document units. With 2 uors per pixel, a click 30 px right of the
-                            // ruler's left edge at scroll 100 gives 160.
-                            double docDelta = m_uorsPerPixel * dispPos;
-                            docPos = HScrollValue + docDelta;
-                            }
-                            break;
-                        case (int)ReadingOrder.Vertical:
-                            {
-                            double dispPos = hitLocationCtl.Y - m_layoutData.m_rulerPositionPx.Top;
-                            double docDelta = m_uorsPerPixel * dispPos;
-                            docPos = VScrollValue + docDelta;
-                            }
-                            break;
-                        default:
-                            Debug.Assert(false, "Unknown ReadingOrder.");
-                            break;
-                        }
-                    // Holding either Alt key skips snapping and places the tab stop exactly at the
-                    // clicked position.
-                    if (!(Keyboard.IsKeyDown(System.Windows.Input.Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt)))
-                        {
-                        // Normally snap to the closest discrete character advance, otherwise
-                        // put it wherever.
-                        double emPx = m_layoutData.m_fontHeightPx * m_uorsPerPixel;
-                        // Rounds to the nearest whole em in document units. For example, with a
-                        // font height of 12 px and 2 uors per pixel, one em is 24 uors, so a click
-                        // at 50 uors snaps to 48 and one at 61 snaps to 72.
-                        docPos = Math.Round(docPos / emPx) * emPx;
-                        }
+                    double docPos = GetDocumentPosition(args.MouseDevice.GetPosition(this));
                     // InsertNewTabStop returns the new stop's index in the tab stop list. Adding 3
                     // turns it into a child index, because children 0 to 2 are the fixed indent
                     // and word wrap shapes.
@@ -794,13 +842,63 @@ namespace Bentley.DgnPlatform.TextEditor
             }
 
         //+===============+===============+===============+===============+===============+======
-        protected override void OnLostMouseCapture(MouseEventArgs args)
+        //! While a shape is held, it follows the pointer: the indent, tab stop or word wrap width it
+        //! stands for takes the document position under the pointer.
+        protected override unsafe void OnMouseMove(MouseEventArgs args)
+            {
+            base.OnMouseMove(args);
+            if (m_mouseDownChildIndex < 0 || MouseButtonState.Pressed != args.LeftButton)
+                return;
+            args.Handled = true;
+            double docPos = GetDocumentPosition(args.MouseDevice.GetPosition(this));
+            if (2 == m_mouseDownChildIndex)
+                {
+                EditorInterop.setDocumentWidth(m_textBlock, docPos);
+                }
+            else
+                {
+                Caret* caret = (null == m_insertCaret) ? null : EditorInterop.getCaret(m_insertCaret);
+                IndentationData* indentation = EditorInterop.getIndentation(m_textBlock, caret);
+                double[] tabStops = GetTabStops(indentation);
+                double firstLineIndent = (0 == m_mouseDownChildIndex) ? docPos : EditorInterop.getFirstLineIndent(indentation);
+                double hangingIndent = (1 == m_mouseDownChildIndex) ? docPos : EditorInterop.getHangingIndent(indentation);
+                // The paragraph may have merged the held tab stop with another one it was dragged onto.
+                if (m_mouseDownChildIndex >= 3 && m_mouseDownChildIndex - 3 < tabStops.Length)
+                    tabStops[m_mouseDownChildIndex - 3] = docPos;
+                fixed (double* tabStopsP = tabStops)
+                    EditorInterop.setIndentation(m_textBlock, caret, firstLineIndent, hangingIndent, tabStopsP, (ulong)tabStops.Length);
+                }
+            AnnounceIndentationChanged();
+            GC.KeepAlive(this);
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        //! Releasing the left button ends the drag and records the value the held shape was left at.
+        protected override void OnMouseUp(MouseButtonEventArgs args)
+            {
+            base.OnMouseUp(args);
+            int childIndex = m_mouseDownChildIndex;
+            if (System.Windows.Input.MouseButton.Left == args.ChangedButton && CancelDrag())
+                {
+                args.Handled = true;
+                if (childIndex >= 0)
+                    RecordChange(2 == childIndex);
+                }
+            }
+
+        //+===============+===============+===============+===============+===============+======
+        protected override unsafe void OnLostMouseCapture(MouseEventArgs args)
             {
             // Only losing capture from the word wrap handle (child 2) cancels the drag here.
             if (GetVisualChild(2) == args.OriginalSource)
                 {
-                //! Mouse capture can be stolen, so we may need to cancel the drag as well.
-                CancelDrag();
+                //! Mouse capture can be stolen, so we may need to cancel the drag as well, and the
+                //! width goes back to what it was at the press.
+                if (CancelDrag())
+                    {
+                    EditorInterop.setDocumentWidth(m_textBlock, m_mouseDownDocumentWidth);
+                    AnnounceIndentationChanged();
+                    }
                 }
             base.OnLostMouseCapture(args);
             }

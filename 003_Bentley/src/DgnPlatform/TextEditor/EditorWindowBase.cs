@@ -4,6 +4,7 @@ namespace Bentley.DgnPlatform.TextEditor
     using System.Runtime.ExceptionServices;
     using System.Runtime.InteropServices;
     using System.Windows;
+    using System.Windows.Input;
     using Bentley.UI.Attributes;
     /// <summary>
     /// Base class for the editor window
@@ -25,6 +26,30 @@ namespace Bentley.DgnPlatform.TextEditor
         /// <param name="textBlock"> Initial text block </param>
         public unsafe EditorWindowBase(IDgnTextEditorHost* canvasControlHost, TextBlock* textBlock)
         {
+            // The editor records each action of the user by executing a record command; the window
+            // hands it on to the host.
+            RoutedCommand[] recordCommands = { EditorRecordCommands.KeyDownCommand, EditorRecordCommands.TextInputCommand, EditorRecordCommands.SetInsertCaretCommand,
+                                               EditorRecordCommands.SetAnchorCaretCommand, EditorRecordCommands.ChangeStyleCommand, EditorRecordCommands.SetIndentationCommand,
+                                               EditorRecordCommands.SetWordWrapCommand, EditorRecordCommands.InsertSymbolCommand, EditorRecordCommands.CutCommand,
+                                               EditorRecordCommands.CopyCommand, EditorRecordCommands.PasteCommand, EditorRecordCommands.PasteUnformattedCommand,
+                                               EditorRecordCommands.InsertStackedFractionCommand, EditorRecordCommands.InsertEdfCommand, EditorRecordCommands.ChangeCaseCommand,
+                                               EditorRecordCommands.InsertFieldCommand };
+            foreach (RoutedCommand command in recordCommands)
+            {
+                CommandBindings.Add(new CommandBinding(command, OnRecordCommand));
+            }
+        }
+
+        /// <summary>
+        /// Hands the host one recorded line, the command's name and its argument, as PlaybackAction
+        /// reads it back (the counterpart of PlaybackAction).
+        /// </summary>
+        private unsafe void OnRecordCommand(object sender, ExecutedRoutedEventArgs args)
+        {
+            if (null != m_editorBaseUserControl)
+            {
+                Module1.dgnTextEditorHost_recordCommand(m_editorBaseUserControl.GetHost(), ((RoutedCommand)args.Command).Name + " " + args.Parameter);
+            }
         }
 
         /// <summary>

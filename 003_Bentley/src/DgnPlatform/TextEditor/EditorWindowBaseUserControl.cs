@@ -131,9 +131,61 @@ namespace Bentley.DgnPlatform.TextEditor
             OnTextBlockContentChanged ();
         }
 
+        /// <summary>
+        /// The argument is the text as one quoted value (see EditorRecordCommands.TextToString).
+        /// </summary>
         private void OnPlaybackTextInput (object sender, ExecutedRoutedEventArgs args)
         {
-            InsertText ((string) args.Parameter);
+            string text = null;
+            if (BentleyStatus.SUCCESS == EditorPlaybackCommands.StringToText ((string) args.Parameter, ref text))
+                InsertText (text);
+        }
+
+        /// <summary>
+        /// Text typed in the viewport, inserted as its playback inserts it, and recorded.
+        /// </summary>
+        internal void OnViewportTextInput (ViewportHostTextInputEventArgs args)
+        {
+            InsertText (args.GetText ());
+            args.SetWasHandled (true);
+            EditorRecordCommands.TextInputCommand.Execute (EditorRecordCommands.TextToString (args.GetText ()), this);
+        }
+
+        /// <summary>
+        /// A key pressed in the viewport, applied as its playback applies it; recorded, and handled,
+        /// when the native editor acted on it.
+        /// </summary>
+        internal void OnViewportKeyDown (ViewportHostKeyEventArgs key)
+        {
+            key.SetWasHandled (ProcessKey (key));
+            if (key.WasHandled ())
+                EditorRecordCommands.KeyDownCommand.Execute (EditorRecordCommands.ViewportHostKeyEventArgsToString (key), this);
+        }
+
+        /// <summary>
+        /// The pointer at a viewport point: a left press places the insert caret there and collapses
+        /// the selection to it, and a move with the left button held moves the selection anchor
+        /// there; each caret so set is recorded. Returns whether the point lies in the selection.
+        /// </summary>
+        internal unsafe bool OnViewportPointer (ViewportHostMouseEventArgs args, bool isPress)
+        {
+            bool isLeftHeld = ViewportHostMouseButton.Left == args.GetButton () && MouseButtonState.Pressed == args.GetButtonState ();
+            Caret* caret = !isLeftHeld ? null : isPress ? m_insertCaret : m_selectionAnchorCaret;
+            bool isOverSelection = EditorInterop.setCaretFromPoint (m_viewportHost.GetViewport (), args.GetXCoordinate (), args.GetYCoordinate (), caret, m_insertCaret, m_selectionAnchorCaret);
+            if (null == caret)
+                return isOverSelection;
+            if (isPress)
+            {
+                if (null != m_selectionAnchorCaret)
+                    EditorInterop.assignCaret (m_selectionAnchorCaret, m_insertCaret);
+                SetInsertCaret (m_insertCaret);
+                EditorRecordCommands.SetInsertCaretCommand.Execute (EditorInterop.getCaretString (m_textBlock, m_insertCaret), this);
+            }
+            if (null != m_selectionAnchorCaret)
+                EditorRecordCommands.SetAnchorCaretCommand.Execute (EditorInterop.getCaretString (m_textBlock, m_selectionAnchorCaret), this);
+            args.SetShouldReDraw (true);
+            args.SetWasHandled (true);
+            return isOverSelection;
         }
 
         private void CanPlaybackKeyDown (object sender, CanExecuteRoutedEventArgs args)
@@ -141,11 +193,19 @@ namespace Bentley.DgnPlatform.TextEditor
             args.CanExecute = null != EditorPlaybackCommands.StringToViewportHostKeyEventArgs ((string) args.Parameter);
         }
 
-        private unsafe void OnPlaybackKeyDown (object sender, ExecutedRoutedEventArgs args)
+        private void OnPlaybackKeyDown (object sender, ExecutedRoutedEventArgs args)
         {
-            ViewportHostKeyEventArgs key = EditorPlaybackCommands.StringToViewportHostKeyEventArgs ((string) args.Parameter);
-            EditorInterop.processKey (m_textBlock, m_insertCaret, m_selectionAnchorCaret, (int) KeyInterop.VirtualKeyFromKey (key.GetKey ()), key.IsControlDown (), key.IsShiftDown (), key.IsAltDown ());
+            ProcessKey (EditorPlaybackCommands.StringToViewportHostKeyEventArgs ((string) args.Parameter));
+        }
+
+        /// <summary>
+        /// Hands the key to the native editor; true when it acted on the key.
+        /// </summary>
+        private unsafe bool ProcessKey (ViewportHostKeyEventArgs key)
+        {
+            bool wasProcessed = EditorInterop.processKey (m_textBlock, m_insertCaret, m_selectionAnchorCaret, (int) KeyInterop.VirtualKeyFromKey (key.GetKey ()), key.IsControlDown (), key.IsShiftDown (), key.IsAltDown ());
             OnTextBlockContentChanged ();
+            return wasProcessed;
         }
 
         private unsafe void CanPlaybackChangeCase (object sender, CanExecuteRoutedEventArgs args)
@@ -356,6 +416,14 @@ namespace Bentley.DgnPlatform.TextEditor
 
         public virtual void RefreshTextLevel ()
         {
+        }
+
+        /// <summary>
+        /// The host the editor window hands recorded commands to.
+        /// </summary>
+        internal unsafe IDgnTextEditorHost* GetHost ()
+        {
+            return m_host;
         }
 
         public virtual unsafe TextBlock* GetTextBlock ()

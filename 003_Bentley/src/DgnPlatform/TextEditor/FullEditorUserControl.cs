@@ -138,14 +138,17 @@ namespace Bentley.DgnPlatform.TextEditor
         private void OnTextStyleSelected (object sender, SelectionChangedEventArgs args)
         {
             string styleName = m_textStyleList.SelectedItem as string;
-            if (null != styleName)
-                ApplyTextStyle (styleName);
+            if (null == styleName)
+                return;
+            ApplyTextStyle (styleName);
+            EditorRecordCommands.ChangeStyleCommand.Execute (styleName, this);
         }
 
         private void OnTextSnippetSelected (object sender, TextSnippetArgs args)
         {
             m_textSnippetPopup.IsOpen = false;
             InsertText (args.GetTextSnippet ().Text);
+            EditorRecordCommands.TextInputCommand.Execute (EditorRecordCommands.TextToString (args.GetTextSnippet ().Text), this);
         }
 
         /// <summary>
@@ -161,7 +164,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 picker.FavoriteSymbolSelected += (pickerSender, pickerArgs) =>
                 {
                     m_favoriteSymbolPopup.IsOpen = false;
-                    InsertSymbol (pickerArgs.GetFavoriteSymbol ().Font.GetFont (), pickerArgs.GetFavoriteSymbol ().Symbol);
+                    InsertSymbolAndRecord (pickerArgs.GetFavoriteSymbol ().Font.GetFont (), pickerArgs.GetFavoriteSymbol ().Symbol);
                 };
                 picker.FavoriteSymbolRemoved += (pickerSender, pickerArgs) => m_favoriteSymbols.Symbols.Remove (pickerArgs.GetFavoriteSymbol ());
                 m_favoriteSymbolPopup.Child = picker;
@@ -198,7 +201,13 @@ namespace Bentley.DgnPlatform.TextEditor
             if (null == item || null == glyphGrid.GlyphFont)
                 return;
             m_glyphGridPopup.IsOpen = false;
-            InsertSymbol (glyphGrid.GlyphFont.GetFont (), FavoriteSymbol.CodePointToCharacter ((uint) item.Content));
+            InsertSymbolAndRecord (glyphGrid.GlyphFont.GetFont (), FavoriteSymbol.CodePointToCharacter ((uint) item.Content));
+        }
+
+        private unsafe void InsertSymbolAndRecord (DgnFont* font, string symbol)
+        {
+            InsertSymbol (font, symbol);
+            EditorRecordCommands.InsertSymbolCommand.Execute (EditorRecordCommands.SymbolToString (font, symbol), this);
         }
 
         private unsafe void OnAddFavoriteSymbolClick (object sender, RoutedEventArgs args)
@@ -225,13 +234,17 @@ namespace Bentley.DgnPlatform.TextEditor
             StackedFractionAlignment[] alignments = { StackedFractionAlignment.Bottom, StackedFractionAlignment.Middle, StackedFractionAlignment.Top, StackedFractionAlignment.None };
             EditorInterop.insertStackedFraction (m_textBlock, m_insertCaret, m_selectionAnchorCaret, editor.NumeratorValue, editor.DenominatorValue, types[editor.FractionType], alignments[editor.FractionAlignment]);
             OnTextBlockContentChanged ();
+            EditorRecordCommands.InsertStackedFractionCommand.Execute (EditorRecordCommands.FractionToString (editor.NumeratorValue, editor.DenominatorValue, types[editor.FractionType], alignments[editor.FractionAlignment]), this);
         }
 
         private unsafe void OnFieldClick (object sender, RoutedEventArgs args)
         {
             var selector = new FieldTypeSelector (m_fullHost) { Owner = Window.GetWindow (this) };
-            if (true == selector.ShowDialog () && IFieldEditor.Result.Ok == selector.Result)
-                InsertField (selector.FieldType.Item1, (int) selector.PlaceholderLinkType);
+            if (true != selector.ShowDialog () || IFieldEditor.Result.Ok != selector.Result)
+                return;
+            InsertField (selector.FieldType.Item1, (int) selector.PlaceholderLinkType);
+            // The line the field's playback reads back (EditorPlaybackCommands.StringToField).
+            EditorRecordCommands.InsertFieldCommand.Execute (String.Format ("FIELD_TYPE {0} LINK_TYPE {1}", selector.FieldType.Item1, (int) selector.PlaceholderLinkType), this);
         }
 
         private void OnShowHideToolsClick (object sender, RoutedEventArgs args)

@@ -92,6 +92,81 @@ namespace Bentley.DgnPlatform.TextEditor
             m_editorHost = host;
             m_textBlock = textBlock;
             m_viewport = viewport;
+            ViewportMouseLeftButtonClick += (sender, args) => OnViewportPointer(args, true);
+            ViewportMouseMove += (sender, args) => OnViewportPointer(args, false);
+        }
+
+        /// <summary>
+        /// The editor this viewport shows, which applies its input; null while it is not in one.
+        /// </summary>
+        private EditorWindowBaseUserControl GetEditor()
+        {
+            return Bentley.UI.Controls.Wpf.WpfUtilities.FindFirstParentOfType<EditorWindowBaseUserControl>(this);
+        }
+
+        /// <summary>
+        /// A left press takes the focus, as TabInto does, so that typing reaches the text. The editor
+        /// places its carets from the press or a drag, and tells whether the pointer is over the
+        /// selection.
+        /// </summary>
+        private unsafe void OnViewportPointer(ViewportHostMouseEventArgs args, bool isPress)
+        {
+            if (isPress)
+            {
+                Focus();
+                Module1.SetFocus(m_hostWindowHwnd);
+            }
+            EditorWindowBaseUserControl editor = GetEditor();
+            if (null != editor)
+            {
+                m_isMouseOverSelection = editor.OnViewportPointer(args, isPress);
+            }
+        }
+
+        /// <summary>
+        /// The arrow over the selection, the I-beam elsewhere over the text.
+        /// </summary>
+        protected override unsafe HICON__* GetCursor()
+        {
+            return m_isMouseOverSelection ? GetArrowCursor() : GetHorizontalIBeamCursor();
+        }
+
+        /// <summary>
+        /// Keys and typed characters in the native window go to the editor, which applies them; a
+        /// char or key-up that follows a handled key-down is dropped. A context menu request is
+        /// raised at its point in client coordinates.
+        /// </summary>
+        protected override unsafe IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            switch (msg)
+            {
+                case 0x0100: // WM_KEYDOWN, with the states of VK_CONTROL, VK_SHIFT and VK_MENU
+                    var keyArgs = new ViewportHostKeyEventArgs(KeyInterop.KeyFromVirtualKey((int)wParam.ToInt64()), KeyStates.Down, IsVKeyDown(0x11), IsVKeyDown(0x10), IsVKeyDown(0x12));
+                    GetEditor()?.OnViewportKeyDown(keyArgs);
+                    handled = m_wasLastKeyDownHandled = keyArgs.WasHandled();
+                    break;
+                case 0x0102: // WM_CHAR
+                    handled = m_wasLastKeyDownHandled;
+                    EditorWindowBaseUserControl editor = GetEditor();
+                    if (!handled && null != editor)
+                    {
+                        var textArgs = new ViewportHostTextInputEventArgs(((char)wParam.ToInt64()).ToString());
+                        editor.OnViewportTextInput(textArgs);
+                        handled = textArgs.WasHandled();
+                    }
+                    break;
+                case 0x0101: // WM_KEYUP
+                    handled = m_wasLastKeyDownHandled;
+                    m_wasLastKeyDownHandled = false;
+                    break;
+                case 0x007B: // WM_CONTEXTMENU
+                    _POINTL point = GetClientPoint(lParam);
+                    var menuArgs = new ViewportHostContextMenuEventArgs(point.x, point.y);
+                    raise_ViewportContextMenuRequested(this, menuArgs);
+                    handled = menuArgs.GetWasHandled();
+                    break;
+            }
+            return handled ? IntPtr.Zero : base.WndProc(hwnd, msg, wParam, lParam, ref handled);
         }
 
         protected override unsafe HandleRef BuildWindowCore(HandleRef hwndParent)
