@@ -146,9 +146,17 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         internal void OnViewportTextInput (ViewportHostTextInputEventArgs args)
         {
-            InsertText (args.GetText ());
+            InsertTextAndRecord (args.GetText ());
             args.SetWasHandled (true);
-            EditorRecordCommands.TextInputCommand.Execute (EditorRecordCommands.TextToString (args.GetText ()), this);
+        }
+
+        /// <summary>
+        /// Inserts text the user typed or chose, and records it.
+        /// </summary>
+        protected void InsertTextAndRecord (string text)
+        {
+            InsertText (text);
+            EditorRecordCommands.TextInputCommand.Execute (EditorRecordCommands.TextToString (text), this);
         }
 
         /// <summary>

@@ -147,8 +147,7 @@ namespace Bentley.DgnPlatform.TextEditor
         private void OnTextSnippetSelected (object sender, TextSnippetArgs args)
         {
             m_textSnippetPopup.IsOpen = false;
-            InsertText (args.GetTextSnippet ().Text);
-            EditorRecordCommands.TextInputCommand.Execute (EditorRecordCommands.TextToString (args.GetTextSnippet ().Text), this);
+            InsertTextAndRecord (args.GetTextSnippet ().Text);
         }
 
         /// <summary>
@@ -232,9 +231,11 @@ namespace Bentley.DgnPlatform.TextEditor
                 return;
             StackedFractionType[] types = { StackedFractionType.None, StackedFractionType.NoBar, StackedFractionType.DiagonalBar, StackedFractionType.HorizontalBar };
             StackedFractionAlignment[] alignments = { StackedFractionAlignment.Bottom, StackedFractionAlignment.Middle, StackedFractionAlignment.Top, StackedFractionAlignment.None };
-            EditorInterop.insertStackedFraction (m_textBlock, m_insertCaret, m_selectionAnchorCaret, editor.NumeratorValue, editor.DenominatorValue, types[editor.FractionType], alignments[editor.FractionAlignment]);
+            StackedFractionType type = types[editor.FractionType];
+            StackedFractionAlignment alignment = alignments[editor.FractionAlignment];
+            EditorInterop.insertStackedFraction (m_textBlock, m_insertCaret, m_selectionAnchorCaret, editor.NumeratorValue, editor.DenominatorValue, type, alignment);
             OnTextBlockContentChanged ();
-            EditorRecordCommands.InsertStackedFractionCommand.Execute (EditorRecordCommands.FractionToString (editor.NumeratorValue, editor.DenominatorValue, types[editor.FractionType], alignments[editor.FractionAlignment]), this);
+            EditorRecordCommands.InsertStackedFractionCommand.Execute (EditorRecordCommands.FractionToString (editor.NumeratorValue, editor.DenominatorValue, type, alignment), this);
         }
 
         private unsafe void OnFieldClick (object sender, RoutedEventArgs args)
