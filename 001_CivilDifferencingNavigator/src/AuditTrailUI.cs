@@ -60,8 +60,8 @@ namespace CivilDifferencingNavigator
         {
             // Captured on close so the constructor can restore them when the form is created
             // again.
-            Properties.Settings.Default.AuditTrailUISize = Size;
-            Properties.Settings.Default.AuditTrailUILocation = Location;
+            Properties.Settings.Default.AuditTrailUISize = WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size;
+            Properties.Settings.Default.AuditTrailUILocation = WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location;
         }
 
         /// <summary>
