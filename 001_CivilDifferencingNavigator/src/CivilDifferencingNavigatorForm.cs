@@ -84,6 +84,7 @@ namespace CivilDifferencingNavigator
             {
             // Releases what the differencing class holds before the form goes away, on every close
             // path including Application.Exit.
+            QueryReadTempApplicationRepository();
             CivilDifferencing.CleanUp();
             }
 
