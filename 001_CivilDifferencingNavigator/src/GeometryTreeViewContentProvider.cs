@@ -650,14 +650,14 @@ namespace CivilDifferencingNavigator
 
             foreach (DPoint3d pointSpline in spline.ControlPoints())
             {
-                // These else-if branches mean that with 2 control points, the second point is
-                // never assigned to endPoint, and with 3 it is never taken as secondLastPoint. The
-                // proxy branch overwrites both ends.
+                // The start pair and the end pair are checked separately, so with 2 or 3 control
+                // points one point can fill a role at each end. The proxy branch overwrites both
+                // ends.
                 if (ii == 0)
                     startPoint = pointSpline;
                 else if (ii == 1)
                     secondPoint = pointSpline;
-                else if (ii == numControlPoints - 2)
+                if (ii == numControlPoints - 2)
                     secondLastPoint = pointSpline;
                 else if (ii == numControlPoints - 1)
                     endPoint = pointSpline;
