@@ -52,9 +52,9 @@ namespace CivilDifferencingNavigator
                     bool isRelationModified = relationShipStatus == DiffStatus.Modify;
                     IECKey sourceSyncKey = GetSyncKey(relationshipInstance.Source);
                     IECKey targetSyncKey = GetSyncKey(relationshipInstance.Target); 
-                    // A null end gives a null sync key, and Dictionary.ContainsKey throws
-                    // ArgumentNullException on a null key.
-                    bool isMissingPair = missingInstances.ContainsKey(sourceSyncKey) || missingInstances.ContainsKey(targetSyncKey);
+                    // A null end gives a null sync key, which is not looked up: Dictionary.ContainsKey
+                    // throws ArgumentNullException on a null key.
+                    bool isMissingPair = (sourceSyncKey != null && missingInstances.ContainsKey(sourceSyncKey)) || (targetSyncKey != null && missingInstances.ContainsKey(targetSyncKey));
                     // A modified relationship touching a missing end is accepted outright,
                     // skipping the end-rejection check.
                     if (isMissingPair && isRelationModified == true)
