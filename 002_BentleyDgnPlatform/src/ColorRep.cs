@@ -79,7 +79,7 @@ namespace Bentley.DgnPlatform
             if (chroma == 0)
                 @this.Hue = 0;
             else if (red == max)
-                @this.Hue = ((green - blue) / chroma) % 6;
+                @this.Hue = (((green - blue) / chroma) + 6) % 6;
             else if (green == max)
                 @this.Hue = ((blue - red) / chroma) + 2;
             else
