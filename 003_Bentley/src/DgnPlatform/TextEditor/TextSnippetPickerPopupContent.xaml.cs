@@ -210,7 +210,7 @@ namespace Bentley.DgnPlatform.TextEditor
 
         void OnKeyPressForListBox(Object sender, KeyEventArgs args)
             {
-            ListBox currentListBox = (ListBox) args.Source;
+            ListBox currentListBox = sender as ListBox;
             if (null == currentListBox)
                 return;
 
@@ -229,6 +229,11 @@ namespace Bentley.DgnPlatform.TextEditor
         void OnTextSnippetCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
             {
             UpdateAllTextSnippets();
+            if (null != AllTextSnippets)
+                {
+                AllTextSnippets.Filter = new Predicate<object>(FilterSnippet);
+                AllTextSnippets.Refresh();
+                }
             }
 
         public void UpdateAllTextSnippets()
