@@ -29,6 +29,7 @@ namespace Bentley.Markup
         public AttachMarkupsButton()
             : base()
         {
+            Initialize();
         }
 
         #endregion
