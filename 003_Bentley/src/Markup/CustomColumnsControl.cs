@@ -299,8 +299,10 @@ namespace Bentley.Markup
                 CustomColumnInfo preItem = (CustomColumnInfo)m_listViewColumn.Items[index-1];
                 preItem.CustomDisplayIndex = preItem.CustomDisplayIndex + 1;
 
+                m_ignoreNotifications = true;
                 m_listViewColumn.Items.RemoveAt(index);
                 m_listViewColumn.Items.Insert(index-1, item);
+                m_ignoreNotifications = false;
                 m_listViewColumn.Items[index-1].Selected = true;
                 m_listViewColumn.Items[index - 1].EnsureVisible();
             }
@@ -332,8 +334,10 @@ namespace Bentley.Markup
                 nextItem = (CustomColumnInfo)m_listViewColumn.Items[index+1];
                 nextItem.CustomDisplayIndex = nextItem.CustomDisplayIndex - 1;
 
+                m_ignoreNotifications = true;
                 m_listViewColumn.Items.RemoveAt (index);
                 m_listViewColumn.Items.Insert (index+1, item);
+                m_ignoreNotifications = false;
                 m_listViewColumn.Items[index + 1].Selected = true;
                 m_listViewColumn.Items[index + 1].EnsureVisible();
             }
