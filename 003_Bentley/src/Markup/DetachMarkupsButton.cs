@@ -29,6 +29,7 @@ namespace Bentley.Markup
         public DetachMarkupsButton()
             : base()
         {
+            Initialize();
         }
 
         #endregion
