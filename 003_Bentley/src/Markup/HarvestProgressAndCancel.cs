@@ -90,7 +90,8 @@ namespace Bentley.Markup
                     Application.Run (form);
                     }
                 }
-            catch { } // Eat exception from aborting thread
+            catch (ThreadAbortException) { Thread.ResetAbort(); } // Eat exception from aborting thread
+            catch { }
             s_formContract = null;
             // Releases the wait in EndHarvestProgress once the form closes or when no form was
             // shown.
