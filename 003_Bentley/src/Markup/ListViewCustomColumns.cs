@@ -119,7 +119,7 @@ namespace Bentley.Markup
                 // Mouse messages pack client coordinates in lParam, x in the low 16 bits and y in
                 // the high 16. For example, 0x00320014 gives x = 20 and y = 50.
                 IntPtr lParam = m.LParam;
-                int mouseEvents = lParam.ToInt32();
+                int mouseEvents = unchecked((int)lParam.ToInt64());
                 int mouseX = mouseEvents & 0xFFFF;
                 int mouseY = mouseEvents >> 16;
 
