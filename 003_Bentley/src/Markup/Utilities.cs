@@ -45,7 +45,8 @@ namespace Bentley.Markup
 				return new string[] {};
 			
 			// may only have one token
-			spaceIndex = str.Trim ().IndexOf (" ");
+			str = str.Trim ();
+			spaceIndex = str.IndexOf (" ");
 			// Without an inner space the whole input is one token, so "notes" in quotes gives
 			// {notes}.
 			if (spaceIndex == -1)
@@ -68,8 +69,10 @@ namespace Bentley.Markup
 					// backslash are skipped.
 					nextQuoteIndex = str.IndexOf ("\"", 1, str.Length - 1);
 					// ugly but...just for notes not file paths so we can avoid "\\"
-					while (str[nextQuoteIndex - 1] == '\\')
+					while (nextQuoteIndex != -1 && str[nextQuoteIndex - 1] == '\\')
 						nextQuoteIndex = str.IndexOf ("\"", nextQuoteIndex + 1, str.Length - nextQuoteIndex - 1);
+					if (nextQuoteIndex == -1)
+						nextQuoteIndex = str.Length - 1;
 					// The token runs through the closing quote. For "a b" c the closing quote is
 					// at 4, so the token "a b" is trimmed of its quotes and c follows.
 					spaceIndex = nextQuoteIndex + 1;
