@@ -77,8 +77,6 @@ namespace Cyvovo.Novapoint.Service.Commands
             long ln;
             stream.Read(out ln);
             ObjectId = ln;
-            stream.Read(out temp);
-            UpdateMode = temp;
             // The lists are cleared before reading, so decoding into a reused command does not
             // keep the old entries.
             Attributes.Clear();
