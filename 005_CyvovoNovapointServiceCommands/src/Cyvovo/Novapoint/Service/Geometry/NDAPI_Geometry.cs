@@ -1062,8 +1062,9 @@ using Cyvovo.Novapoint.Service.Streaming;
             }
             // This variable is reused here for the vertex count.
             stream.Read(out noIndexes);
-            // The vertex list is not cleared before this loop, so decoding into a reused instance
-            // appends to the vertices it already has.
+            // The vertex list is cleared before this loop, so decoding into a reused instance
+            // replaces the vertices it already has.
+            m_vertexes.Clear();
             for (int i = 0; i < noIndexes; i++)
             {
                 double x;
