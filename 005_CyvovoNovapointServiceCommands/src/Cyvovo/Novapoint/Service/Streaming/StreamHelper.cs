@@ -60,7 +60,16 @@ namespace Cyvovo.Novapoint.Service.Streaming
             {
                 byte[] totalLenBytes = new byte[sizeof(int)];
                 socket.ReceiveTimeout = -1;
-                int n = socket.Receive(totalLenBytes);
+                int n = 0;
+                while (n < sizeof(int))
+                {
+                    int r = socket.Receive(totalLenBytes, n, sizeof(int) - n, SocketFlags.None);
+                    if (r <= 0)
+                    {
+                        return -1;
+                    }
+                    n += r;
+                }
                 if (n != sizeof(int))
                 {
                     return -1;
