@@ -376,6 +376,7 @@ namespace Cyvovo.Novapoint.Service.Commands
                         }
                     }
 
+                    writer.Write(FeatureIds.Count);
                     writer.Write(featStream.CurrentPosition);
                     writer.Write(featStream.Data, 0, featStream.CurrentPosition);
                 }
@@ -443,7 +444,7 @@ namespace Cyvovo.Novapoint.Service.Commands
                             m_featureInfoList.Add(info);
                         }
 
-                        // This int is the pair count that Encode wrote into the scratch buffer.
+                        // This int is the pair count that Encode wrote before the length.
                         // Zero means there are no id pairs and nothing more follows.
                         var featId = reader.ReadInt32();
                         if (featId == 0)
@@ -456,6 +457,7 @@ namespace Cyvovo.Novapoint.Service.Commands
                             var size = reader.ReadInt32();
                             featStream.TotalSize = size;
                             reader.Read(featStream.Data, 0, size);
+                            featStream.Read(out count);
 
                             if (FeatureIds != null)
                             {
