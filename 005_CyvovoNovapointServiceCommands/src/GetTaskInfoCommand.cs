@@ -29,6 +29,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Write(m_result.TaskId);
             stream.Write(m_result.TaskName);
             stream.Write(m_result.Description);
+            stream.Write(m_result.ErrorCode);
         }
 
         public override void Decode(BinaryStream stream)
