@@ -55,6 +55,8 @@ namespace Cyvovo.Novapoint.Service.Commands
 
             // TAG has no default and may still be null when it is written.
             stream.Write(TAG);
+
+            m_result.Encode(stream);
         }
 
         /// <summary>
