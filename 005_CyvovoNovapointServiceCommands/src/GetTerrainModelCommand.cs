@@ -42,8 +42,6 @@ namespace Cyvovo.Novapoint.Service.Commands
         public override void Decode(BinaryStream stream)
         {
             base.Decode(stream);
-            uint size;
-            stream.Read(out size);
         }
 
         #endregion
