@@ -217,6 +217,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             ErrorCode = i;
             // The same local is reused as the number of key/value pairs that follow.
             stream.Read(out i);
+            Properties.Clear();
             for (int j = 0; j < i; j++)
             {
                 string key, val;
