@@ -195,6 +195,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             // ErrorCode is read before the pair count, as Encode writes it.
             stream.Read(out i);
             ErrorCode = i;
+            Properties.Clear();
             stream.Read(out i);
             for (int j = 0; j < i; j++)
             {
