@@ -52,7 +52,9 @@ namespace Cyvovo.Novapoint.Service.Commands.WMS
             {
                 // Image bytes run to the end of the stream, so the remaining size gives their
                 // length.
-                MemoryStream mstream = new MemoryStream(new byte[stream.TotalSize - stream.CurrentPosition]);
+                byte[] buffer = new byte[stream.TotalSize - stream.CurrentPosition];
+                stream.Read(buffer, 0, buffer.Length);
+                MemoryStream mstream = new MemoryStream(buffer);
                 Image = new Bitmap(mstream);
             }
         }
