@@ -422,10 +422,9 @@ namespace Novapoint.Service.TaskConnector
 
             if (iReturn == 0)
             {
-                // Dictionary.Add throws ArgumentException if this external id is already in
-                // session.FeatureList, for example when the same feature is updated twice in one
-                // session.
-                session.FeatureList.Add(externalId.ToString(), feature);
+                // An entry already in session.FeatureList for this external id, for example when
+                // the same feature is updated twice in one session, is replaced.
+                session.FeatureList[externalId.ToString()] = feature;
             }
             else
             {
@@ -992,8 +991,8 @@ namespace Novapoint.Service.TaskConnector
                 props.Add(new KeyValuePair<string, string>(name, value));
             else
                 props[foundIndex] = new KeyValuePair<string, string>(name, value);
-            // The return code of the write is not checked, so a failed write goes unreported.
-            DCM_NDAPI.Instance.TaskDefinitionProperties(2, Utilities.GuidToString(this.GUID), ref props, 0);
+            // A failed write throws the exception for its error code.
+            TaskConnectionManager.GiveExceptionBasedOnError(DCM_NDAPI.Instance.TaskDefinitionProperties(2, Utilities.GuidToString(this.GUID), ref props, 0));
         }
 
         /// <summary>
