@@ -40,7 +40,7 @@ namespace iModelImportExport
 
         /// <summary>
         /// The ray leaves from the active end of the spiral, heading along the X axis angle plus
-        /// the bearing change.
+        /// the end bearing.
         /// </summary>
         public DRay3d GetExitRay()
         {
@@ -49,7 +49,7 @@ namespace iModelImportExport
             DPoint3d ignored2;
             ((PlacementZX)m_geom.GetPlacement()).GetOriginZX(out ignored2, out ignored, out transitionOrientation);
 
-            Angle sweep = m_geom.GetEndBearing() - m_geom.GetStartBearing();
+            Angle sweep = m_geom.GetEndBearing();
             // The sweep sign comes from the placement's second axis. A negative z flips it, unlike
             // GetSweepAngle, which uses m_clockwise.
             if (ignored.z < 0)
