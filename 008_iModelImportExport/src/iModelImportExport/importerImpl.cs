@@ -673,6 +673,8 @@ namespace iModelImportExport
                     prevPoint = null;
                 if (nextPoint != null && !curPoint.CanMerge(nextPoint))
                     nextPoint = null;
+                if (premade && nextPoint == null)
+                    continue;
 
                 if (prevPoint != null || nextPoint != null)
                 {
