@@ -9,12 +9,13 @@ namespace olePropertyPages
     public interface IPropertyPageSite
     {
         // Methods
-        void GetLocaleID(out uint locale);
-        void GetPageContainer(out object ppunk);
         /// <summary>
         /// Pages call this to signal a dirty state so the host can enable Apply.
         /// </summary>
         void OnStatusChange(uint flags);
+        void GetLocaleID(out uint locale);
+        void GetPageContainer(out object ppunk);
+        [PreserveSig]
         int TranslateAccelerator(MSG[] msgs);
     }
 }
