@@ -26,8 +26,7 @@ namespace Cyvovo.Novapoint.Service.Commands
         }
 
         /// <summary>
-        /// Encode writes no reply, yet Decode reads one after the tag, so the two methods have
-        /// different layouts.
+        /// The result follows the tag, as Decode reads it.
         /// </summary>
         public override void Encode(BinaryStream stream)
         {
@@ -35,6 +34,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             // The id is a 32-bit int here, while the feature-properties command uses Int64.
             stream.Write(this.NetElementId);
             stream.Write(this.TAG);
+            m_result.Encode(stream);
         }
 
         public override void Decode(BinaryStream stream)

@@ -4,7 +4,7 @@ namespace Cyvovo.Novapoint.Service.Commands
 
     /// <summary>
     /// Request for the tasks tied to one object id and tag. The wire order is base header,
-    /// ObjectId, TAG; Decode must read in exactly that order.
+    /// ObjectId, TAG, result; Decode must read in exactly that order.
     /// </summary>
     public class GetTasksWithObjectIdAsResultCommand : NovapointCommandBase
     {
@@ -38,6 +38,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             base.Encode(stream);
             stream.Write(ObjectId);
             stream.Write(TAG);
+            m_result.Encode(stream);
         }
 
         public override void Decode(BinaryStream stream)
@@ -52,8 +53,6 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Read(out localvar2);
             TAG = localvar2;
 
-            // Encode writes no result, yet Decode reads one after the fields, so the two sides of
-            // this command are not symmetric on the stream.
             m_result.Decode(stream);
         }
 
