@@ -42,8 +42,8 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Read(out m_ErrorCode);
             int numAreaBoundaryPairs;
             stream.Read(out numAreaBoundaryPairs);
-            // The map is not cleared here, so areas that are not in the stream stay in it. A
-            // repeated area key replaces the earlier list.
+            // The map is cleared first. A repeated area key replaces the earlier list.
+            m_areaBoundariesMap.Clear();
             for (int i = 0; i < numAreaBoundaryPairs; i++)
             {
                 long area;

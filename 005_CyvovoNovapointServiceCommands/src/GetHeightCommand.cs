@@ -137,8 +137,7 @@ namespace Cyvovo.Novapoint.Service.Commands
         {
             int count;
             stream.Read(out count);
-            // Entries are appended to the existing list without clearing it, so decoding twice
-            // into the same object accumulates heights.
+            m_heights.Clear();
             for(int i = 0;i < count;i++)
             {
                 HeightInfo info = new HeightInfo();

@@ -44,8 +44,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             int countTag;
             stream.Read(out countTag);
 
-            // Adds without clearing first; decoding twice into the same object appends a second
-            // copy of the pairs.
+            this.FeatureIdAttributes.Clear();
             for(int i = 0; i < countTag; ++i)
             {
                 string key, value;

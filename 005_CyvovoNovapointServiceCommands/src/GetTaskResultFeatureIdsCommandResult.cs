@@ -62,6 +62,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Read(out m_ErrorCode);
             int count;
             stream.Read(out count);
+            m_featureIds.Clear();
             for (int i = 0; i < count; i++)
             {
                 int featureCount, featureId;

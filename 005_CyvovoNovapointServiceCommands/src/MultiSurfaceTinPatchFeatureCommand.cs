@@ -123,8 +123,7 @@ namespace Cyvovo.Novapoint.Service.Commands
                 stream.Read(out value);
                 Attributes.Add(new System.Collections.Generic.KeyValuePair<string, string>(key, value));
             }
-            // TinSurfacePatches is not cleared, so decoding into a reused command appends to the
-            // existing patches.
+            TinSurfacePatches.Clear();
             stream.Read(out count);
             for (var i = 0; i < count; i++)
             {

@@ -84,8 +84,9 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Read(out objectId); TypeId = objectId;
             stream.Read(out objectId); Version = objectId;
             int count;
-            // Neither list is cleared, so decoding into a reused result appends to what is already
-            // there.
+            // Both lists are cleared, so decoding into a reused result replaces what is there.
+            Attributes.Clear();
+            TinSurfacePatches.Clear();
             stream.Read(out count);
             for (var i = 0; i < count; i++)
             {

@@ -78,7 +78,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             stream.Read(out tmpLong);
             Version = tmpLong;
 
-            // Attributes are cleared before decoding, but the boundary list below is not.
+            // Attributes and boundaries are cleared before decoding.
             Attributes.Clear();
             {
                 stream.Read(out int n);
@@ -90,8 +90,7 @@ namespace Cyvovo.Novapoint.Service.Commands
                 }
             }
 
-            // The boundaries list is not cleared before the loop, so decoding twice into the same
-            // result appends to the boundaries already there.
+            SurfaceBoundaries.Clear();
             stream.Read(out tmpInt);
             {
                 for (int i = 0; i < tmpInt; ++i)

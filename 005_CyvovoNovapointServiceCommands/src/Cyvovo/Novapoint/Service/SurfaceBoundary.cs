@@ -103,9 +103,6 @@ namespace Cyvovo.Novapoint.Service
             }
 
             m_representationPoint.Decode(stream);
-            // DecodeAssociated appends to the existing lists without clearing them, so decoding
-            // into an instance that already holds associated polygons keeps the old entries and
-            // adds the new ones.
             DecodeAssociated(ref stream, m_associatedOuterPolygons);
             DecodeAssociated(ref stream, m_associatedInnerPolygons);
         }
@@ -114,6 +111,7 @@ namespace Cyvovo.Novapoint.Service
         {
             int associatedCount;
             stream.Read(out associatedCount);
+            associated.Clear();
             for (int i = 0; i < associatedCount; i++)
             {
                 string key;
