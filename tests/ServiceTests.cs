@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using Cyvovo.Novapoint.Service;
 using Cyvovo.Novapoint.Service.Client;
 using Cyvovo.Novapoint.Service.Commands;
+using Cyvovo.Novapoint.Service.Commands.WMS;
 using Cyvovo.Novapoint.Service.Geometry;
 using Cyvovo.Novapoint.Service.Streaming;
 using Xunit;
@@ -83,6 +84,33 @@ namespace Tests
             var outer = Assert.IsType<NDAPI_LineString>(surface.OuterBoundary);
             Assert.True(outer.IsClosed);
             Assert.Equal(new[] { 0.0, 0, 1, 4, 0, 2, 4, 3, 3 }, outer.Points.SelectMany(q => new[] { q.X, q.Y, q.Z }));
+
+            var solid = ThroughWire(new CompositeSolidFeatureCommand { Mode = 1, TaskGUID = task, ObjectId = 5, Attributes = { new KeyValuePair<string, string>("Name", "Wall") }, SolidIDs = { "s1", "s2" } });
+            Assert.Equal((1, task, 5L, "Name=Wall", "s1,s2"), (solid.Mode, solid.TaskGUID, solid.ObjectId, string.Join(",", solid.Attributes.Select(a => a.Key + "=" + a.Value)), string.Join(",", solid.SolidIDs)));
+        }
+
+        private static T ResultThroughWire<T>(T result) where T : ICommandResult, new()
+        {
+            var reply = new BinaryStream();
+            result.Encode(reply);
+            reply.Seek(0, System.IO.SeekOrigin.Begin);
+            var read = new T();
+            read.Decode(reply);
+            return read;
+        }
+
+        [Fact]
+        public void Results_KeepWhatFollowsTheirErrorCode()
+        {
+            var file = System.IO.Path.GetTempFileName();
+            var ids = new List<KeyValuePair<string, List<int>>> { new KeyValuePair<string, List<int>>("7", new List<int> { 0, 2 }) };
+            var features = ResultThroughWire(new GetFeatureCommandResult { FileResult = file, FeatureIds = ids });
+            Assert.Equal("7:0,2", string.Join(";", features.FeatureIds.Select(p => p.Key + ":" + string.Join(",", p.Value))));
+
+            var map = new GetMapCommandResult { ErrorCode = 0 };
+            map.CreateImage(3, 2).SetPixel(1, 1, System.Drawing.Color.Red);
+            var image = ResultThroughWire(map).Image;
+            Assert.Equal((3, 2, System.Drawing.Color.Red.ToArgb()), (image.Width, image.Height, image.GetPixel(1, 1).ToArgb()));
         }
 
         [Fact]

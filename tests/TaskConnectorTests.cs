@@ -149,6 +149,13 @@ namespace Tests
             var (task, line, plot) = TaskWithTwoFeatures();
             Assert.True(line.Id > 0 && plot.Id > 0 && line.Id != plot.Id);
             Assert.Equal(new[] { line.Id, plot.Id }, task.GetResultFeatureIds().Select(f => f.Id).OrderBy(i => i));
+            var session = new Session();
+            session.StartSession(task);
+            task.CreateFeature(session, new Feature { Geometry = Line(false, 0, 0, 1, 1) }, out Guid externalId);
+            var moved = new Feature { Geometry = Line(false, 5, 5, 6, 6) };
+            task.UpdateFeature(session, moved, externalId);
+            Assert.True(session.EndSession());
+            Assert.Contains(moved.Id, task.GetResultFeatureIds().Select(f => f.Id));
         }
 
         [Fact]
