@@ -44,9 +44,9 @@ internal struct LanguageSupport
 }
 
 /// <summary>
-/// The third part of the module class: the start-up state and callbacks that the other two parts
-/// use, and the calls that the text editor, previews and panels make into native code (the
-/// module's own native half, the host and Win32).
+/// The module class's start-up state and callbacks that Module1.cs uses, and the calls that the
+/// text editor, previews and panels make into native code (the module's own native half, the host
+/// and Win32).
 /// </summary>
 internal partial class Module1
 {
