@@ -52,20 +52,20 @@ internal partial class Module1
 {
 	private const string HostDll = "ustation.dll";
 
-	/// <summary>Whether native start-up ran in this process (ady) and in a second domain (aeb).</summary>
-	internal static bool ady;
-	internal static bool aeb;
+	/// <summary>Whether native start-up ran in this process and in a second domain.</summary>
+	internal static bool nativeStartedInProcess;
+	internal static bool nativeStartedInSecondDomain;
 
 	/// <summary>Whether this module started the C runtime, so NativeUninitialize must shut it down.</summary>
-	internal static bool aef;
+	internal static bool startedCRuntime;
 
 	/// <summary>The number of domains that loaded the module and have not unloaded it.</summary>
-	internal static int aec;
+	internal static int loadedDomainCount;
 
 	/// <summary>The process exit-callback list: begin and end (both encoded) and its capacity.</summary>
-	internal static unsafe delegate*<void>* aep;
-	internal static unsafe delegate*<void>* aeq;
-	internal static ulong aeo;
+	internal static unsafe delegate*<void>* __onexitbegin_m;
+	internal static unsafe delegate*<void>* __onexitend_m;
+	internal static ulong __exit_list_size;
 
 	internal static __enative_startup_state __native_startup_state;
 
@@ -74,10 +74,10 @@ internal partial class Module1
 	internal static uint __native_vcclrit_reason = uint.MaxValue;
 
 	/// <summary>The cached arrow and horizontal I-beam cursors of the text viewport, and whether each is loaded.</summary>
-	internal static unsafe HICON__* bdr;
-	internal static unsafe HICON__* bfs;
-	internal static bool ber;
-	internal static bool bek;
+	internal static unsafe HICON__* arrowCursor;
+	internal static unsafe HICON__* horizontalIBeamCursor;
+	internal static bool arrowCursorLoaded;
+	internal static bool horizontalIBeamCursorLoaded;
 
 	/// <summary>This module's instance handle, for loading its own resources.</summary>
 	internal static unsafe void* g_dgnDisplayUIHModule = (void*)Marshal.GetHINSTANCE(typeof(Module1).Module);
@@ -85,7 +85,7 @@ internal partial class Module1
 	/// <summary>
 	/// Runs the start-up steps in order; each step names itself in the failure message first.
 	/// </summary>
-	internal static unsafe void apm(LanguageSupport* self)
+	internal static unsafe void RunStartupSteps(LanguageSupport* self)
 	{
 		initializedVtables = Progress.State.completed;
 		isDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
@@ -97,8 +97,8 @@ internal partial class Module1
 		{
 			initializedNative = Progress.State.started;
 			__native_startup_state = __enative_startup_state.__initialized;
-			ady = true;
-			aef = true;
+			nativeStartedInProcess = true;
+			startedCRuntime = true;
 			initializedNative = Progress.State.completed;
 		}
 		initializedPerProcess = Progress.State.completed;
@@ -110,7 +110,7 @@ internal partial class Module1
 	/// <summary>
 	/// The process-wide teardown after the last domain unloaded.
 	/// </summary>
-	internal static unsafe void app()
+	internal static unsafe void TeardownProcess()
 	{
 		NativeUninitialize(null);
 	}
@@ -118,8 +118,8 @@ internal partial class Module1
 	/// <summary>Runs and frees the process exit-callback list, last registered first.</summary>
 	internal static unsafe void _exit_callback()
 	{
-		RunExitList(ref aep, ref aeq);
-		aeo = 0uL;
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m);
+		__exit_list_size = 0uL;
 	}
 
 	/// <summary>Runs and frees this domain's exit-callback list, last registered first.</summary>
@@ -151,19 +151,19 @@ internal partial class Module1
 	}
 
 	/// <summary>Keeps the domain object in a handle for this module.</summary>
-	internal static unsafe void aqb(object domain)
+	internal static unsafe void SetDomainHandle(object domain)
 	{
 		domainHandle = (void*)GCHandle.ToIntPtr(GCHandle.Alloc(domain));
 	}
 
 	/// <summary>The handle of the domain object, or null when none is kept.</summary>
-	internal static unsafe ValueType aqc()
+	internal static unsafe ValueType GetCurrentDomainHandle()
 	{
 		return GetDomainHandle();
 	}
 
 	/// <summary>Releases the domain object's handle.</summary>
-	internal static unsafe void aqd()
+	internal static unsafe void FreeDomainHandle()
 	{
 		if (null != domainHandle)
 		{

@@ -1454,10 +1454,10 @@ internal partial class Module1
 	internal static bool NeedsNativeInitialization()
 	{
 		int needed;
-		// Native initialization is needed in two cases. The first is when aov holds and ady is not
-		// yet set. The second is when aow holds, aeb is not set and native startup has not begun,
+		// Native initialization is needed in two cases. The first is when aov holds and nativeStartedInProcess is not
+		// yet set. The second is when aow holds, nativeStartedInSecondDomain is not set and native startup has not begun,
 		// which keeps a second domain from repeating startup that is already done.
-		if ((aov() && !ady) || (aow() && !aeb && __native_startup_state == __enative_startup_state.__uninitialized))
+		if ((aov() && !nativeStartedInProcess) || (aow() && !nativeStartedInSecondDomain && __native_startup_state == __enative_startup_state.__uninitialized))
 		{
 			needed = 1;
 		}
@@ -1528,16 +1528,16 @@ internal partial class Module1
 		// Exit callbacks run before the startup flags are cleared, so they still see the module as
 		// initialized.
 		_exit_callback();
-		ady = false;
-		// The C runtime is shut down only when aef is set. After that the startup state goes back
+		nativeStartedInProcess = false;
+		// The C runtime is shut down only when startedCRuntime is set. After that the startup state goes back
 		// to uninitialized, which allows a later load to initialize native state again.
-		if (aef)
+		if (startedCRuntime)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			aef = false;
+			startedCRuntime = false;
 		}
-		aeb = false;
+		nativeStartedInSecondDomain = false;
 		return 0;
 	}
 
@@ -1551,13 +1551,13 @@ internal partial class Module1
 		if (domainEntered != 0 && Interlocked.Exchange(ref domainExited, 1) == 0)
 		{
 			// The decrement result is captured before the app-domain exit callbacks run.
-			// Process-wide teardown (app) then happens only when this was the last reference, and
+			// Process-wide teardown (TeardownProcess) then happens only when this was the last reference, and
 			// only after this domain's callbacks have finished.
-			bool lastReference = Interlocked.Decrement(ref aec) == 0;
+			bool lastReference = Interlocked.Decrement(ref loadedDomainCount) == 0;
 			_app_exit_callback();
 			if (lastReference)
 			{
-				app();
+				TeardownProcess();
 			}
 		}
 	}
@@ -1571,11 +1571,11 @@ internal partial class Module1
 			// This mirrors DomainUnload for a failed load. The reference taken in Initialize is
 			// dropped, this domain's exit callbacks run, and process teardown follows only for the
 			// last reference.
-			bool lastReference = Interlocked.Decrement(ref aec) == 0;
+			bool lastReference = Interlocked.Decrement(ref loadedDomainCount) == 0;
 			RunAppExitCallbacks();
 			if (lastReference)
 			{
-				app();
+				TeardownProcess();
 			}
 		}
 		catch (Exception exception)
@@ -1614,12 +1614,12 @@ internal partial class Module1
 				// an asynchronous abort. The flag is set in that same block, so it is true exactly
 				// when the count was raised. The catch handlers rely on this to undo the increment
 				// only when it actually happened.
-				Interlocked.Increment(ref aec);
+				Interlocked.Increment(ref loadedDomainCount);
 				flag = true;
 			}
-			// Any exception from apm is caught below. Cleanup runs first to balance the reference
+			// Any exception from RunStartupSteps is caught below. Cleanup runs first to balance the reference
 			// count, and then the failure is reported together with the stored message.
-			apm(self);
+			RunStartupSteps(self);
 		}
 		catch (Exception fault)
 		{
@@ -1703,7 +1703,7 @@ internal partial class Module1
 	internal static bool HasDomain()
 	{
 		int present;
-		if (aqc() == null)
+		if (GetCurrentDomainHandle() == null)
 		{
 			present = 0;
 		}
@@ -1717,13 +1717,13 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void AddDomainReference()
 	{
-		// When no domain exists yet, a new one is registered through aqb and the count restarts at
+		// When no domain exists yet, a new one is registered through SetDomainHandle and the count restarts at
 		// 0. The increment below then brings it to 1 for this first caller.
 		if (!HasDomain())
 		{
 			object domain = new object();
 			domainHandle = null;
-			aqb(domain);
+			SetDomainHandle(domain);
 			domainRefCount = 0;
 		}
 		domainRefCount++;
@@ -1742,12 +1742,12 @@ internal partial class Module1
 	internal static void ReleaseDomainReference()
 	{
 		// Each call must pair with an earlier AddDomainReference. When the count reaches zero, the
-		// domain is released through aqd. Calling this more times than the reference was added
+		// domain is released through FreeDomainHandle. Calling this more times than the reference was added
 		// drives the count negative.
 		domainRefCount--;
 		if (domainRefCount == 0)
 		{
-			aqd();
+			FreeDomainHandle();
 		}
 	}
 
@@ -1765,9 +1765,9 @@ internal partial class Module1
 			IntPtr block = Marshal.AllocHGlobal(256);
 			// The list pointer is stored in encoded form. Any reader has to pass it through
 			// _decode_pointer before using it.
-			aep = (delegate*<void>*)_encode_pointer(block.ToPointer());
-			aeq = aep;
-			aeo = 32uL;
+			__onexitbegin_m = (delegate*<void>*)_encode_pointer(block.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32uL;
 			result = 1;
 		}
 		return result;

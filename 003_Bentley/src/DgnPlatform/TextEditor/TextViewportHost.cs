@@ -231,12 +231,12 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         private static unsafe HICON__* GetArrowCursor()
         {
-            if (!Module1.ber)
+            if (!Module1.arrowCursorLoaded)
             {
-                Module1.bdr = Module1.LoadCursorW(0L, 32512L);
-                Module1.ber = true;
+                Module1.arrowCursor = Module1.LoadCursorW(0L, 32512L);
+                Module1.arrowCursorLoaded = true;
             }
-            return Module1.bdr;
+            return Module1.arrowCursor;
         }
 
         /// <summary>
@@ -245,12 +245,12 @@ namespace Bentley.DgnPlatform.TextEditor
         /// </summary>
         private static unsafe HICON__* GetHorizontalIBeamCursor()
         {
-            if (!Module1.bek)
+            if (!Module1.horizontalIBeamCursorLoaded)
             {
-                Module1.bfs = (HICON__*)Module1.LoadImageW(Module1.g_dgnDisplayUIHModule, 1002L, 2u, 0, 0, 0u);
-                Module1.bek = true;
+                Module1.horizontalIBeamCursor = (HICON__*)Module1.LoadImageW(Module1.g_dgnDisplayUIHModule, 1002L, 2u, 0, 0, 0u);
+                Module1.horizontalIBeamCursorLoaded = true;
             }
-            return Module1.bfs;
+            return Module1.horizontalIBeamCursor;
         }
 
         /// <summary>
