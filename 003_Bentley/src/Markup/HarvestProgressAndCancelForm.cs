@@ -16,7 +16,7 @@ namespace Bentley.Markup
     internal sealed class HarvestProgressAndCancelForm : System.Windows.Forms.Form, IHarvestProgressAndCancelFormContract
     {
         public bool IsLoaded; // true after the form is loaded and ready to take commands.
-        private HarvestCancelledDelegate fcd; // delegate assignment mechanism for carrying over a cancel command from the form to the main thread, if the user cancels.
+        private HarvestCancelledDelegate harvestCancelled; // delegate assignment mechanism for carrying over a cancel command from the form to the main thread, if the user cancels.
 
         private ProgressBar ProgressBar;
         private Button ButtonCancelHarvest;
@@ -30,31 +30,31 @@ namespace Bentley.Markup
             add
             {
                 // Lock-free add: Delegate.Combine builds a new delegate, and CompareExchange
-                // stores it only if fcd still holds the value read. If another thread changed fcd
+                // stores it only if harvestCancelled still holds the value read. If another thread changed harvestCancelled
                 // in between, the loop retries so neither subscription is lost.
                 HarvestCancelledDelegate oldValue;
-                HarvestCancelledDelegate currentDelegateValue = this.fcd;
+                HarvestCancelledDelegate currentDelegateValue = this.harvestCancelled;
                 do
                 {
                     oldValue = currentDelegateValue;
                     HarvestCancelledDelegate newValue = (HarvestCancelledDelegate)System.Delegate.Combine(oldValue, value);
                     currentDelegateValue =
-                    System.Threading.Interlocked.CompareExchange<HarvestCancelledDelegate>(ref this.fcd, newValue, oldValue);
+                    System.Threading.Interlocked.CompareExchange<HarvestCancelledDelegate>(ref this.harvestCancelled, newValue, oldValue);
                 }
                 while ((object)currentDelegateValue != (object)oldValue);
             }
             remove
             {
                 // Same compare-and-swap retry as add, using Delegate.Remove. Removing a handler
-                // that was never added leaves fcd unchanged.
+                // that was never added leaves harvestCancelled unchanged.
                 HarvestCancelledDelegate oldValue;
-                HarvestCancelledDelegate currentDelegateValue = this.fcd;
+                HarvestCancelledDelegate currentDelegateValue = this.harvestCancelled;
                 do
                 {
                     oldValue = currentDelegateValue;
                     HarvestCancelledDelegate newValue = (HarvestCancelledDelegate)System.Delegate.Remove(oldValue, value);
                     currentDelegateValue =
-                    System.Threading.Interlocked.CompareExchange<HarvestCancelledDelegate>(ref this.fcd, newValue, oldValue);
+                    System.Threading.Interlocked.CompareExchange<HarvestCancelledDelegate>(ref this.harvestCancelled, newValue, oldValue);
                 }
                 while ((object)currentDelegateValue != (object)oldValue);
             }
@@ -62,7 +62,7 @@ namespace Bentley.Markup
 
         /// <summary>
         /// Create and initialize the form. When the cancel button is hit, the form will, through its
-        /// fcd variable, notify the main thread.
+        /// harvestCancelled variable, notify the main thread.
         /// </summary>
         public HarvestProgressAndCancelForm() : base()
         {
@@ -134,9 +134,9 @@ namespace Bentley.Markup
             ButtonCancelHarvest.Enabled = false;
             // With no subscriber the click only disables the button. Handlers run on the UI
             // thread.
-            if (fcd != null)
+            if (harvestCancelled != null)
             {
-                fcd(); // tell main thread that the form has been cancelled.
+                harvestCancelled(); // tell main thread that the form has been cancelled.
             }
         }
 

@@ -428,7 +428,7 @@ namespace Bentley.Markup
             this.splitContainer.Panel2Collapsed = true;
             this.splitContainer.SplitterMoving += new System.Windows.Forms.SplitterCancelEventHandler(this.splitContainer_SplitterMoving);
             this.splitContainer.SplitterMoved += new System.Windows.Forms.SplitterEventHandler(this.splitContainer_SplitterMoved);
-            this.splitContainer.SizeChanged += new EventHandler(fci);
+            this.splitContainer.SizeChanged += new EventHandler(splitContainer_SizeChanged);
             // 
             // markupsToolStrip
             // 
@@ -2881,7 +2881,7 @@ namespace Bentley.Markup
         /// </summary>
         public EventHandler FormIsClosing;
 
-        private void fci(Object sender, EventArgs args)
+        private void splitContainer_SizeChanged(Object sender, EventArgs args)
             {
             // Resizing the splitter lays this control out again, so OnLayout recomputes the
             // bounds.
