@@ -154,7 +154,7 @@ namespace CivilDifferencingNavigator
                     UpdateApplicationRepository(ref wasTempAppFileModified);
                     if (wasTempAppFileModified)
                     {
-                        Program.ExitCode = 1; // For the pull mode, exit 1 when there are unsaved modifications in the application repository
+                        Program.ExitCode = (int)ProgramExitCode.ReadTempAppFile; // For the pull mode, exit 1 when there are unsaved modifications in the application repository
                     }
                 }
                 else if (ProgramMode.Revision == args.Mode)
@@ -255,11 +255,11 @@ namespace CivilDifferencingNavigator
             if (m_commitErrorLogForm.ErrorCount() > 0)
             {
                 m_commitErrorLogForm.ShowDialog();
-                Program.ExitCode = 3;
+                Program.ExitCode = (int)ProgramExitCode.Error;
             }
             else
             {
-                Program.ExitCode = 0;
+                Program.ExitCode = (int)ProgramExitCode.Success;
             }   
             
             // The new repository is closed once populated, so a later push or pull reopens it
@@ -383,11 +383,11 @@ namespace CivilDifferencingNavigator
                 if (m_commitErrorLogForm.ErrorCount() > 0)
                 {
                     m_commitErrorLogForm.ShowDialog();
-                    Program.ExitCode = 3;
+                    Program.ExitCode = (int)ProgramExitCode.Error;
                 }
                 else
                 {
-                    Program.ExitCode = 0;
+                    Program.ExitCode = (int)ProgramExitCode.Success;
                 }
                 
                 Logger.Items.Add(StringLocalizer.Instance.GetLocalizedString("Consensus Repository") + " (" + m_consensusConnection.Connection.DisplayLabel + ") " +
@@ -485,11 +485,11 @@ namespace CivilDifferencingNavigator
                 if (m_commitErrorLogForm.ErrorCount() > 0)
                 {
                     m_commitErrorLogForm.ShowDialog();
-                    Program.ExitCode = 3;
+                    Program.ExitCode = (int)ProgramExitCode.Error;
                 }
                 else
                 {
-                    Program.ExitCode = 0;
+                    Program.ExitCode = (int)ProgramExitCode.Success;
                 }  
 
                 Logger.Items.Add(StringLocalizer.Instance.GetLocalizedString("Application Repository") + " (" + m_localConnection.DisplayLabel + ") " +

@@ -198,7 +198,7 @@ namespace CivilDifferencingNavigator
             {
             // Exit code 1 tells the host program to read back the updated application repository.
             // Plain Exit leaves the code unchanged.
-            Program.ExitCode = 1;
+            Program.ExitCode = (int)ProgramExitCode.ReadTempAppFile;
             // Disabled before exiting so the same request cannot be issued twice while the form
             // shuts down.
             exitReadApplicationRepositoryStripMenuItem.Enabled = false;
@@ -218,7 +218,7 @@ namespace CivilDifferencingNavigator
                 DialogResult result = MessageBox.Show (message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                 if (result == DialogResult.Yes)
-                    Program.ExitCode = 1;
+                    Program.ExitCode = (int)ProgramExitCode.ReadTempAppFile;
                 }
             }
 

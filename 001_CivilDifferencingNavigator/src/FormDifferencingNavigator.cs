@@ -967,7 +967,7 @@ namespace CivilDifferencingNavigator
                 using (changeSet)
                 {
                     m_previewDesignSyncConnection.UpdateRepository(changeSet, String.Empty,
-                        (WriteModifiers)0);
+                        WriteModifiers.None);
                 }
                 // The error log is never cleared, so errors from earlier previews are shown again.
                 if (m_frmErrorDialog.ErrorCount() > 0)
