@@ -175,8 +175,8 @@ namespace CivilDifferencingNavigator
                     // Two values of different geometry types, or of a type not listed above,
                     // always count as different. A debug message naming both native geometries is
                     // shown first.
-                    string handler = "CompareGeometry - Objects do not Match [" + geometry1.NativeGeometry.ToString () + "][" + geometry2.NativeGeometry.ToString () + "]";
-                    ECHelper.ShowDebugMessage (true, true, handler);
+                    string message = "CompareGeometry - Objects do not Match [" + geometry1.NativeGeometry.ToString () + "][" + geometry2.NativeGeometry.ToString () + "]";
+                    ECHelper.ShowDebugMessage (true, true, message);
 
                     return (false);
                     }
@@ -191,8 +191,8 @@ namespace CivilDifferencingNavigator
                 // An exception thrown while a type is being compared is reported through a debug
                 // message, and the method then returns whatever result had been reached so far. A
                 // throw before any assignment leaves the result false.
-                string handler = "Exception in CompareGeometry:" + ex.Message;
-                ECHelper.ShowDebugMessage (true, true, handler);
+                string message = "Exception in CompareGeometry:" + ex.Message;
+                ECHelper.ShowDebugMessage (true, true, message);
                 }
 
             return (returnValue);

@@ -47,20 +47,20 @@ namespace CivilDifferencingNavigator
             helpToolStripMenuItem.Text = StringLocalizer.Instance.GetLocalizedString ("&Help");
             aboutToolStripMenuItem.Text = StringLocalizer.Instance.GetLocalizedString ("&About");
 
-            string d2 = StringLocalizer.Instance.GetLocalizedString ("Event Logs") + "...";
+            string eventLogTitle = StringLocalizer.Instance.GetLocalizedString ("Event Logs") + "...";
 
             // The layout preferences file lives in the per-user application data folder. It is
             // loaded only if it exists, so the first run uses the default docking.
-            string d1 = Application.UserAppDataPath + Path.DirectorySeparatorChar;
+            string userAppDataFolder = Application.UserAppDataPath + Path.DirectorySeparatorChar;
 
             m_windowManager = WindowManager.Get (this);
             // The event log is docked at the bottom. It cannot be undocked or closed, so messages
             // always stay visible.
-            WindowContent windowContent = m_windowManager.DockPanel (Logger, "EventLogDockingID", d2, DockLocation.Bottom);
+            WindowContent windowContent = m_windowManager.DockPanel (Logger, "EventLogDockingID", eventLogTitle, DockLocation.Bottom);
             windowContent.Undockable = false;
             windowContent.Closeable = false;
 
-            String path = d1 + Properties.Settings.Default.CivilDifferencingNavigatorWindowManagerPrefs;
+            String path = userAppDataFolder + Properties.Settings.Default.CivilDifferencingNavigatorWindowManagerPrefs;
             FileInfo preferenceInfo = new FileInfo (path);
 
             if (preferenceInfo.Exists)

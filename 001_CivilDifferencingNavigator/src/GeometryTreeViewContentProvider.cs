@@ -420,13 +420,13 @@ namespace CivilDifferencingNavigator
             List<DPoint3d> face = new List<DPoint3d>();
 
             int i;
-            int nI;
-            DPoint3d nP;
+            int coordIndex;
+            DPoint3d coord;
             for (i = 0; i < surface.GetCoordIndexCount(); i++)
             {
-                if (surface.TryGetCoordIndex(i, out nI))
+                if (surface.TryGetCoordIndex(i, out coordIndex))
                 {
-                    if (nI == 0)
+                    if (coordIndex == 0)
                     {
                         // The same list instance is added and then cleared, so every entry in
                         // faces refers to one list. Only faces.Count is used afterwards.
@@ -435,18 +435,18 @@ namespace CivilDifferencingNavigator
                     }
                     else
                     {
-                        if (nI < 0)
+                        if (coordIndex < 0)
                         {
-                            nI = Math.Abs(nI);
+                            coordIndex = Math.Abs(coordIndex);
                         }
 
                         // Converts the 1-based index to 0-based. For example, an index of -3
                         // becomes 3 and then coordinate 2. The post-decrement after the call has
                         // no effect.
-                        nI = nI - 1;
-                        if (surface.TryGetCoord(nI--, out nP))
+                        coordIndex = coordIndex - 1;
+                        if (surface.TryGetCoord(coordIndex--, out coord))
                         {
-                            face.Add(nP);
+                            face.Add(coord);
                         }
                     }
                 }
@@ -672,9 +672,8 @@ namespace CivilDifferencingNavigator
 
             bool addedFront = false, addedEnd = false;
             List<double> knots = new List<double>();
-            foreach (double knotInSpline in spline.Knots())
+            foreach (double knot in spline.Knots())
             {
-                double knot = (double)knotInSpline;
                 // When trimming, knots are kept from the first 0 through the run of 1s. Keeping
                 // stops at the first value after a 1 that is not 1, so extra padding outside [0,1]
                 // is dropped.

@@ -125,7 +125,7 @@ namespace CivilDifferencingNavigator
                 iMinutes = 0;
                 iDegrees = iDegrees + 1;
             }
-            double degreeMinuteSecond = iDegrees + (((double)iMinutes)/100) + (((double)seconds) / 10000);
+            double degreeMinuteSecond = iDegrees + (((double)iMinutes)/100) + (seconds / 10000);
             return (degreeMinuteSecond * System.Math.Sign(degree));
         }
     }

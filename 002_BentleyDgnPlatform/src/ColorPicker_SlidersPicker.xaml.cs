@@ -129,13 +129,13 @@ namespace Bentley.DgnPlatform
 
         void OnColorWheelMouseMove(object sender, MouseEventArgs args)
             {
-            Shape slider = (Shape) sender;
-            if (!slider.IsMouseCaptured) return;
+            Shape wheel = (Shape) sender;
+            if (!wheel.IsMouseCaptured) return;
 
-            Point mousePos = args.GetPosition(slider);
+            Point mousePos = args.GetPosition(wheel);
 
             // convert the x,y position of the mouse over the control into a hue
-            double hue = Math.Atan2(mousePos.Y - slider.Height / 2.0, mousePos.X - slider.Width / 2.0);
+            double hue = Math.Atan2(mousePos.Y - wheel.Height / 2.0, mousePos.X - wheel.Width / 2.0);
             // Atan2 returns -PI..PI with the center of the shape as origin; adding PI shifts it to
             // 0..2PI before scaling, so hue spans 0..360. A point left of center gives hue 0 or
             // 360, right of center gives 180.
@@ -163,14 +163,14 @@ namespace Bentley.DgnPlatform
 
         void OnColorBlockMouseMove(object sender, MouseEventArgs args)
             {
-            Shape slider = (Shape) sender;
-            if (!slider.IsMouseCaptured) return;
+            Shape block = (Shape) sender;
+            if (!block.IsMouseCaptured) return;
 
-            Point mousePos = args.GetPosition(slider);
+            Point mousePos = args.GetPosition(block);
 
             // convert the x,y position of the mouse over the control into a saturation and value
-            double saturation = MathUtilities.Clamp(mousePos.X / slider.Width, 0, 1);
-            double value = MathUtilities.Clamp(mousePos.Y / slider.Height, 0, 1);
+            double saturation = MathUtilities.Clamp(mousePos.X / block.Width, 0, 1);
+            double value = MathUtilities.Clamp(mousePos.Y / block.Height, 0, 1);
             // Top of the block is full value and bottom is zero: a click at y=32 on a 128-high
             // block gives 0.25, inverted to 0.75.
             value = 1.0f - value;
