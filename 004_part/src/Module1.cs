@@ -1212,9 +1212,9 @@ internal partial class Module1
 
 	internal static unsafe void DestroyTextStyleCollection(TextStyleCollection* self)
 	{
-		// The collection releases its file reference using the same layout as bk, with the file
+		// The collection releases its file reference using the same layout as FileReference, with the file
 		// pointer as its first field.
-		ReleaseFileReference((bk*)self);
+		ReleaseFileReference((FileReference*)self);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1260,7 +1260,7 @@ internal partial class Module1
 		return 32768;
 	}
 
-	internal static unsafe void ReleaseFileReference(bk* self)
+	internal static unsafe void ReleaseFileReference(FileReference* self)
 	{
 		// The first eight bytes of the object hold the file pointer. Zero means no file is held,
 		// and then no release call is made.
@@ -1272,7 +1272,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe bm* ConstructEditorHandle(bm* self)
+	internal static unsafe EditorHandle* ConstructEditorHandle(EditorHandle* self)
 	{
 		// The slot holds a GCHandle stored as a 64-bit value, allocated with a null target. It
 		// must be released with DestroyEditorHandle exactly once. Freeing it twice, or using it
@@ -1283,7 +1283,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe void DestroyEditorHandle(bm* self)
+	internal static unsafe void DestroyEditorHandle(EditorHandle* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1294,7 +1294,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe bm* AssignEditor(bm* self, IFullDgnTextEditor editor)
+	internal static unsafe EditorHandle* AssignEditor(EditorHandle* self, IFullDgnTextEditor editor)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1303,7 +1303,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe IFullDgnTextEditor GetEditor(bm* self)
+	internal static unsafe IFullDgnTextEditor GetEditor(EditorHandle* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1312,7 +1312,7 @@ internal partial class Module1
 		return (IFullDgnTextEditor)handle.Target;
 	}
 
-	internal static unsafe IFullDgnTextEditor GetEditorTarget(bm* self)
+	internal static unsafe IFullDgnTextEditor GetEditorTarget(EditorHandle* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1505,14 +1505,14 @@ internal partial class Module1
 
 	internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* self)
 	{
-		SetMessage((da*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetMessage((MessageHandle*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		aoy();
 	}
 
 	[DebuggerStepThrough]
 	internal static unsafe void InitializeUninitializer(LanguageSupport* self)
 	{
-		SetMessage((da*)self, "The C++ module failed to load during registration for the unload events.\n");
+		SetMessage((MessageHandle*)self, "The C++ module failed to load during registration for the unload events.\n");
 		// DomainUnload is registered here so this domain's exit callbacks run when the domain
 		// unloads.
 		auy(DomainUnload);
@@ -1603,7 +1603,7 @@ internal partial class Module1
 			// The message is set before any initialization step runs. If a later step throws, the
 			// error reported through auv names this stage unless a deeper step has replaced the
 			// text.
-			SetMessage((da*)self, "The C++ module failed to load.\n");
+			SetMessage((MessageHandle*)self, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
@@ -1627,7 +1627,7 @@ internal partial class Module1
 			{
 				Cleanup(self, fault);
 			}
-			auv(GetMessage((da*)self), fault);
+			auv(GetMessage((MessageHandle*)self), fault);
 		}
 		catch
 		{
@@ -1635,23 +1635,23 @@ internal partial class Module1
 			{
 				Cleanup(self, null);
 			}
-			auv(GetMessage((da*)self), null);
+			auv(GetMessage((MessageHandle*)self), null);
 		}
 	}
 
 	internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* self)
 	{
-		ConstructMessageHandle((da*)self);
+		ConstructMessageHandle((MessageHandle*)self);
 		return self;
 	}
 
 	internal static unsafe void DestroyLanguageSupport(LanguageSupport* self)
 	{
-		DestroyMessageHandle((da*)self);
+		DestroyMessageHandle((MessageHandle*)self);
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe da* ConstructMessageHandle(da* self)
+	internal static unsafe MessageHandle* ConstructMessageHandle(MessageHandle* self)
 	{
 		// This follows the same single-owner handle rules as the editor slot. Here the target is
 		// the current load-stage message string.
@@ -1661,7 +1661,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe void DestroyMessageHandle(da* self)
+	internal static unsafe void DestroyMessageHandle(MessageHandle* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1670,7 +1670,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe da* SetMessage(da* self, string message)
+	internal static unsafe MessageHandle* SetMessage(MessageHandle* self, string message)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -1678,7 +1678,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe string GetMessage(da* self)
+	internal static unsafe string GetMessage(MessageHandle* self)
 	{
 		nint pointer = new IntPtr(*(long*)self);
 		GCHandle handle = (GCHandle)pointer;

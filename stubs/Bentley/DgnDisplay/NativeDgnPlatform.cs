@@ -200,15 +200,15 @@ namespace b
     public struct bh { }
     public struct bi { }
     public struct bj { }
-    public struct bk { }
+    public struct FileReference { }
     public struct bl { }
-    public struct bm { }
+    public struct EditorHandle { }
     public struct bn { }
     public struct bo { }
     public struct bp { }
     public struct bq { }
     public struct bs { }
-    public struct da { }
+    public struct MessageHandle { }
 }
 
 public struct HWND__ { }
