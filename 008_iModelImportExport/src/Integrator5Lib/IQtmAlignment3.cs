@@ -19,6 +19,6 @@ namespace Integrator5Lib
         /// point.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void EnumAlignment([In] alignmentPointType __MIDL__IQtmAlignment0000, [In] bool footPrint, [Out, MarshalAs(UnmanagedType.Interface)] out IEnumUnknown horizontal, [Out, MarshalAs(UnmanagedType.Interface)] out IEnumUnknown vertical);
+        void EnumAlignment([In] alignmentPointType pointType, [In] bool footPrint, [Out, MarshalAs(UnmanagedType.Interface)] out IEnumUnknown horizontal, [Out, MarshalAs(UnmanagedType.Interface)] out IEnumUnknown vertical);
     }
 }

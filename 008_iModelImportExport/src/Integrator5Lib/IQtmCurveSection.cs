@@ -19,7 +19,7 @@ namespace Integrator5Lib
         /// The spiral argument chooses the entry or exit transition of the section.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void GetSpiral([In] spiralType __MIDL__IQtmCurveSection0000, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise);
+        void GetSpiral([In] spiralType whichSpiral, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise);
         [MethodImpl(MethodImplOptions.InternalCall)]
         void GetCurve(out double startX, out double startY, out double endX, out double endY, out double centreX, out double centreY, out double length, out double radius, out bool clockwise);
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -17,7 +17,7 @@ namespace Integrator5Lib
         [MethodImpl(MethodImplOptions.InternalCall)]
         new void GetSectionStations(out double staStart, out double staLen, out double staHeight, out double landheight);
         [MethodImpl(MethodImplOptions.InternalCall)]
-        new void GetSpiral([In] spiralType __MIDL__IQtmCurveSection0000, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise);
+        new void GetSpiral([In] spiralType whichSpiral, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise);
         [MethodImpl(MethodImplOptions.InternalCall)]
         new void GetCurve(out double startX, out double startY, out double endX, out double endY, out double centreX, out double centreY, out double length, out double radius, out bool clockwise);
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -27,7 +27,7 @@ namespace Integrator5Lib
         [MethodImpl(MethodImplOptions.InternalCall)]
         new void GetVerticalCurveStartEnd(out double sstart, out double zstart, out double send, out double zend);
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void GetSpiralIP([In] spiralType __MIDL__IQtmTransitionDetail0000, out double x, out double y, out double z);
+        void GetSpiralIP([In] spiralType whichSpiral, out double x, out double y, out double z);
         /// <summary>
         /// Bearings are in radians, measured from the given origin direction and turning in the
         /// given sense.

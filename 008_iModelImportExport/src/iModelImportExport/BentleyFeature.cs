@@ -118,15 +118,15 @@ namespace iModelImportExport
         public void GetShellItems(out COMInterfaces.IEnumUnknown shellItems)
         {
             // Pad out the shell items just to present the UI a little bit more prettily.
-            EnumUnknownList<Object> shellitems = new EnumUnknownList<object>();
-            shellItems = (COMInterfaces.IEnumUnknown)shellitems;
+            EnumUnknownList<Object> items = new EnumUnknownList<object>();
+            shellItems = items;
             // Throws if the CLSID is not registered.
             Object o = Activator.CreateInstance(System.Type.GetTypeFromCLSID(
                 new Guid("{D786D161-07C8-4F78-8288-0EFAEE207BA9}"), true));
 
             if (null != o)
             {
-                shellitems.Add(o);
+                items.Add(o);
             }
         }
         #endregion

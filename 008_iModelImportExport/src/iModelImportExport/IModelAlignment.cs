@@ -63,10 +63,10 @@ namespace iModelImportExport
         /// </summary>
         public void ParseGeometry(importerImpl parent)
         {
-            IGeometry surfaceGeometry = instance["Geometry"].NativeValue as IGeometry;
+            IGeometry horizontalGeometry = instance["Geometry"].NativeValue as IGeometry;
             try
             {
-                m_hips = parent.PopulateHorizontalAlignmentGeometry(surfaceGeometry);
+                m_hips = parent.PopulateHorizontalAlignmentGeometry(horizontalGeometry);
             }
             catch (UnsupportedDataException e)
             {
@@ -77,15 +77,15 @@ namespace iModelImportExport
 
             // Uses the active profile if there is one, otherwise the first alternate. With
             // neither, Vips stays null.
-            IModelProfile hImportProfile = this.ActiveProfile;
-            if (hImportProfile == null && this.AlternateProfiles.Count > 0)
+            IModelProfile profile = this.ActiveProfile;
+            if (profile == null && this.AlternateProfiles.Count > 0)
             {
-                hImportProfile = this.AlternateProfiles.First();
+                profile = this.AlternateProfiles.First();
             }
 
-            if (hImportProfile != null)
+            if (profile != null)
             {
-                IGeometry vertGeom = hImportProfile.instance["Geometry"].NativeValue as IGeometry;
+                IGeometry vertGeom = profile.instance["Geometry"].NativeValue as IGeometry;
                 try
                 {
                     m_vips = parent.PopulateVerticalAlignmentGeometry(vertGeom);

@@ -59,7 +59,7 @@ namespace iModelImportExport
             throw new System.NotImplementedException();
         }
 
-        public void GetSpiral(spiralType __MIDL__IQtmCurveSection0000, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise)
+        public void GetSpiral(spiralType whichSpiral, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise)
         {
             throw new System.NotImplementedException();
         }

@@ -45,14 +45,14 @@ namespace iModelImportExport
         public DRay3d GetExitRay()
         {
             DVector3d transitionOrientation;
-            DVector3d ignored;
-            DPoint3d ignored2;
-            ((PlacementZX)m_geom.GetPlacement()).GetOriginZX(out ignored2, out ignored, out transitionOrientation);
+            DVector3d zAxis;
+            DPoint3d origin;
+            ((PlacementZX)m_geom.GetPlacement()).GetOriginZX(out origin, out zAxis, out transitionOrientation);
 
             Angle sweep = m_geom.GetEndBearing();
             // The sweep sign comes from the placement's second axis. A negative z flips it, unlike
             // GetSweepAngle, which uses m_clockwise.
-            if (ignored.z < 0)
+            if (zAxis.z < 0)
             {
                 sweep *= -1;
             }

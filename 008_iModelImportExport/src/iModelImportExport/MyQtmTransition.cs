@@ -47,10 +47,10 @@ namespace iModelImportExport
         /// radius or back, and the turn. Its end coordinates depend on the tangents, which a transition does
         /// not hold, so they are NaN.
         /// </summary>
-        public void GetSpiral(spiralType __MIDL__IQtmCurveSection0000, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise)
+        public void GetSpiral(spiralType whichSpiral, out double startX, out double startY, out double endX, out double endY, out double length, out double radiusStart, out double radiusEnd, out bool clockwise)
         {
             startX = startY = endX = endY = double.NaN;
-            if (__MIDL__IQtmCurveSection0000 == spiralType.@in)
+            if (whichSpiral == spiralType.@in)
             {
                 length = m_entrySpiralLength;
                 radiusStart = 0.0;
@@ -96,7 +96,7 @@ namespace iModelImportExport
             throw new System.NotImplementedException();
         }
 
-        public void GetSpiralIP(spiralType __MIDL__IQtmTransitionDetail0000, out double x, out double y, out double z)
+        public void GetSpiralIP(spiralType whichSpiral, out double x, out double y, out double z)
         {
             throw new System.NotImplementedException();
         }

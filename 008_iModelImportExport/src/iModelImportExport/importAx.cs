@@ -40,7 +40,7 @@ namespace iModelImportExport
         {
             descriptiveName = StringTable.IModelImportExport_DataTypeName;
         }
-        public void Set(string __MIDL__IQtmName0001)
+        public void Set(string descriptiveName)
         {
             throw new COMException("Setting the name is not supported.", unchecked((int)0x80004001));
         }

@@ -414,12 +414,12 @@ namespace iModelImportExport
 
                 // One counter is passed by ref to every FixName call, so its value carries over
                 // from one alignment to the next rather than restarting at zero.
-                int littleCount = 0;
+                int unnamedCount = 0;
                 foreach (IModelAlignment alignment in alignments.Values)
                 {
                     // Only alignments are parsed here; LinearEntity3d entries get no geometry.
                     alignment.ParseGeometry(this);
-                    alignment.FixName(ref littleCount);
+                    alignment.FixName(ref unnamedCount);
                 }
 
                 // Results are published only after every alignment has parsed. A throw anywhere
