@@ -99,7 +99,7 @@ internal partial class Module1
 	[DllImport("ustation.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "dgnTextEditorHost_destroy")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void aqp(Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost* p0);
+	public static extern unsafe void dgnTextEditorHost_destroy(Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost* p0);
 
 	[DllImport("ustation.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -1207,7 +1207,7 @@ internal partial class Module1
 	internal static unsafe void DestroyFullTextEditorHost(IFullDgnTextEditorHost* self)
 	{
 		// Destroying the full editor host goes through the base text-editor host teardown.
-		aqp((Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost*)self);
+		dgnTextEditorHost_destroy((Bentley.DgnPlatform.TextEditor.IDgnTextEditorHost*)self);
 	}
 
 	internal static unsafe void DestroyTextStyleCollection(TextStyleCollection* self)
@@ -1596,7 +1596,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void Initialize(LanguageSupport* self)
 	{
-		bool flag = false;
+		bool referenceAdded = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -1611,11 +1611,11 @@ internal partial class Module1
 			finally
 			{
 				// The increment happens inside a finally block so it cannot be cut off halfway by
-				// an asynchronous abort. The flag is set in that same block, so it is true exactly
+				// an asynchronous abort. referenceAdded is set in that same block, so it is true exactly
 				// when the count was raised. The catch handlers rely on this to undo the increment
 				// only when it actually happened.
 				Interlocked.Increment(ref loadedDomainCount);
-				flag = true;
+				referenceAdded = true;
 			}
 			// Any exception from RunStartupSteps is caught below. Cleanup runs first to balance the reference
 			// count, and then the failure is reported together with the stored message.
@@ -1623,7 +1623,7 @@ internal partial class Module1
 		}
 		catch (Exception fault)
 		{
-			if (flag)
+			if (referenceAdded)
 			{
 				Cleanup(self, fault);
 			}
@@ -1631,7 +1631,7 @@ internal partial class Module1
 		}
 		catch
 		{
-			if (flag)
+			if (referenceAdded)
 			{
 				Cleanup(self, null);
 			}
@@ -1754,11 +1754,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe int _initatexit_m()
 	{
-		bool expected = true;
 		int result = 0;
 		// This returns 0 when no domain reference could be taken. In that case the exit list stays
 		// unallocated.
-		if (TryAddDomainReference() == expected)
+		if (TryAddDomainReference())
 		{
 			// 256 bytes gives room for 32 eight-byte function pointers, which matches the capacity
 			// of 32 stored next to it. The list starts empty, with begin equal to end.
@@ -1776,10 +1775,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe int _initatexit_app_domain()
 	{
-		bool expected = true;
 		// Unlike _initatexit_m, this returns 1 even when no domain reference was obtained. In that
 		// case the exit-list fields are left as they were.
-		if (TryAddDomainReference() == expected)
+		if (TryAddDomainReference())
 		{
 			IntPtr block = Marshal.AllocHGlobal(256);
 			__onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(block.ToPointer());

@@ -375,13 +375,13 @@ namespace Bentley.DgnPlatform
 		/// Sends an DrawDecoration event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The viewport being decorated.</param>
-		protected void raise_DrawVPHostDecoration(Bentley.DgnPlatformNET.Viewport value0)
+		/// <param name="sender">The viewport being decorated.</param>
+		protected void raise_DrawVPHostDecoration(Bentley.DgnPlatformNET.Viewport sender)
 		{
 			var handler = this.DrawVPHostDecoration;
 			if (null != handler)
 			{
-				handler(value0);
+				handler(sender);
 			}
 		}
 

@@ -236,11 +236,11 @@ public partial class NamedViewPanel : System.Windows.Forms.Panel, Bentley.UI.Con
     #region EVENTS
     // provide an event for external modules
     public event System.EventHandler<NamedViewEventArgs> NamedViewApplied;
-    protected void raise_NamedViewApplied(object value0, NamedViewEventArgs value1)
+    protected void raise_NamedViewApplied(object sender, NamedViewEventArgs args)
     {
         // Copied to a local so the null check and the call see the same handler list.
         System.EventHandler<NamedViewEventArgs> handler = NamedViewApplied;
-        if (null != handler) handler(value0, value1);
+        if (null != handler) handler(sender, args);
     }
 #endregion
 

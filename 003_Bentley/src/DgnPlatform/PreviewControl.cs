@@ -109,10 +109,9 @@ namespace Bentley.DgnPlatform
 		private unsafe System.Windows.Interop.HwndHost CreateHost(DgnModel* rootModel)
 		{
 			System.Windows.Rect rect = new System.Windows.Rect(0, 0, 0, 0);
-			var tmpM_VpHost = this.m_vpHost;
-			if (null != tmpM_VpHost)
+			if (null != this.m_vpHost)
 			{
-				return tmpM_VpHost;
+				return this.m_vpHost;
 			}
 			this.m_vpHost = new ElementPreviewHost(rootModel, rect);
 			m_vpHost.AfterSizeChanged += new System.EventHandler(this.OnViewportAfterSizeChanged);
@@ -137,12 +136,12 @@ namespace Bentley.DgnPlatform
 			raise_OnFitView(this, args);
 		}
 
-		protected virtual void OnViewportAfterSizeChanged(object A_0, System.EventArgs A_1)
+		protected virtual void OnViewportAfterSizeChanged(object sender, System.EventArgs args)
 		{
 			m_vpHost.UpdateViewPortOnSizeChange();
 		}
 
-		protected virtual void OnViewportMouseWheel(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseWheelEventArgs args)
+		protected virtual void OnViewportMouseWheel(object sender, Bentley.DgnPlatform.TextEditor.ViewportHostMouseWheelEventArgs args)
 		{
 			if (this.PreviewControlOptions.IsZoomAllowed)
 			{
@@ -152,7 +151,7 @@ namespace Bentley.DgnPlatform
 			}
 		}
 
-		protected virtual void OnViewportDoubleClick(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		protected virtual void OnViewportDoubleClick(object sender, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
 		{
 			if (this.PreviewControlOptions.IsFitAllowed &&
 				Bentley.DgnPlatform.TextEditor.ViewportHostMouseButton.Left == args.GetButton())
@@ -162,7 +161,7 @@ namespace Bentley.DgnPlatform
 			}
 		}
 
-		protected virtual void OnViewportMiddleButton(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		protected virtual void OnViewportMiddleButton(object sender, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
 		{
 			if (this.PreviewControlOptions.IsPanAllowed)
 			{
@@ -543,14 +542,14 @@ namespace Bentley.DgnPlatform
 		/// Sends an OnDataButton event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The source of the event.</param>
-		/// <param name="value1">An PreviewControlDataButtonEventArgs that contains the event data.</param>
-		protected void raise_OnDataButton(object value0, PreviewControlDataButtonEventArgs value1)
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="args">An PreviewControlDataButtonEventArgs that contains the event data.</param>
+		protected void raise_OnDataButton(object sender, PreviewControlDataButtonEventArgs args)
 		{
 			var handler = this.OnDataButton;
 			if (null != handler)
 			{
-				handler(value0, value1);
+				handler(sender, args);
 			}
 		}
 
@@ -563,13 +562,13 @@ namespace Bentley.DgnPlatform
 		/// Sends a DrawDecoration event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The viewport being decorated.</param>
-		protected void raise_DrawDecoration(Bentley.DgnPlatformNET.Viewport value0)
+		/// <param name="sender">The viewport being decorated.</param>
+		protected void raise_DrawDecoration(Bentley.DgnPlatformNET.Viewport sender)
 		{
 			var handler = this.DrawDecoration;
 			if (null != handler)
 			{
-				handler(value0);
+				handler(sender);
 			}
 		}
 
@@ -582,14 +581,14 @@ namespace Bentley.DgnPlatform
 		/// Sends an OnFitView event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The source of the event.</param>
-		/// <param name="value1">A FitViewEventArgs that contains the event data.</param>
-		protected void raise_OnFitView(object value0, FitViewEventArgs value1)
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="args">A FitViewEventArgs that contains the event data.</param>
+		protected void raise_OnFitView(object sender, FitViewEventArgs args)
 		{
 			var handler = this.OnFitView;
 			if (null != handler)
 			{
-				handler(value0, value1);
+				handler(sender, args);
 			}
 		}
 
@@ -602,14 +601,14 @@ namespace Bentley.DgnPlatform
 		/// Sends an OnZoom event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The source of the event.</param>
-		/// <param name="value1">An PreviewControlZoomEventArgs that contains the event data.</param>
-		protected void raise_OnZoom(object value0, PreviewControlZoomEventArgs value1)
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="args">An PreviewControlZoomEventArgs that contains the event data.</param>
+		protected void raise_OnZoom(object sender, PreviewControlZoomEventArgs args)
 		{
 			var handler = this.OnZoom;
 			if (null != handler)
 			{
-				handler(value0, value1);
+				handler(sender, args);
 			}
 		}
 
@@ -622,14 +621,14 @@ namespace Bentley.DgnPlatform
 		/// Sends an OnPan event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The source of the event.</param>
-		/// <param name="value1">An PreviewControlPanEventArgs that contains the event data.</param>
-		protected void raise_OnPan(object value0, PreviewControlPanEventArgs value1)
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="args">An PreviewControlPanEventArgs that contains the event data.</param>
+		protected void raise_OnPan(object sender, PreviewControlPanEventArgs args)
 		{
 			var handler = this.OnPan;
 			if (null != handler)
 			{
-				handler(value0, value1);
+				handler(sender, args);
 			}
 		}
 
@@ -642,14 +641,14 @@ namespace Bentley.DgnPlatform
 		/// Sends an OnDisplayModeChanged event to all event handler functions that have been registered
 		/// with this event via the meta-operation +=
 		/// </summary>
-		/// <param name="value0">The source of the event.</param>
-		/// <param name="value1">The new display mode.</param>
-		protected void raise_OnDisplayModeChanged(object value0, System.Enum value1)
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="args">The new display mode.</param>
+		protected void raise_OnDisplayModeChanged(object sender, System.Enum args)
 		{
 			var handler = this.OnDisplayModeChanged;
 			if (null != handler)
 			{
-				handler(value0, value1);
+				handler(sender, args);
 			}
 		}
 
@@ -691,7 +690,7 @@ namespace Bentley.DgnPlatform
 		/// <summary>
 		/// A left click is a data point, unless it ends a pan.
 		/// </summary>
-		protected virtual void OnViewportMouseClick(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		protected virtual void OnViewportMouseClick(object sender, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
 		{
 			if (Bentley.DgnPlatform.TextEditor.ViewportHostMouseButton.Left != args.GetButton())
 			{
@@ -717,7 +716,7 @@ namespace Bentley.DgnPlatform
 		/// <summary>
 		/// While a pan is under way, the view follows the pointer.
 		/// </summary>
-		protected virtual void OnViewportMouseMove(object __unnamed000, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
+		protected virtual void OnViewportMouseMove(object sender, Bentley.DgnPlatform.TextEditor.ViewportHostMouseEventArgs args)
 		{
 			if (m_vpHost.IsPanToolActive() && m_vpHost.GetPanStarted())
 			{

@@ -18,7 +18,7 @@ namespace Bentley.DgnPlatform.TextEditor
         private BasicRgbPicker m_colorPicker;
 
         public virtual event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        protected virtual void raise_PropertyChanged(object value0, System.ComponentModel.PropertyChangedEventArgs value1) { System.ComponentModel.PropertyChangedEventHandler handler = PropertyChanged; if (handler != null) handler(value0, value1); }
+        protected virtual void raise_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs args) { System.ComponentModel.PropertyChangedEventHandler handler = PropertyChanged; if (handler != null) handler(sender, args); }
 
         public virtual DgnColor TextColor
             {
@@ -57,7 +57,7 @@ namespace Bentley.DgnPlatform.TextEditor
             m_colorPicker.ContrastColor = color;
             }
 
-        public virtual void SetSelectedColor (UInt32 A_0)
+        public virtual void SetSelectedColor (UInt32 colorIndex)
             {
             }
 

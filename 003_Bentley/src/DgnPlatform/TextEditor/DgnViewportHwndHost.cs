@@ -140,26 +140,26 @@ namespace Bentley.DgnPlatform.TextEditor
             add
             {
                 var eventHandler = m_afterSizeChanged;
-                EventHandler eventHandler2;
+                EventHandler oldValue;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    var value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, value2, eventHandler2);
-                } while (eventHandler != eventHandler2);
+                    oldValue = eventHandler;
+                    var newValue = (EventHandler)Delegate.Combine(oldValue, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, newValue, oldValue);
+                } while (eventHandler != oldValue);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 var eventHandler = m_afterSizeChanged;
-                EventHandler eventHandler2;
+                EventHandler oldValue;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    var value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, value2, eventHandler2);
+                    oldValue = eventHandler;
+                    var newValue = (EventHandler)Delegate.Remove(oldValue, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_afterSizeChanged, newValue, oldValue);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != oldValue);
             }
         }
 
@@ -168,12 +168,12 @@ namespace Bentley.DgnPlatform.TextEditor
         /// cannot null it between the check and the call. All raise_ methods below follow the same
         /// pattern.
         /// </summary>
-        protected void raise_AfterSizeChanged(object value0, EventArgs value1)
+        protected void raise_AfterSizeChanged(object sender, EventArgs args)
         {
             var eventHandler = m_afterSizeChanged;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -191,8 +191,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, newValue, viewportHostMouseEventHandler);
                 }
                 while (eventHandler != viewportHostMouseEventHandler);
             }
@@ -204,19 +204,19 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseClick, newValue, viewportHostMouseEventHandler);
                 }
                 while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseClick(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseClick(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseClick;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -230,8 +230,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -242,18 +242,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMove, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseMove(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseMove(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseMove;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -267,8 +267,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseWheelEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseWheelEventHandler)Delegate.Combine(viewportHostMouseWheelEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, value2, viewportHostMouseWheelEventHandler);
+                    var newValue = (ViewportHostMouseWheelEventHandler)Delegate.Combine(viewportHostMouseWheelEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, newValue, viewportHostMouseWheelEventHandler);
                 } while (eventHandler != viewportHostMouseWheelEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -279,18 +279,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseWheelEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseWheelEventHandler)Delegate.Remove(viewportHostMouseWheelEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, value2, viewportHostMouseWheelEventHandler);
+                    var newValue = (ViewportHostMouseWheelEventHandler)Delegate.Remove(viewportHostMouseWheelEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseWheel, newValue, viewportHostMouseWheelEventHandler);
                 } while (eventHandler != viewportHostMouseWheelEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseWheel(object value0, ViewportHostMouseWheelEventArgs value1)
+        private protected void raise_ViewportMouseWheel(object sender, ViewportHostMouseWheelEventArgs args)
         {
             var eventHandler = m_viewportMouseWheel;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -304,8 +304,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -316,18 +316,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragEnter, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
         }
 
-        private protected void raise_ViewportDragEnter(object value0, ViewportHostDragDropEventArgs value1)
+        private protected void raise_ViewportDragEnter(object sender, ViewportHostDragDropEventArgs args)
         {
             var eventHandler = m_viewportDragEnter;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -341,8 +341,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -353,18 +353,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragOver, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
         }
 
-        private protected void raise_ViewportDragOver(object value0, ViewportHostDragDropEventArgs value1)
+        private protected void raise_ViewportDragOver(object sender, ViewportHostDragDropEventArgs args)
         {
             var eventHandler = m_viewportDragOver;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -378,8 +378,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -390,18 +390,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseLeftButtonClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseLeftButtonClick(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseLeftButtonClick(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseLeftButtonClick;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -415,8 +415,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -427,18 +427,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseMiddleButtonPress, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseMiddleButtonPress(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseMiddleButtonPress(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseMiddleButtonPress;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -452,8 +452,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -464,18 +464,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseRightButtonClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseRightButtonClick(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseRightButtonClick(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseRightButtonClick;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -489,8 +489,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Combine(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -501,18 +501,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostMouseEventHandler = eventHandler;
-                    var value2 = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, value2, viewportHostMouseEventHandler);
+                    var newValue = (ViewportHostMouseEventHandler)Delegate.Remove(viewportHostMouseEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportMouseDoubleClick, newValue, viewportHostMouseEventHandler);
                 } while (eventHandler != viewportHostMouseEventHandler);
             }
         }
 
-        private protected void raise_ViewportMouseDoubleClick(object value0, ViewportHostMouseEventArgs value1)
+        private protected void raise_ViewportMouseDoubleClick(object sender, ViewportHostMouseEventArgs args)
         {
             var eventHandler = m_viewportMouseDoubleClick;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -526,35 +526,35 @@ namespace Bentley.DgnPlatform.TextEditor
             add
             {
                 var eventHandler = m_viewportDragLeave;
-                EventHandler eventHandler2;
+                EventHandler oldValue;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    var value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, value2, eventHandler2);
-                } while (eventHandler != eventHandler2);
+                    oldValue = eventHandler;
+                    var newValue = (EventHandler)Delegate.Combine(oldValue, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, newValue, oldValue);
+                } while (eventHandler != oldValue);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 var eventHandler = m_viewportDragLeave;
-                EventHandler eventHandler2;
+                EventHandler oldValue;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    var value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, value2, eventHandler2);
+                    oldValue = eventHandler;
+                    var newValue = (EventHandler)Delegate.Remove(oldValue, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDragLeave, newValue, oldValue);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != oldValue);
             }
         }
 
-        protected void raise_ViewportDragLeave(object value0, EventArgs value1)
+        protected void raise_ViewportDragLeave(object sender, EventArgs args)
         {
             var eventHandler = m_viewportDragLeave;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -568,8 +568,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Combine(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -580,18 +580,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostDragDropEventHandler = eventHandler;
-                    var value2 = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, value2, viewportHostDragDropEventHandler);
+                    var newValue = (ViewportHostDragDropEventHandler)Delegate.Remove(viewportHostDragDropEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportDrop, newValue, viewportHostDragDropEventHandler);
                 } while (eventHandler != viewportHostDragDropEventHandler);
             }
         }
 
-        private protected void raise_ViewportDrop(object value0, ViewportHostDragDropEventArgs value1)
+        private protected void raise_ViewportDrop(object sender, ViewportHostDragDropEventArgs args)
         {
             var eventHandler = m_viewportDrop;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 

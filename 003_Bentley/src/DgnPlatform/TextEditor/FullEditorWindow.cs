@@ -77,10 +77,10 @@ namespace Bentley.DgnPlatform.TextEditor
             }
         }
 
-        protected sealed override unsafe void SetInsertCaret(Caret* A_0)
+        protected sealed override unsafe void SetInsertCaret(Caret* caret)
         {
             if (m_FullEditorUserControl != null)
-                m_FullEditorUserControl.SetInsertCaret(A_0);
+                m_FullEditorUserControl.SetInsertCaret(caret);
         }
 
         public sealed override void OnAvailableTextStylesChanged()
@@ -95,10 +95,10 @@ namespace Bentley.DgnPlatform.TextEditor
                 m_FullEditorUserControl.OnTextBlockContentChanged();
         }
 
-        public sealed override unsafe void SetTextBlock(TextBlock* A_0)
+        public sealed override unsafe void SetTextBlock(TextBlock* textBlock)
         {
             if (m_FullEditorUserControl != null)
-                m_FullEditorUserControl.SetTextBlock(A_0);
+                m_FullEditorUserControl.SetTextBlock(textBlock);
         }
 
         public sealed override void RefreshTextLevel()
@@ -107,16 +107,16 @@ namespace Bentley.DgnPlatform.TextEditor
                 m_FullEditorUserControl.RefreshTextLevel();
         }
 
-        public sealed override unsafe void SetRestrictions(ITextEditRestrictions* A_0)
+        public sealed override unsafe void SetRestrictions(ITextEditRestrictions* editRestrictions)
         {
             if (m_FullEditorUserControl != null)
-                m_FullEditorUserControl.SetRestrictions(A_0);
+                m_FullEditorUserControl.SetRestrictions(editRestrictions);
         }
 
-        public unsafe void SetHost(IFullDgnTextEditorHost* A_0)
+        public unsafe void SetHost(IFullDgnTextEditorHost* host)
         {
             if (m_FullEditorUserControl != null)
-                m_FullEditorUserControl.SetHost(A_0);
+                m_FullEditorUserControl.SetHost(host);
         }
 
         public void _OnEditorTargetChanged()
@@ -193,10 +193,10 @@ namespace Bentley.DgnPlatform.TextEditor
                 m_FullEditorUserControl.SaveTextFavorite(text);
         }
 
-        public void PopulateAvailableFonts(IList<DgnFontHolder> A_0)
+        public void PopulateAvailableFonts(IList<DgnFontHolder> fonts)
         {
             if (m_FullEditorUserControl != null)
-                m_FullEditorUserControl.PopulateAvailableFonts(A_0);
+                m_FullEditorUserControl.PopulateAvailableFonts(fonts);
         }
 
         #region implement ISymbolSelectorHost
@@ -233,10 +233,10 @@ namespace Bentley.DgnPlatform.TextEditor
         /// <summary>
         /// With no control, the spell checker reports ERROR and is not initialised.
         /// </summary>
-        public unsafe BentleyStatus InitSpellCheckEngine(DgnSpellChecker* A_0)
+        public unsafe BentleyStatus InitSpellCheckEngine(DgnSpellChecker* spellEngine)
         {
             if (m_FullEditorUserControl != null)
-                return m_FullEditorUserControl.InitSpellCheckEngine(A_0);
+                return m_FullEditorUserControl.InitSpellCheckEngine(spellEngine);
 
             return BentleyStatus.ERROR;
         }

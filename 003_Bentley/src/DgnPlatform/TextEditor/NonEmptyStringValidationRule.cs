@@ -13,7 +13,7 @@ namespace Bentley.DgnPlatform.TextEditor
         public NonEmptyStringValidationRule ()
             { }
 
-        public sealed override ValidationResult Validate (object value, System.Globalization.CultureInfo __unnamed001)
+        public sealed override ValidationResult Validate (object value, System.Globalization.CultureInfo culture)
             {
             // Null and any value whose ToString gives an empty string both fail; whitespace-only
             // text passes.

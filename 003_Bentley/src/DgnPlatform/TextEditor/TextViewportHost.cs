@@ -56,8 +56,8 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostContextMenuEventHandler = eventHandler;
-                    var value2 = (ViewportHostContextMenuEventHandler)Delegate.Combine(viewportHostContextMenuEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportContextMenuRequested, value2, viewportHostContextMenuEventHandler);
+                    var newValue = (ViewportHostContextMenuEventHandler)Delegate.Combine(viewportHostContextMenuEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportContextMenuRequested, newValue, viewportHostContextMenuEventHandler);
                 } while (eventHandler != viewportHostContextMenuEventHandler);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -68,18 +68,18 @@ namespace Bentley.DgnPlatform.TextEditor
                 do
                 {
                     viewportHostContextMenuEventHandler = eventHandler;
-                    var value2 = (ViewportHostContextMenuEventHandler)Delegate.Remove(viewportHostContextMenuEventHandler, value);
-                    eventHandler = Interlocked.CompareExchange(ref m_viewportContextMenuRequested, value2, viewportHostContextMenuEventHandler);
+                    var newValue = (ViewportHostContextMenuEventHandler)Delegate.Remove(viewportHostContextMenuEventHandler, value);
+                    eventHandler = Interlocked.CompareExchange(ref m_viewportContextMenuRequested, newValue, viewportHostContextMenuEventHandler);
                 } while (eventHandler != viewportHostContextMenuEventHandler);
             }
         }
 
-        protected void raise_ViewportContextMenuRequested(object value0, ViewportHostContextMenuEventArgs value1)
+        protected void raise_ViewportContextMenuRequested(object sender, ViewportHostContextMenuEventArgs args)
         {
             var eventHandler = m_viewportContextMenuRequested;
             if (eventHandler != null)
             {
-                eventHandler(value0, value1);
+                eventHandler(sender, args);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Bentley.DgnPlatform.TextEditor
         /// accepted.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        unsafe bool IKeyboardInputSink.TabInto(TraversalRequest A_0)
+        unsafe bool IKeyboardInputSink.TabInto(TraversalRequest request)
         {
             Focus();
             Module1.SetFocus(m_hostWindowHwnd);
@@ -301,23 +301,23 @@ namespace Bentley.DgnPlatform.TextEditor
         }
 
         /// <summary>   Sets the horizontal scroll value. </summary>
-        /// <param name="A_0"> The horizontal scroll value. </param>
-        public unsafe void SetHScrollValue(double A_0)
+        /// <param name="value"> The horizontal scroll value. </param>
+        public unsafe void SetHScrollValue(double value)
         {
             // Scrolling moves the caret on screen, so the IME window is moved again to the caret
             // the viewport now reports.
-            Module1.ebe(m_viewport, A_0);
+            Module1.ebe(m_viewport, value);
             UpdateImeWindowPosition(Module1.dre(m_viewport));
             GC.KeepAlive(this);
         }
 
         /// <summary>   Sets the vertical scroll value. </summary>
-        /// <param name="A_0"> The vertical scroll value. </param>
-        public unsafe void SetVScrollValue(double A_0)
+        /// <param name="value"> The vertical scroll value. </param>
+        public unsafe void SetVScrollValue(double value)
         {
             // Same as the horizontal case: the IME window follows the caret after the vertical
             // scroll changes.
-            Module1.ebf(m_viewport, A_0);
+            Module1.ebf(m_viewport, value);
             UpdateImeWindowPosition(Module1.dre(m_viewport));
             GC.KeepAlive(this);
         }

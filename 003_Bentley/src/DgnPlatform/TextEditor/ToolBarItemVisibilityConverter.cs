@@ -30,7 +30,7 @@ namespace Bentley.DgnPlatform.TextEditor
         /// Value must be an IDictionary of item key to visibility flag; any other type makes the
         /// cast throw.
         /// </summary>
-        public object Convert (object value, Type __unnamed001, object __unnamed002, CultureInfo __unnamed003)
+        public object Convert (object value, Type targetType, object parameter, CultureInfo culture)
             {
             IDictionary<string, bool> toolBarItemVisibility = (IDictionary<string, bool>) value;
             string key = FullEditorPreferences.GetToolBarItemKey (m_owner);
@@ -46,7 +46,7 @@ namespace Bentley.DgnPlatform.TextEditor
         /// <summary>
         /// Display-only converter; ConvertBack asserts in debug builds and returns null.
         /// </summary>
-        public object ConvertBack (object value, Type __unnamed001, object __unnamed002, CultureInfo __unnamed003)
+        public object ConvertBack (object value, Type targetType, object parameter, CultureInfo culture)
             {
             Debug.Assert (false, "ToolBarItemVisibilityConverter cannot ConvertBack.");
             return null;
