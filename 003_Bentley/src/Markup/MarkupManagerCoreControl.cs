@@ -1023,14 +1023,14 @@ namespace Bentley.Markup
             if (null == m_showHideMarkupColumnsControl)
                 return;
 
-            ICustomColumnsController params_Controller = m_controller as ICustomColumnsController;
-            if (null == params_Controller)
+            ICustomColumnsController columnsController = m_controller as ICustomColumnsController;
+            if (null == columnsController)
                 return;
 
             // The column dialog gets the list's current view-all state. Columns may change, so
             // sorting is rebuilt afterwards.
             m_showHideMarkupColumnsControl.ViewAllMode = this.markupListView.ViewAll;
-            params_Controller.ShowCustomColumnsForm(m_showHideMarkupColumnsControl);
+            columnsController.ShowCustomColumnsForm(m_showHideMarkupColumnsControl);
             InitializeListViewSortManager();
             }
 
@@ -1081,12 +1081,12 @@ namespace Bentley.Markup
             if (null == m_showHideCommentColumnsControl)
                 return;
 
-            ICustomColumnsController params_Controller = m_controller as ICustomColumnsController;
-            if (null == params_Controller)
+            ICustomColumnsController columnsController = m_controller as ICustomColumnsController;
+            if (null == columnsController)
                 return;
 
             m_showHideCommentColumnsControl.ViewAllMode = this.commentListView.ViewAll;
-            params_Controller.ShowCustomColumnsForm(m_showHideCommentColumnsControl);
+            columnsController.ShowCustomColumnsForm(m_showHideCommentColumnsControl);
 
             InitializeListViewSortManager();
            }
@@ -1571,47 +1571,47 @@ namespace Bentley.Markup
 
                         case ColumnId.User1:
                             {
-                            Control textBox;
+                            Control editor;
                             // A count of 0 means the property has no configured value list, so the
                             // free-text box is used instead of the combo.
                             if (0 >= this.PopulateMarkupConfigPropertyCombo(this.markupUser1ComboBox, MarkupECClassHelper.Property_Ext_User1, m_existingValue))
-                                textBox = markupUser1TextBox;
+                                editor = markupUser1TextBox;
                             else
-                                textBox = markupUser1ComboBox;
-                            markupListView.StartEditing(textBox, e.Item, e.SubItem);
+                                editor = markupUser1ComboBox;
+                            markupListView.StartEditing(editor, e.Item, e.SubItem);
                             break;
                             }
 
                         case ColumnId.User2:
                             {
-                            Control textBox;
+                            Control editor;
                             if (0 >= this.PopulateMarkupConfigPropertyCombo(this.markupUser2ComboBox, MarkupECClassHelper.Property_Ext_User2, m_existingValue))
-                                textBox = markupUser2TextBox;
+                                editor = markupUser2TextBox;
                             else
-                                textBox = markupUser2ComboBox;
-                            markupListView.StartEditing(textBox, e.Item, e.SubItem);
+                                editor = markupUser2ComboBox;
+                            markupListView.StartEditing(editor, e.Item, e.SubItem);
                             break;
                             }
 
 
                         case ColumnId.User3:
                             {
-                            Control textBox;
+                            Control editor;
                             if (0 >= this.PopulateMarkupConfigPropertyCombo(this.markupUser3ComboBox, MarkupECClassHelper.Property_Ext_User3, m_existingValue))
-                                textBox = markupUser3TextBox;
+                                editor = markupUser3TextBox;
                             else
-                                textBox = markupUser3ComboBox;
-                            markupListView.StartEditing(textBox, e.Item, e.SubItem);
+                                editor = markupUser3ComboBox;
+                            markupListView.StartEditing(editor, e.Item, e.SubItem);
                             break;
                             }
                         case ColumnId.User4:
                             {
-                            Control textBox;
+                            Control editor;
                             if (0 >= this.PopulateMarkupConfigPropertyCombo(this.markupUser4ComboBox, MarkupECClassHelper.Property_Ext_User4, m_existingValue))
-                                textBox = markupUser4TextBox;
+                                editor = markupUser4TextBox;
                             else
-                                textBox = markupUser4ComboBox;
-                            markupListView.StartEditing(textBox, e.Item, e.SubItem);
+                                editor = markupUser4ComboBox;
+                            markupListView.StartEditing(editor, e.Item, e.SubItem);
                             break;
                             }
                         }
@@ -2248,13 +2248,13 @@ namespace Bentley.Markup
             for (int j = 0; j < markupListView.Columns.Count - 1; j++)
                 item_strs.Add(String.Empty);
 
-            int itemIndex;
+            int descriptionIndex;
             ColumnId columnId;
 
             ListView.ColumnHeaderCollection columns = markupListView.Columns;
             // Indices are looked up by key on every call because columns can be reordered, shown
             // or hidden. Positions cannot be cached across calls.
-            columnId = ColumnId.Description; itemIndex = columns.IndexOfKey(columnId.ToString());
+            columnId = ColumnId.Description; descriptionIndex = columns.IndexOfKey(columnId.ToString());
             columnId = ColumnId.ReviewModel; int reviewModelIndex = columns.IndexOfKey(columnId.ToString());
             columnId = ColumnId.Creator; int createdByIndex = columns.IndexOfKey(columnId.ToString());
             columnId = ColumnId.CreateDate; int createdOnIndex = columns.IndexOfKey(columnId.ToString());
@@ -2277,7 +2277,7 @@ namespace Bentley.Markup
             // Pass to properties dialog
             string strDesc = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Description);
             string reviewModel = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_ReviewedModel);
-            string strPath2 = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_New_FileName);
+            string markupFilePath = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_New_FileName);
             string status = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Status);
             string priority = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Priority);
             string createdBy = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_CreatedBy);
@@ -2288,7 +2288,7 @@ namespace Bentley.Markup
             string createdOn = FormatDateTime(MarkupDataInstanceHelper.GetStringForDateECValue(markupDataInstance, MarkupECClassHelper.Property_CreatedOn), true, true);
             string dueDate = FormatDateTime(MarkupDataInstanceHelper.GetStringForDateECValue(markupDataInstance, MarkupECClassHelper.Property_Ext_DueDate), false, false);
             DPoint3d placemarkLocation = MarkupDataInstanceHelper.GetDPoint3dECValue(markupDataInstance, MarkupECClassHelper.Property_Ext_PlacemarkLocation);
-            string localePlacemarkLocation = m_controller.GetStringForPoint(placemarkLocation, strPath2, strName);
+            string localePlacemarkLocation = m_controller.GetStringForPoint(placemarkLocation, markupFilePath, strName);
             string strUser1 = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Ext_User1);
             string strUser2 = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Ext_User2);
             string strUser3 = MarkupDataInstanceHelper.GetStringECValue(markupDataInstance, MarkupECClassHelper.Property_Ext_User3);
@@ -2304,7 +2304,7 @@ namespace Bentley.Markup
                 string fileName = currentTag.Substring(currentTag.IndexOf(';') + 1);
                 fileName = fileName.Substring(0, fileName.IndexOf(';'));
 
-                if (fileName.Equals(strPath2, StringComparison.CurrentCultureIgnoreCase)
+                if (fileName.Equals(markupFilePath, StringComparison.CurrentCultureIgnoreCase)
                     && listItem.Text.Equals(strName))
                     {
                     if (currentMarkupKey.Equals(strName, StringComparison.CurrentCultureIgnoreCase))
@@ -2324,7 +2324,7 @@ namespace Bentley.Markup
             // Column 0 is the item's own Text (the markup name), so the sub-item text for column N
             // goes to slot N-1. Every column looked up above must exist in the list view.
             // IndexOfKey returns -1 for a missing key, and that would index slot -2.
-            item_strs[itemIndex - 1] = strDesc;
+            item_strs[descriptionIndex - 1] = strDesc;
             item_strs[reviewModelIndex - 1] = reviewModel;
             item_strs[createdByIndex - 1] = createdBy;
             item_strs[createdOnIndex - 1] = createdOn;
@@ -2334,7 +2334,7 @@ namespace Bentley.Markup
             item_strs[dueDateIndex - 1] = dueDate;
             item_strs[reviewedByIndex - 1] = reviewedBy;
             item_strs[approvedByIndex - 1] = approvedBy;
-            item_strs[fileNameIndex - 1] = strPath2.Substring(strPath2.LastIndexOf('\\') + 1);
+            item_strs[fileNameIndex - 1] = markupFilePath.Substring(markupFilePath.LastIndexOf('\\') + 1);
             item_strs[templateNameIndex - 1] = templateName;
             item_strs[placemarkLocationIndex - 1] = localePlacemarkLocation;
             item_strs[User1Index - 1] = strUser1;
@@ -2350,7 +2350,7 @@ namespace Bentley.Markup
             markupListViewItem.UseItemStyleForSubItems = true;
             // The tag written here is the format every parser in this class expects: name;markup
             // file;master file.
-            markupListViewItem.Tag = strName + ";" + strPath2 + ";" + strPath;
+            markupListViewItem.Tag = strName + ";" + markupFilePath + ";" + strPath;
             markupListViewItem.Text = strName;
             markupListViewItem.MarkupInstance = markupDataInstance;
 
@@ -2360,7 +2360,7 @@ namespace Bentley.Markup
                 {
                 // The attached image is only considered while no markup model is active.
                 // UpdateMarkupControls refreshes the images for all rows later.
-                if ((i == attachedIndex - 1) && !isMarkupModelActive && m_controller.IsMarkupAttached(strPath2, strName))
+                if ((i == attachedIndex - 1) && !isMarkupModelActive && m_controller.IsMarkupAttached(markupFilePath, strName))
                     imageIndex = 1;
 
 
@@ -2377,7 +2377,7 @@ namespace Bentley.Markup
             // previously remembered tag wins. Only one of the two rules applies per item.
             if (m_selectOpenMarkup && isMarkupModelActive)
                 {
-                if (m_controller.IsMarkupModelActive(strPath2, strName))
+                if (m_controller.IsMarkupModelActive(markupFilePath, strName))
                     {
                     m_lastSelectedMarkupId = markupListViewItem.Tag.ToString();
                     addedItem.Selected = true;
@@ -2455,10 +2455,10 @@ namespace Bentley.Markup
 
             ListViewItem listItem = new ListViewItem();
 
-            string str3 = strComment;
+            string displayText = strComment;
             // Line breaks and tabs are flattened so each comment stays on one row.
-            str3 = str3.Replace("\r\n", " ");               // Change returns to spaces
-            str3 = str3.Replace("\t", "  ");                // Change tab to double space
+            displayText = displayText.Replace("\r\n", " ");               // Change returns to spaces
+            displayText = displayText.Replace("\t", "  ");                // Change tab to double space
 
             ListView.ColumnHeaderCollection columns = commentListView.Columns;
             ColumnId columnId;
@@ -2466,7 +2466,7 @@ namespace Bentley.Markup
             columnId = ColumnId.CommentDate; int dateIndex = columns.IndexOfKey(columnId.ToString());
 
 
-            listItem.Text = str3;
+            listItem.Text = displayText;
             // Sub-items are added in the order of the Reviewer and CommentDate columns, so each
             // value lands under its header after columns are reordered.
             if (reviewerIndex > dateIndex)
@@ -2650,7 +2650,7 @@ namespace Bentley.Markup
                 }
 
             // Disable/enable comment and markup controls
-            bool attachMarkupSupported = m_controller.IsMarkupEditingAllowedOnActive();
+            bool editingAllowedOnActive = m_controller.IsMarkupEditingAllowedOnActive();
             bool readOnly = AreAnySelectedMarkupsInReadOnlyFile();
 
             int selectionsCount = markupListView.SelectedItems.Count;
@@ -2671,7 +2671,7 @@ namespace Bentley.Markup
                 selectedMarkupIsActive = m_controller.IsMarkupModelActive(fileName, markupName);              
                 }
 
-            newCommentButton.Enabled = attachMarkupSupported && (selectionsCount > 0) && !readOnly;
+            newCommentButton.Enabled = editingAllowedOnActive && (selectionsCount > 0) && !readOnly;
             // Opening is offered only for a single selection that is not already the active markup
             // model.
             markupOpenMenuItem.Enabled = (1 == selectionsCount) && (!selectedMarkupIsActive);
@@ -2681,7 +2681,7 @@ namespace Bentley.Markup
             // state also requires one selected, writable markup.
             markupRenameMenuItem.Visible = false;
             markupRenameMenuItem.Enabled = false;
-            if (attachMarkupSupported)
+            if (editingAllowedOnActive)
                 {
                 markupRenameMenuItem.Visible = true;
                 markupRenameMenuItem.Enabled = ((1 == selectionsCount) && !readOnly && AreSelectedMarkupsInActiveFile());

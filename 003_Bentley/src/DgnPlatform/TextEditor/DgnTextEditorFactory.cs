@@ -50,8 +50,7 @@ namespace Bentley.DgnPlatform.TextEditor
 
                 // The native owner HWND makes the WPF window stay above that window and minimize
                 // along with it.
-                System.IntPtr owner = new System.IntPtr(ownerHwnd.ToPointer());
-                helper.Owner = owner;
+                helper.Owner = ownerHwnd;
 
                 // The close handler lets the cached editor be dealt with once the window is
                 // closed.
@@ -86,9 +85,7 @@ namespace Bentley.DgnPlatform.TextEditor
             FullEditorWindow fullEditor                 = new FullEditorWindow(host, textBlock);
             System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(fullEditor);
    
-            System.IntPtr owner                         = new System.IntPtr(ownerHwnd.ToPointer());
-            
-            helper.Owner = owner;                       //   Handle == Owner As Far As This UI Is Concerned.
+            helper.Owner = ownerHwnd;                   //   Handle == Owner As Far As This UI Is Concerned.
 
             return fullEditor;
         }

@@ -146,7 +146,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 wordWrap.ToolTip = DgnDisplayUIStrings.ToolTip_Ruler_WordWrap;
                 // Maps InputDirection 0 and 1 to the horizontal handle style and 2 to the vertical
                 // style, so the word wrap handle restyles itself when the direction changes.
-                var directions = new int[] { 0, 1, 2 };
+                var directions = new int[] { (int)ReadingOrder.LeftToRight, (int)ReadingOrder.RightToLeft, (int)ReadingOrder.Vertical };
                 var styles = new Style[]
                  {
                     (Style)FindResource("EditorRulerHorizontalWWShapeStyle"),
@@ -696,9 +696,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 else
                     tickLen = 2.0;
 
-                // Compares raw values 0, 1 and 2, which must stay in step with the ReadingOrder
-                // cases used in measure and arrange.
-                if (0 == InputDirection)
+                if ((int)ReadingOrder.LeftToRight == InputDirection)
                     {
                     double tickPos = m_layoutData.m_rulerPositionPx.Left + m_layoutData.m_fontHeightPx * tickIndex;
                     double dispPos = tickPos - m_layoutData.m_scrollOffsetPx;
@@ -715,7 +713,7 @@ namespace Bentley.DgnPlatform.TextEditor
                     Point tickPoint0 = new Point(dispPos, tickLen2);
                     dc.DrawLine(m_rulerStrokePen, tickPoint0, tickPoint1);
                     }
-                else if (1 == InputDirection)
+                else if ((int)ReadingOrder.RightToLeft == InputDirection)
                     {
                     // Right-to-left ticks count leftwards from the right edge, and the scroll
                     // offset is added instead of subtracted, so the roles of the two edges in the
@@ -734,7 +732,7 @@ namespace Bentley.DgnPlatform.TextEditor
                     Point tickPoint0 = new Point(dispPos, tickLen2);
                     dc.DrawLine(m_rulerStrokePen, tickPoint0, tickPoint1);
                     }
-                else if (2 == InputDirection)
+                else if ((int)ReadingOrder.Vertical == InputDirection)
                     {
                     double tickPos = m_layoutData.m_rulerPositionPx.Top + m_layoutData.m_fontHeightPx * tickIndex;
                     double dispPos = tickPos - m_layoutData.m_scrollOffsetPx;

@@ -41,11 +41,11 @@ internal sealed class EscapeSequenceStringConverter : IValueConverter
             return DependencyProperty.UnsetValue;
             }
 
-        UInt32 unicodeHex = (UInt32) value;
+        UInt32 codePoint = (UInt32) value;
 
         // The "d4" format pads to at least four decimal digits but never truncates, so 65 gives
         // "\0065" and 12345 gives "\12345".
-        return "\\" + unicodeHex.ToString("d4");
+        return "\\" + codePoint.ToString("d4");
     }
 
     /// <summary>

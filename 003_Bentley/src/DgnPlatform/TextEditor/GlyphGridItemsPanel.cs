@@ -363,7 +363,7 @@ public sealed class GlyphGridItemsPanel : VirtualizingPanel, IScrollInfo
                 // The generator position is removed before the visual child, so both stay aligned
                 // at the same index.
                 generator.Remove(position, 1);
-                UIElement childToRemove = (UIElement) InternalChildren[childIndex];
+                UIElement childToRemove = InternalChildren[childIndex];
                 RemoveInternalChildRange(childIndex, 1);
                 IDisposable disposable = childToRemove as IDisposable;
                 if (disposable != null)
@@ -572,7 +572,7 @@ public sealed class GlyphGridItemsPanel : VirtualizingPanel, IScrollInfo
 
                     // Only scrolling is adjusted here; the selection change itself is handled when
                     // the key reaches the base ListBox.
-                    newSelectionOffset = (double)ChildSize * destSelectedRow;
+                    newSelectionOffset = ChildSize * destSelectedRow;
                     if (newSelectionOffset < m_offset.Y)
                     {
                         // Selected item is scrolled up: scroll it into view.
@@ -584,10 +584,10 @@ public sealed class GlyphGridItemsPanel : VirtualizingPanel, IScrollInfo
                     else
                     {
                         // Selected item is scrolled down: scroll it into view.
-                        double bottomOfSelection = ((double)ChildSize + newSelectionOffset);
+                        double bottomOfSelection = (ChildSize + newSelectionOffset);
                         if (bottomOfSelection > m_offset.Y + this.m_viewportSize.Height)
                         {
-                            double lastValidOffset = ((double)ChildSize + newSelectionOffset);
+                            double lastValidOffset = (ChildSize + newSelectionOffset);
                             this.SetVerticalOffset(lastValidOffset - this.m_viewportSize.Height);
                             this.UpdateLayout();
                         }

@@ -332,7 +332,7 @@ namespace Bentley.DgnPlatform.TextEditor
             okButtonStyle.Triggers.Add(okButtonFormValidTrigger2);
             okButton.Style = okButtonStyle;
 
-            // Check If there is a shared style found for buttons that we should use for padding to support high DPIs (fixes the clientside bug TFS#214702)
+            // Check If there is a shared style found for buttons that we should use for padding to support high DPIs
             object buttonPaddingStyle = this.TryFindResource("buttonPadding");
             // The padding is applied only when the resource exists. The cast assumes that resource
             // is a Thickness.

@@ -175,7 +175,7 @@ namespace Bentley.DgnPlatform.TextEditor
                 // of the shorter string beyond it. For example, "hello" against "hallo" gives
                 // maxLen 5, diff 0 and thresh 1.665, and distance 1 matches. "abc" against "abxd"
                 // gives thresh 1.999 and distance 2, which does not match.
-                float thresh = (float) (((float) (maxLen - diff) * .333f) + ((float) diff));
+                float thresh = ((float) (maxLen - diff) * .333f) + ((float) diff);
                 
                 if (l < thresh) 
                     return true;
