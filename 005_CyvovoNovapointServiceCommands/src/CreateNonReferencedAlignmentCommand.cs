@@ -74,9 +74,9 @@ namespace Cyvovo.Novapoint.Service.Commands
             }
 
             this.Horizontal.Clear();
-            int hensize;
-            stream.Read(out hensize);
-            for (int i = 0; i < hensize; i++)
+            int horizontalSize;
+            stream.Read(out horizontalSize);
+            for (int i = 0; i < horizontalSize; i++)
             {
                 HorizontalAlignmentElement element = new HorizontalAlignmentElement();
                 element.Decode(stream);
@@ -84,9 +84,9 @@ namespace Cyvovo.Novapoint.Service.Commands
             }
 
             this.Vertical.Clear();
-            int venssize;
-            stream.Read(out venssize);
-            for (int i = 0; i < venssize; i++)
+            int verticalSize;
+            stream.Read(out verticalSize);
+            for (int i = 0; i < verticalSize; i++)
             {
                 VerticalAlignmentElement element = new VerticalAlignmentElement();
                 element.Decode(stream);

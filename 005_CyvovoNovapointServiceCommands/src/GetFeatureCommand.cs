@@ -446,8 +446,8 @@ namespace Cyvovo.Novapoint.Service.Commands
 
                         // This int is the pair count that Encode wrote before the length.
                         // Zero means there are no id pairs and nothing more follows.
-                        var featId = reader.ReadInt32();
-                        if (featId == 0)
+                        var pairCount = reader.ReadInt32();
+                        if (pairCount == 0)
                         {
                             FeatureIds = null;
                         }
@@ -465,10 +465,10 @@ namespace Cyvovo.Novapoint.Service.Commands
                             }
                             else
                             {
-                                FeatureIds = new List<KeyValuePair<string, List<int>>>(featId);
+                                FeatureIds = new List<KeyValuePair<string, List<int>>>(pairCount);
                             }
 
-                            for (int i = 0; i < featId; ++i)
+                            for (int i = 0; i < pairCount; ++i)
                             {
                                 String objectId;
                                 featStream.Read(out objectId);
@@ -505,9 +505,9 @@ namespace Cyvovo.Novapoint.Service.Commands
                     m_featureInfoList.Add(info);
                 }
 
-                int featId;
-                stream.Read(out featId);
-                if (featId == 0)
+                int pairCount;
+                stream.Read(out pairCount);
+                if (pairCount == 0)
                 {
                     FeatureIds = null;
                 }
@@ -519,10 +519,10 @@ namespace Cyvovo.Novapoint.Service.Commands
                     }
                     else
                     {
-                        FeatureIds = new List<KeyValuePair<string, List<int>>>(featId);
+                        FeatureIds = new List<KeyValuePair<string, List<int>>>(pairCount);
                     }
 
-                    for (int i = 0; i < featId; ++i)
+                    for (int i = 0; i < pairCount; ++i)
                     {
                         String objectId;
                         stream.Read(out objectId);

@@ -78,17 +78,17 @@ namespace Cyvovo.Novapoint.Service.Commands
 
         public void Decode(BinaryStream stream)
         {
-            int VscCount;
-            stream.Read(out VscCount);
+            int featureTypeCount;
+            stream.Read(out featureTypeCount);
             // A fresh list replaces any previous one, so a decoded result never keeps old entries.
             m_featuretypes = new List<FeatureType>();
-            for (int j = 0; j < VscCount; j++)
+            for (int j = 0; j < featureTypeCount; j++)
             {
-                FeatureType vc = new FeatureType();
+                FeatureType featureType = new FeatureType();
                 // The item is added before it is decoded; if Decode throws, the list already holds
                 // that partly read item.
-                m_featuretypes.Add(vc);
-                vc.Decode(stream);
+                m_featuretypes.Add(featureType);
+                featureType.Decode(stream);
             }
             stream.Read(out m_ErrorCode);
         }

@@ -81,8 +81,7 @@ namespace Cyvovo.Novapoint.Service.Commands
             string key, value;
             long tmp;
             stream.Read(out tmp);
-            // Int64 and long are the same type, so the cast changes nothing.
-            ObjectId = (Int64) tmp;
+            ObjectId = tmp;
             stream.Read(out n);
             // The list is cleared after reading the count, but before any pair is added, so the
             // result holds only the decoded pairs.

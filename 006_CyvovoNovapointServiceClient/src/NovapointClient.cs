@@ -123,8 +123,8 @@ namespace Cyvovo.Novapoint.Service.Client
             {
                 // Socket throws NullReferenceException if Connect has never succeeded, since
                 // m_client is still null.
-                ClientCommandInvokerStrategy resolver = new ClientCommandInvokerStrategy(Socket);
-                if (resolver.Invoke(command))
+                ClientCommandInvokerStrategy invoker = new ClientCommandInvokerStrategy(Socket);
+                if (invoker.Invoke(command))
                 {
                     break;
                 }

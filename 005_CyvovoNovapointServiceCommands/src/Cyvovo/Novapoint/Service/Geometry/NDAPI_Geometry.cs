@@ -29,7 +29,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         /// <summary>
         /// Type tag 9 identifies a grid surface in the stream.
         /// </summary>
-        public NDAPI_GridSurface() : base(9)
+        public NDAPI_GridSurface() : base((uint)GeometryType.GridSurface)
         {
         }
  
@@ -151,7 +151,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         public bool m_isClosed;
  
         public List<NDAPI_Point> Points = new List<NDAPI_Point>();
-        public NDAPI_LineString() : base(5)
+        public NDAPI_LineString() : base((uint)GeometryType.LineString)
         {
         }
  
@@ -249,7 +249,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         /// <summary>
         /// The generic multi-geometry uses tag 65536.
         /// </summary>
-        public NDAPI_MultiGeometry() : base(65536)
+        public NDAPI_MultiGeometry() : base((uint)GeometryType.MultiGeometry)
         {
         }
         public List<Geometry> Geometries => m_geoms;
@@ -351,7 +351,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         /// </summary>
         public int Order { get; set; } = 1;
  
-        public NDAPI_NurbsCurve() : base(65544)
+        public NDAPI_NurbsCurve() : base((uint)GeometryType.NurbsCurve)
         {
         }
  
@@ -471,7 +471,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         public List<NDAPI_NurbsTrimmingBoundary> TrimmingBoundaries { get; set; } = new List<NDAPI_NurbsTrimmingBoundary>();
  
         protected NDAPI_BoundedSurface m_boundary;
-        public NDAPI_NurbsSurface() : base(65545)
+        public NDAPI_NurbsSurface() : base((uint)GeometryType.NurbsSurface)
         {
         }
  
@@ -671,7 +671,7 @@ using Cyvovo.Novapoint.Service.Streaming;
     /// </summary>
     public class NDAPI_ParametricExtrusionSolid : NDAPI_Solid
     {
-        public NDAPI_ParametricExtrusionSolid() : base(65540)
+        public NDAPI_ParametricExtrusionSolid() : base((uint)GeometryType.ParametricExtrusionSolid)
         {
             // Both sections are created up front so Decode can fill them in place without null
             // checks.
@@ -705,7 +705,7 @@ using Cyvovo.Novapoint.Service.Streaming;
     /// </summary>
     public class NDAPI_ParametricSweepSolid : NDAPI_Solid
     {
-        public NDAPI_ParametricSweepSolid() : base(65541)
+        public NDAPI_ParametricSweepSolid() : base((uint)GeometryType.ParametricSweepSolid)
         {
             SweepInfo = new SweepInfo();
             // Starts empty so Encode can write a zero count without a null check.
@@ -759,7 +759,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         public double Y;
         public double Z;
  
-        public NDAPI_Point(double x, double y, double z) : base(1)
+        public NDAPI_Point(double x, double y, double z) : base((uint)GeometryType.Point)
         {
             X = x;
             Y = y;
@@ -769,12 +769,12 @@ using Cyvovo.Novapoint.Service.Streaming;
         /// <summary>
         /// A 2D point leaves Z undefined, so HasUndifinedZ is true for it.
         /// </summary>
-        public NDAPI_Point(double x, double y) : this(x, y, -999999.0) { }
+        public NDAPI_Point(double x, double y) : this(x, y, UNDEFINED_COORDINATE) { }
  
         /// <summary>
         /// Every coordinate starts undefined until set or decoded.
         /// </summary>
-        public NDAPI_Point() : this(-999999.0, -999999.0, -999999.0) { }
+        public NDAPI_Point() : this(UNDEFINED_COORDINATE, UNDEFINED_COORDINATE, UNDEFINED_COORDINATE) { }
  
         public override bool HasUndifinedZ => UNDEFINED_COORDINATE == Z;
  
@@ -808,7 +808,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         public bool m_isClosed;
         protected List<PolylineVertex> m_vertices = new List<PolylineVertex>();
  
-        public NDAPI_Polyline() : base(2)
+        public NDAPI_Polyline() : base((uint)GeometryType.Polyline)
         {
         }
  
@@ -953,7 +953,7 @@ using Cyvovo.Novapoint.Service.Streaming;
         protected List<NDAPI_Point> m_vertexes = new List<NDAPI_Point>();
         protected NDAPI_BoundedSurface m_boundary;
  
-        public NDAPI_TinSurface() : base(8)
+        public NDAPI_TinSurface() : base((uint)GeometryType.TinSurface)
         {
         }
  

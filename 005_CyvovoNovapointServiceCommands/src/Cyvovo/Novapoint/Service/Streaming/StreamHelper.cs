@@ -36,7 +36,7 @@ namespace Cyvovo.Novapoint.Service.Streaming
                 if (writeEndOfStream)
                 {
                     socket.SendTimeout = -1;
-                    if (sizeof(int) != socket.Send(System.BitConverter.GetBytes((int)0)))
+                    if (sizeof(int) != socket.Send(System.BitConverter.GetBytes(0)))
                     {
                         return false;
                     }
