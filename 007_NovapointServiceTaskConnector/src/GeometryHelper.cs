@@ -186,7 +186,7 @@ namespace Novapoint.Service.TaskConnector
             var bulge = 0.0;
             var dist = 0.0;
             var x = 0.0;
-            var angleBetweenChordAndRadius = 0.0;
+            var centreToChordDistance = 0.0;
             var halfChord = 0.0;
             var radiusAbsoluteValue = 0.0;
             if (rad != 0.0)
@@ -200,7 +200,7 @@ namespace Novapoint.Service.TaskConnector
                 // lies on the chord.
                 if (Math.Abs(radiusAbsoluteValue - halfChord) < 0.000001)
                 {
-                    angleBetweenChordAndRadius = 0.0;
+                    centreToChordDistance = 0.0;
                 }
                 else
                 {
@@ -208,20 +208,18 @@ namespace Novapoint.Service.TaskConnector
                     {
                         return 0.0;
                     }
-                    // Despite its name this is the distance from the arc centre to the chord
-                    // midpoint, not an angle.
-                    angleBetweenChordAndRadius = Math.Sqrt((rad * rad) - (halfChord * halfChord));
+                    centreToChordDistance = Math.Sqrt((rad * rad) - (halfChord * halfChord));
                 }
 
                 // Example: chord 6 and radius 5 give centre distance 4, so the arc height is 1 and
                 // the bulge is 1/6; over half a circle the height is 9 and the bulge is 9/6.
                 if (overhalfcircle)
                 {
-                    dist = Math.Abs(radiusAbsoluteValue + angleBetweenChordAndRadius);
+                    dist = Math.Abs(radiusAbsoluteValue + centreToChordDistance);
                 }
                 else
                 {
-                    dist = Math.Abs(radiusAbsoluteValue - angleBetweenChordAndRadius);
+                    dist = Math.Abs(radiusAbsoluteValue - centreToChordDistance);
                 }
                 // A zero-length chord leaves the bulge at 0.0 rather than dividing by zero.
                 if (x != 0.0)

@@ -98,7 +98,7 @@ namespace Novapoint.Service.TaskConnector
                 // empty; the finally block still clears it.
                 var command = new SCriptAPI.Commands.FeatureCommand()
                 {
-                    Mode = 4u,
+                    Mode = SCriptAPI.Commands.FeatureCommand.MODE_CONVERT,
                     TaskGuid = m_Task.GUID,
                     TempDbGuid = new Guid(TempDbGuid)
                 };

@@ -268,14 +268,14 @@ namespace Novapoint.Service.TaskConnector
                 }
 
                 FeatureCommand cmd = new FeatureCommand();
-                cmd.Mode = 4u;
+                cmd.Mode = FeatureCommand.MODE_CONVERT;
                 cmd.TaskGuid = this.GUID;
                 cmd.TempDbGuid = new Guid(guid);
                 NovapointClient novapointClient = NovapointClient.Instance;
                 novapointClient.ProcessCommand(cmd);
                 FeatureCommandResult result = (FeatureCommandResult)cmd.Result;
 
-                iReturn = ((FeatureCommandResult)result).ErrorCode;
+                iReturn = result.ErrorCode;
                 // This command reports success as -100, not 0 or 1. The check reads
                 // result.ErrorCode while the switch reads iReturn; both hold the same value,
                 // because iReturn was copied from it one line earlier.

@@ -184,29 +184,29 @@ namespace Novapoint.Service.TaskConnector
                 DCM_NDAPI.Instance.GetTaskResultFeatureIdsAndGeometryTypes(task.GUID, out featureInfos,
                                                                            queryName);
 
-            // These are native return codes written as literals, not ErrorCode values. For
-            // example, native -2 becomes QuadriIsNotRunning, whose ErrorCode value is -1.
-            if (errorCode != 0)
+            // These are native return codes, not ErrorCode values. For example, native -2
+            // becomes QuadriIsNotRunning, whose ErrorCode value is -1.
+            if (errorCode != NDAPIConstants.NDAPI_OK)
             {
                 ErrorCode code;
                 switch (errorCode)
                 {
-                    case -2:
+                    case NDAPIConstants.NDAPI_ERR_NO_QUADRI:
                         code = ErrorCode.QuadriIsNotRunning;
                         break;
-                    case -3:
+                    case NDAPIConstants.NDAPI_ERR_NO_BINDER:
                         code = ErrorCode.NoCurrentBinder;
                         break;
-                    case -4:
+                    case NDAPIConstants.NDAPI_ERR_NO_TASK_ACTIVE:
                         code = ErrorCode.NoActiveModel;
                         break;
-                    case -5:
+                    case NDAPIConstants.NDAPI_ERR_NOT_FOUND:
                         code = ErrorCode.TaskNotFound;
                         break;
-                    case -6:
+                    case NDAPIConstants.NDAPI_ERR_INVALID_FEATURE_ID:
                         code = ErrorCode.FeatureNotFound;
                         break;
-                    case 101:
+                    case NDAPIConstants.NDAPI_ERR_NVDB:
                         code = ErrorCode.NvdbError;
                         break;
                     default:
