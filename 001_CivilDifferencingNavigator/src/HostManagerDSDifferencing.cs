@@ -313,8 +313,8 @@ namespace CivilDifferencingNavigator
 
             // The owning instance's class name is passed as the member name for the geometry
             // content.
-            string memberName = ((Bentley.ECObjects.IECNamed)propValue.Instance.ClassDefinition).Name;
-            GeometryTreeViewContentProvider.GetTreeViewContent(geoPropValueProvider.GeometryValue, xmlDoc, rootElement, memberName);
+            string className = ((Bentley.ECObjects.IECNamed)propValue.Instance.ClassDefinition).Name;
+            GeometryTreeViewContentProvider.GetTreeViewContent(geoPropValueProvider.GeometryValue, xmlDoc, rootElement, className);
             return xmlDoc;
         }
 
