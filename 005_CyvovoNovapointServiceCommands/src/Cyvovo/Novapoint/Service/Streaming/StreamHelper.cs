@@ -70,10 +70,6 @@ namespace Cyvovo.Novapoint.Service.Streaming
                     }
                     n += r;
                 }
-                if (n != sizeof(int))
-                {
-                    return -1;
-                }
 
                 int totalLen = System.BitConverter.ToInt32(totalLenBytes, 0);
                 if (totalLen == 0)
