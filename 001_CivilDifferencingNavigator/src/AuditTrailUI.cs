@@ -60,8 +60,9 @@ namespace CivilDifferencingNavigator
         {
             // Captured on close so the constructor can restore them when the form is created
             // again.
-            Properties.Settings.Default.AuditTrailUISize = WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size;
-            Properties.Settings.Default.AuditTrailUILocation = WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location;
+            Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
+            Properties.Settings.Default.AuditTrailUISize = bounds.Size;
+            Properties.Settings.Default.AuditTrailUILocation = bounds.Location;
         }
 
         /// <summary>
