@@ -228,6 +228,15 @@ namespace Bentley.DgnPlatform.TextEditor
 
         void OnTextSnippetCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
             {
+            RebuildFilteredSnippets();
+            }
+
+        /// <summary>
+        /// Rebuilds the snippet view, then reattaches the filter to it and reapplies the current
+        /// filter text.
+        /// </summary>
+        void RebuildFilteredSnippets()
+            {
             UpdateAllTextSnippets();
             if (null != AllTextSnippets)
                 {
@@ -342,14 +351,7 @@ namespace Bentley.DgnPlatform.TextEditor
             if (null != listener)
                 listener.CollectionChanged += thisControl.OnTextSnippetCollectionChanged;
             
-			thisControl.UpdateAllTextSnippets();
-
-            if (null != thisControl.AllTextSnippets)
-                {
-                // Reattach the filter to the rebuilt view and reapply the current filter text.
-                thisControl.AllTextSnippets.Filter = new Predicate<object>(thisControl.FilterSnippet);
-                thisControl.AllTextSnippets.Refresh();
-                }
+			thisControl.RebuildFilteredSnippets();
             }
 
         public void SetEditMode(DgnTextSnippetHolder newSnippet)
