@@ -377,6 +377,29 @@ public class NavigatorTests : IDisposable
     }
 
     [Fact]
+    public void DifferencingDialog_SetUpFromAnObjectSetOrAChangeSet_TakesAnAcceptStateChange()
+    {
+        var changeSet = new Bentley.EC.Persistence.ChangeSet(true);
+        changeSet.Add(new ECInstance(new ECClass("Profile")), Bentley.EC.Persistence.ChangeSetElementState.Created);
+        var host = (Bentley.DesignSync.Interfaces.IHostAppDifferencingControl)Activator.CreateInstance(
+            typeof(FormDifferencingNavigator).Assembly.GetType("CivilDifferencingNavigator.HostManagerDSDifferencing"), true, true, true, null);
+        var mode = Bentley.DesignSync.Interfaces.DifferencingControlDisplayMode.Modify;
+        foreach (Action<FormDifferencingNavigator> initialize in new Action<FormDifferencingNavigator>[] {
+            f => f.Initialize(host, Bentley.DesignSync.Differencing.DifferencingSourceServiceFactory.CreateInstance(changeSet), mode),
+            f => f.Initialize(host, changeSet, mode) })
+        {
+            using (FormDifferencingNavigator form = new FormDifferencingNavigator())
+            {
+                initialize(form);
+                Bentley.DesignSync.Controls.DifferencingControl control = DiffControl(form);
+                Bentley.DesignSync.Interfaces.IObjectStatus profile = control.ObjectStatusCollection.Single();
+                control.SetAcceptState(profile.ECKey, Bentley.DesignSync.Interfaces.AcceptState.Rejected);
+                Assert.Equal(Bentley.DesignSync.Interfaces.AcceptState.Rejected, profile.AcceptedState);
+            }
+        }
+    }
+
+    [Fact]
     public void Push_InstanceThatFailsToWrite_IsLoggedAndGivesExitCode3()
     {
         // The consensus's schema lacks the terrain surface class that the application adds.

@@ -218,6 +218,7 @@ namespace CivilDifferencingNavigator
             // This overload keeps no change set and no connection, so preview stays off here.
             DiffNavControl.DiffControl.ShowPreviewButton = false; /* not supported, since we don't save off change set... */
 
+            m_sourceObjectSet = sourceObjectSet;
             DiffNavControl.DiffControl.InitializeControl(hostApp, sourceObjectSet, displayMode);
             SetTitle();
         }
@@ -342,7 +343,8 @@ namespace CivilDifferencingNavigator
         {
             // The change set is wrapped as a source object set; this overload stores no
             // connections, so preview and display model have nothing to open.
-            DiffNavControl.DiffControl.InitializeControl(hostApp, DifferencingSourceServiceFactory.CreateInstance(cs), displayMode);
+            m_sourceObjectSet = DifferencingSourceServiceFactory.CreateInstance(cs);
+            DiffNavControl.DiffControl.InitializeControl(hostApp, m_sourceObjectSet, displayMode);
 
             SetTitle();
         }
