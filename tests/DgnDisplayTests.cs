@@ -4,7 +4,7 @@ using Bentley.DgnPlatform.TextEditor;
 using Xunit;
 
 // The text-editor/view UI (003 with 004's Module1) is WPF and native code; only its plain .NET rules
-// load here: the spell-check user dictionary file. (The playback tokenizer's class holds WPF routed
+// load here: the spell-check user dictionary file and the preview options. (The playback tokenizer's class holds WPF routed
 // commands, so it does not load under Mono.)
 public class DgnDisplayTests
 {
@@ -46,5 +46,13 @@ public class DgnDisplayTests
         {
             File.Delete(path);
         }
+    }
+
+    [Fact]
+    public void PreviewOptionsCloneKeepsVisibleZoomPanAndFitTools()
+    {
+        var options = new Bentley.DgnPlatform.PreviewControlOptions { IsZoomAllowed = true, IsZoomToolsVisible = true, IsPanAllowed = true, IsPanToolVisible = true, IsFitAllowed = true, IsFitToolVisible = true };
+        var clone = options.Clone();
+        Assert.Equal((true, true, true), (clone.IsZoomToolsVisible, clone.IsPanToolVisible, clone.IsFitToolVisible));
     }
 }

@@ -31,14 +31,14 @@ internal class SnippetDescriptionConverter : IValueConverter
             // note".
             var labelLength = label.LastIndexOf (':');
             // No colon returns -1, and a leading colon returns 0. In both cases there is no text
-            // before it, so the fixed saved-snippet label is used.
+            // before it, so the fixed auto-snippet label is used.
             if (0 >= labelLength)
-                return DgnDisplayUIStrings.ItemLabel_SavedSnippet;
+                return DgnDisplayUIStrings.ItemLabel_AutoSnippet;
             
             return label.Substring (0, labelLength);
             }
 
-        return DgnDisplayUIStrings.ItemLabel_AutoSnippet;
+        return DgnDisplayUIStrings.ItemLabel_SavedSnippet;
         }
 
     /*---------------------------------------------------------------------------------**//**

@@ -141,10 +141,8 @@ namespace Bentley.DgnPlatform
         private System.ValueType m_backgroundColor;
 
         /// <summary>
-        /// Copy order matters: each visible flag goes through its property setter before its allow
-        /// flag is copied. A fresh object has zoom, pan and fit disallowed, so these setters force
-        /// the visible flags to false and a clone never keeps a visible zoom, pan or fit tool.
-        /// Reordering these lines changes the result.
+        /// Every option is copied field by field, so the clone keeps the source's visible zoom, pan
+        /// and fit tools whatever order their allow flags were set in.
         /// </summary>
         public PreviewControlOptions Clone ()
             {
@@ -153,15 +151,11 @@ namespace Bentley.DgnPlatform
             newPCO.m_viewingToolsVisibility = m_viewingToolsVisibility;
             newPCO.m_bitMapMode = m_bitMapMode;
             newPCO.m_includeTransients = m_includeTransients;
-            // m_allowZoom on the new object is still false here, so this stores false whatever the
-            // source value.
-            newPCO.IsZoomToolsVisible = m_zoomToolVisible;
+            newPCO.m_zoomToolVisible = m_zoomToolVisible;
             newPCO.m_allowZoom = m_allowZoom;
-            // m_allowPan is not copied yet, so the pan tool visibility is stored as false.
-            newPCO.IsPanToolVisible = m_panToolVisible;
+            newPCO.m_panToolVisible = m_panToolVisible;
             newPCO.m_allowPan = m_allowPan;
-            // m_allowFit is not copied yet, so the fit tool visibility is stored as false.
-            newPCO.IsFitToolVisible = m_fitToolVisible;
+            newPCO.m_fitToolVisible = m_fitToolVisible;
             newPCO.m_allowFit = m_allowFit;
             newPCO.m_rotationToolVisible = m_rotationToolVisible;
             newPCO.m_renderModeToolVisible = m_renderModeToolVisible;

@@ -54,14 +54,21 @@ public sealed class UORToStringConverter : IValueConverter
     /// <returns>Value converted to the context of current measurement scale.</returns>
     Object IValueConverter.ConvertBack(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
-        // The cast below requires the target value to be a boxed double; other types, such as the
-        // text typed into a TextBox, throw here.
+        // A boxed double is taken as it is; the text typed into the TextBox is read as a number in
+        // the current culture, which Convert writes the distance in. Text that is no number leaves
+        // the source unchanged.
         if (value == null)
             return "Unset";
 
+        double typedValue;
+        if (value is double)
+            typedValue = (double) value;
+        else if (!double.TryParse(value.ToString(), out typedValue))
+            return DependencyProperty.UnsetValue;
+
         double convertedV;
         // The true flag requests the reverse conversion from the direction used in Convert.
-        LineStyleManager.ConvertUORCommon((double) value, (LineStorageMapping) parameter, true, out convertedV);
+        LineStyleManager.ConvertUORCommon(typedValue, (LineStorageMapping) parameter, true, out convertedV);
 
         return convertedV;
         }
