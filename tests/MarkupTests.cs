@@ -10,6 +10,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.GeometryNET;
 using Bentley.Markup;
+using Bentley.UI.Controls.WinForms.ListViewEx;
 using Xunit;
 
 namespace Tests
@@ -25,6 +26,7 @@ namespace Tests
         {
             public List<string> Calls = new List<string>();
             public List<IECInstance> Markups = new List<IECInstance>();
+            public HashSet<string> Attached = new HashSet<string>();
             public ECInstanceList Comments = new ECInstanceList();
             public CustomColumnsControl ColumnsControl;
             public MarkupEditControl EditControl;
@@ -71,7 +73,7 @@ namespace Tests
             public string GetStringForPoint(DPoint3d p, string f, string n) { return ""; }
             public bool IsMarkupModelActive() { return Active; }
             public bool IsMarkupModelActive(string f, string n) { return false; }
-            public bool IsMarkupAttached(string f, string n) { return false; }
+            public bool IsMarkupAttached(string f, string n) { return Attached.Contains(n); }
             public bool IsMarkupEditable(string f, string n) { return null != Find(n); }
             public bool IsMarkupOpeningAllowed() { return true; }
             public bool IsMarkupCommitMode() { return false; }
@@ -88,8 +90,8 @@ namespace Tests
                 Find(o)["Name"].NativeValue = n;
                 MarkupUpdatedEvent(this, f, n);
             }
-            public bool AttachMarkup(string f, string n) { return true; }
-            public bool DetachMarkup(string f, string n) { return true; }
+            public bool AttachMarkup(string f, string n) { return Attached.Add(n); }
+            public bool DetachMarkup(string f, string n) { return Attached.Remove(n); }
             public void DeleteMarkups(IList<string> f, IList<string> n)
             {
                 Calls.Add("Delete " + string.Join(",", n));
@@ -358,6 +360,22 @@ namespace Tests
             Assert.Equal(new[] { "FileName", "Name", "DueDate" }, merged.Properties.Select(p => p.Name));
             Assert.Same(merged, markup.GetClass("MarkupConsolidated"));
             Assert.Same(merged, MarkupECClassHelper.GetConsolidatedMarkupClass(markup, extension));
+        }
+
+        [Fact]
+        public void DisplayCellClickAttachesThenDetachesTheMarkupAndShowsWhichItIs()
+        {
+            Host host = new Host();
+            WithControl(host, (control, list) =>
+            {
+                var clicked = (SubItemEventHandler)typeof(ListViewEdit).GetField("SubItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+                int display = list.Columns.IndexOfKey("Display");
+                ListViewItem beta = list.Items.Cast<ListViewItem>().First(i => i.Text == "Beta");
+                clicked(list, new SubItemEventArgs(beta, display));
+                Assert.Equal((true, 1), (host.Attached.Contains("Beta"), ((ListViewEditSubItem)beta.SubItems[display]).ImageIndex));
+                clicked(list, new SubItemEventArgs(beta, display));
+                Assert.Equal((false, 0), (host.Attached.Contains("Beta"), ((ListViewEditSubItem)beta.SubItems[display]).ImageIndex));
+            });
         }
 
         [Fact]

@@ -1436,12 +1436,12 @@ namespace Bentley.Markup
                         // if attached detach; else attach
                         if (m_controller.IsMarkupAttached(fileName, markupName))
                             {
-                            if (m_controller.DetachMarkup(fileName, markupName))
+                            if (!m_controller.DetachMarkup(fileName, markupName))
                             imageIndex = 1;
                             }
                         else
                             {
-                            if (!m_controller.AttachMarkup(fileName, markupName))
+                            if (m_controller.AttachMarkup(fileName, markupName))
                                 {
                                 imageIndex = 1;
                                 }
