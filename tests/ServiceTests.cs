@@ -87,6 +87,22 @@ namespace Tests
 
             var solid = ThroughWire(new CompositeSolidFeatureCommand { Mode = 1, TaskGUID = task, ObjectId = 5, Attributes = { new KeyValuePair<string, string>("Name", "Wall") }, SolidIDs = { "s1", "s2" } });
             Assert.Equal((1, task, 5L, "Name=Wall", "s1,s2"), (solid.Mode, solid.TaskGUID, solid.ObjectId, string.Join(",", solid.Attributes.Select(a => a.Key + "=" + a.Value)), string.Join(",", solid.SolidIDs)));
+
+            Assert.Equal(@"C:\roads\model.icm", ThroughWire(new SetRoadModelCommand { RoadModelPath = @"C:\roads\model.icm" }).RoadModelPath);
+            Assert.Equal(CommandIds.WMS_GET_CAPABILITIES, ThroughWire(new GetCapabilitiesCommand()).CommandId);
+        }
+
+        [Fact]
+        public void AlignmentDesignCurve_StreamSizeIsWhatEncodeWrites()
+        {
+            var curve = new NDAPI_AlignmentDesignCurve
+            {
+                HorizontalSegments = new List<HorizontalAlignmentElement> { new HorizontalAlignmentElement(), new HorizontalAlignmentElement() },
+                VerticalSegments = new List<VerticalAlignmentPIElement> { new VerticalAlignmentPIElement(1, 0, 10, 0) },
+            };
+            var stream = new BinaryStream();
+            curve.Encode(stream);
+            Assert.Equal(stream.TotalSize, curve.StreamSize);
         }
 
         private static T ResultThroughWire<T>(T result) where T : ICommandResult, new()

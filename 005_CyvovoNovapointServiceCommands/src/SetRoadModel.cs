@@ -38,10 +38,6 @@ namespace Cyvovo.Novapoint.Service.Commands
         public override void Decode(BinaryStream stream)
         {
             base.Decode(stream);
-            // Decode reads a uint before the path, but Encode writes none. Both sides have to
-            // agree on this layout.
-            uint count;
-            stream.Read(out count);
             stream.Read(out m_RoadModelPath);
         }
 

@@ -25,8 +25,7 @@ namespace Cyvovo.Novapoint.Service.Commands.WMS
         {
             get
             {
-                // Returns the same id as CreateMapTileCommand.
-                return CommandIds.WMS_CREATE_MAP_TILE;
+                return CommandIds.WMS_GET_CAPABILITIES;
             }
         }
 

@@ -31,9 +31,15 @@ namespace Cyvovo.Novapoint.Service.Geometry
         {
             get
             {
+                // Each horizontal segment is a long, a uint and nine doubles; each vertical one a long
+                // and three doubles.
                 return DataSize.SizeOf(m_type) +
                        DataSize.SizeOf(m_spatialAttributeTypeId) +
-                       DataSize.SizeOf(ComputedCurve);
+                       sizeof(int) + ((HorizontalSegments != null) ? HorizontalSegments.Count : 0) * (sizeof(long) + sizeof(uint) + 9 * sizeof(double)) +
+                       sizeof(int) + ((VerticalSegments != null) ? VerticalSegments.Count : 0) * (sizeof(long) + 3 * sizeof(double)) +
+                       DataSize.SizeOf(ComputedCurve) +
+                       DataSize.SizeOf(HorizontalCurve) +
+                       DataSize.SizeOf(VerticalCurve);
             }
         }
 
